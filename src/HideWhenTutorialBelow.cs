@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class HideWhentutorialBelow : MonoBehaviour
+{
+	public eTutorial step;
+
+	public void Awake ()
+	{
+		// Objects whose tutorial step has not been reached are destroyed, not merely hidden.
+		if (Tutorial.GetStep() < (int)step)
+		{
+			Destroy(gameObject);
+		}
+	}
+}
