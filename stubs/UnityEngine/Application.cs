@@ -1,0 +1,74 @@
+// Stand-in for the engine (UnityEngine): Application, Screen, Cursor and QualitySettings of this machine.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        /// The folder that PlayerPrefs and the game's files are kept in: the GAME_DATA_DIR setting.
+        public static string persistentDataPath
+        {
+            get
+            {
+                string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (string.IsNullOrEmpty(dir))
+                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
+                Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+
+        public static void Quit() { Engine.RequestQuit(); }
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+    }
+
+    public static class Screen
+    {
+        static readonly Resolution[] modes =
+        {
+            new Resolution { width = 1024, height = 768, refreshRate = 60 },
+            new Resolution { width = 1280, height = 720, refreshRate = 60 },
+            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+        };
+
+        public static int width { get; private set; }
+        public static int height { get; private set; }
+        public static bool fullScreen { get; set; }
+        public static Resolution[] resolutions { get { return (Resolution[])modes.Clone(); } }
+
+        public static void SetResolution(int w, int h, bool full)
+        {
+            width = w;
+            height = h;
+            fullScreen = full;
+        }
+
+        internal static void Reset() { SetResolution(1280, 720, false); }
+    }
+
+    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+
+    public static class Cursor
+    {
+        public static CursorLockMode lockState { get; set; }
+        public static bool visible { get; set; } = true;
+    }
+
+    public static class QualitySettings
+    {
+        static int level = 2;
+
+        public static string[] names { get; } = { "Low", "Medium", "High" };
+        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
+    }
+}

@@ -1,0 +1,182 @@
+// Stand-in for the engine (UnityEngine): GameObject, with its components, active state and messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfValue = true;
+        internal bool dontDestroyOnLoad;
+        /// A prefab loaded from Resources: an asset, outside every scene, that runs no scripts.
+        internal bool isAsset;
+        internal string sceneName;
+        string tagValue = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, false) { }
+
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        internal GameObject(string name, bool asset)
+        {
+            objectName = name;
+            isAsset = asset;
+            sceneName = SceneManager.GetActiveScene().name;
+            var t = new Transform();
+            t.gameObject = this;
+            components.Add(t);
+            if (!asset) Engine.Register(this);
+        }
+
+        public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+        public Scene scene { get { return new Scene(sceneName); } }
+
+        public string tag
+        {
+            get { return tagValue; }
+            set { tagValue = value; }
+        }
+
+        public bool CompareTag(string t) { return tagValue == t; }
+
+        public bool activeSelf { get { return activeSelfValue; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (isAsset || destroyed) return false;
+                for (Transform t = transform; t != null; t = t.parent)
+                    if (!t.gameObject.activeSelfValue) return false;
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfValue == value) return;
+            bool was = activeInHierarchy;
+            activeSelfValue = value;
+            if (was != activeInHierarchy) Engine.HierarchyActiveChanged(this, !was);
+        }
+
+        // ---- components ----
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
+        {
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            components.Add(c);
+            if (activeInHierarchy) Engine.ComponentAdded(c);
+            return c;
+        }
+
+        internal IEnumerable<Component> Live() { return components.Where(c => !c.destroyed); }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type) { return Live().FirstOrDefault(type.IsInstanceOfType); }
+        public Component GetComponent(string type) { return Live().FirstOrDefault(c => c.GetType().Name == type); }
+        public T[] GetComponents<T>() { return Live().OfType<T>().ToArray(); }
+        public Component[] GetComponents(Type type) { return Live().Where(type.IsInstanceOfType).ToArray(); }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+        /// Depth first, this object first; inactive objects are left out unless asked for.
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var list = new List<T>();
+            Collect(this, includeInactive, list);
+            return list.ToArray();
+        }
+
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+        {
+            if (!includeInactive && !go.activeInHierarchy && !go.isAsset) return;
+            list.AddRange(go.Live().OfType<T>());
+            foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                T c = t.gameObject.GetComponent<T>();
+                if (c != null && !(c is Object o && o == null)) return c;
+            }
+            return default(T);
+        }
+
+        public T[] GetComponentsInParent<T>()
+        {
+            var list = new List<T>();
+            for (Transform t = transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        // ---- messages ----
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
+        /// Calls the method of that name on every script of this object, private ones too.
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = activeInHierarchy && Engine.Message(this, methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (Transform t in GetComponentsInChildren<Transform>())
+                received |= Engine.Message(t.gameObject, methodName, parameter);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+
+        // ---- finding ----
+
+        /// An active object by name, or by a path of names from a root ("A/B").
+        public static GameObject Find(string name)
+        {
+            bool path = name.Contains('/');
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (!path ? go.objectName == name : go.transform.parent == null && go.transform.Find(name.TrimStart('/')) is Transform found && found.gameObject.activeInHierarchy)
+                    return path ? go.transform.Find(name.TrimStart('/')).gameObject : go;
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tagValue == tag).ToArray();
+        }
+    }
+}

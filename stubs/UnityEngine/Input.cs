@@ -1,0 +1,92 @@
+// Stand-in for the engine (UnityEngine): Input. Idle until the start's commands set keys, axes,
+// the mouse or a joystick; a key set down reads as pressed in the next frame only.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<string> held = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        static readonly HashSet<string> pressedQueued = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        static readonly HashSet<string> releasedQueued = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        static HashSet<string> pressed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        static HashSet<string> released = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
+        static readonly List<string> joysticks = new List<string>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static Vector3 acceleration { get { return Vector3.zero; } }
+        public static Touch[] touches { get { return new Touch[0]; } }
+        public static int touchCount { get { return 0; } }
+
+        // ---- what the start sets ----
+
+        /// A key, a mouse button ("mouse 0") or a joystick button ("joystick button 0") going down or up.
+        public static void SetKey(string name, bool down)
+        {
+            if (down && held.Add(name)) pressedQueued.Add(name);
+            if (!down && held.Remove(name)) releasedQueued.Add(name);
+        }
+
+        public static void SetAxis(string name, float value) { axes[name] = Mathf.Clamp(value, -1f, 1f); }
+
+        public static void PlugJoystick(string name) { joysticks.Add(name); }
+
+        public static void UnplugJoysticks() { joysticks.Clear(); }
+
+        internal static void BeginFrame()
+        {
+            pressed = new HashSet<string>(pressedQueued, StringComparer.OrdinalIgnoreCase);
+            released = new HashSet<string>(releasedQueued, StringComparer.OrdinalIgnoreCase);
+            pressedQueued.Clear();
+            releasedQueued.Clear();
+        }
+
+        internal static void Reset()
+        {
+            held.Clear();
+            pressedQueued.Clear();
+            releasedQueued.Clear();
+            pressed.Clear();
+            released.Clear();
+            axes.Clear();
+            joysticks.Clear();
+            mousePosition = Vector3.zero;
+        }
+
+        // ---- what the game reads ----
+
+        public static bool GetKey(string name) { return held.Contains(name); }
+        public static bool GetKeyDown(string name) { return pressed.Contains(name); }
+        public static bool GetKeyUp(string name) { return released.Contains(name); }
+        public static bool GetKey(KeyCode key) { return GetKey(key.ToString()); }
+        public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
+        public static bool GetKeyUp(KeyCode key) { return GetKeyUp(key.ToString()); }
+        public static bool GetMouseButton(int button) { return GetKey("mouse " + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse " + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp("mouse " + button); }
+        public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
+        public static float GetAxisRaw(string name) { return GetAxis(name); }
+        public static string[] GetJoystickNames() { return joysticks.ToArray(); }
+    }
+
+    public enum KeyCode
+    {
+        None, Backspace, Tab, Return, Escape, Space, Delete,
+        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift, LeftControl, RightControl,
+        Mouse0, Mouse1, Mouse2,
+    }
+}
