@@ -67,7 +67,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsDefined(typeof(CompilerGeneratedAttribute))) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(CompilerGeneratedAttribute))) return false;
             return (f.IsPublic || f.IsDefined(typeof(SerializeField))) && SerializableType(f.FieldType);
         }
 
@@ -77,7 +77,7 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.Assembly == engine && t.IsValueType) return true;
-            return t.IsSerializable && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+            return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
         }
 
         static object Copy(object value, Type declared, Dictionary<object, object> map, bool shallow)

@@ -1,0 +1,91 @@
+// One run of the game as the engine would run it: the scene table, a frame loop at a fixed 30 frames
+// a second, and the commands a player types. The tests drive the game through this class too.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Session
+{
+    public const float FrameTime = 1f / 30f;
+
+    public static bool Ended { get; private set; }
+
+    /// Loads the first scene, "menu", and runs its first frame.
+    public static void Start()
+    {
+        Ended = false;
+        Engine.SceneBuilder = SceneTable.Build;
+        Servers.Start();
+        SceneManager.LoadScene("menu");
+        Frames(1);
+    }
+
+    public static void Stop()
+    {
+        Engine.Quit();
+        Servers.Stop();
+    }
+
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame(FrameTime);
+        if (Engine.QuitRequested) Ended = true;
+    }
+
+    /// What the screen shows: every active text, by the name of its object.
+    public static List<string> Texts()
+    {
+        var list = new List<string>();
+        foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+            list.Add(t.name + ": " + t.text.Replace("\n", "\\n"));
+        return list;
+    }
+
+    /// What a click does: the message sent to the active object of that name.
+    public static bool Send(string objectName, string message, string arg)
+    {
+        GameObject go = GameObject.Find(objectName);
+        if (go == null) return false;
+        if (arg == null) go.SendMessage(message);
+        else go.SendMessage(message, arg);
+        return true;
+    }
+
+    public static IEnumerable<string> Execute(string line)
+    {
+        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return new string[0];
+        switch (w[0])
+        {
+            case "frames":
+                Frames(w.Length > 1 ? int.Parse(w[1]) : 1);
+                return new string[0];
+            case "send":
+                if (w.Length < 3) break;
+                return Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null)
+                    ? new string[0] : new[] { "no active object " + w[1] };
+            case "texts":
+                return Texts();
+            case "key":
+                if (w.Length < 3) break;
+                Input.SetKey(string.Join(" ", w.Skip(1).Take(w.Length - 2)), w[w.Length - 1] == "down");
+                return new string[0];
+            case "axis":
+                if (w.Length < 3) break;
+                Input.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture));
+                return new string[0];
+            case "scene":
+                if (w.Length < 2) break;
+                SceneManager.LoadScene(w[1]);
+                Frames(1);
+                return new string[0];
+            case "quit":
+                Ended = true;
+                return new string[0];
+        }
+        return new[] { "unknown command: " + line.Trim() };
+    }
+}
