@@ -10,7 +10,7 @@ using System;
 public class AdsRewardedVideoButton : MonoBehaviour
 {		
 	public eTutorial            requiredTutorial;
-	public eRewardType 			rewardType = eRewardType.none;
+	public eRewardType 			rewardType = eRewardType.selectDefault;
 	public Renderer[]           rewardIcons;
 	public TextMesh[]           rewardNames;
 	public GameObject[]         showObjects;
@@ -34,7 +34,7 @@ public class AdsRewardedVideoButton : MonoBehaviour
     protected int           finishedMissionsCountForRewardWithoutAds_paid = 4;
 
     protected int           nCurrSelectedTypeNum = 0;
-    protected eRewardType 	selectedReward = eRewardType.none;
+    protected eRewardType 	selectedReward = eRewardType.selectDefault;
 	protected int 			rewardParam1 = 0;
 	protected int 			rewardParam2 = 0;
 	protected float 		lastCheckTime = 0;
@@ -185,7 +185,7 @@ public class AdsRewardedVideoButton : MonoBehaviour
     /// </summary>
     private void SelectReward()
     {
-        if (rewardType == eRewardType.none)
+        if (rewardType == eRewardType.selectDefault)
         {
             if (ObscuredPrefs.HasKey("RewardedVideoLastType"))
             {
@@ -253,16 +253,16 @@ public class AdsRewardedVideoButton : MonoBehaviour
                 rewardParam2 = Premium.videoRewardRandomBoosterTimeMin;
             }
 
-            // These two items are never offered; they fall back to gold, and gold sets its own
+            // With nothing to give (num) the reward falls back to gold, and gold sets its own
             // amount below.
-            if (rewardParam1 == (int)eBooster.squirmDestroyer)
+            if (rewardParam1 == (int)eBooster.num)
                 selectedReward = eRewardType.randomGold;
         }
         else if (selectedReward == eRewardType.randomToken)
         {
             rewardParam1 = (int)Premium.GetRandomTokenType();
             
-            if (rewardParam1 == (int)eToken.windowSeal)
+            if (rewardParam1 == (int)eToken.num)
                 selectedReward = eRewardType.randomGold;
         }
 

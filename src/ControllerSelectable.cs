@@ -4,7 +4,7 @@ using UnityEngine;
 public class ControllerSelectable : MonoBehaviour 
 {
     public bool disableSelection = false;
-    public ControllerInput.eAction action = ControllerInput.eAction.None;
+    public ControllerInput.eAction action = ControllerInput.eAction.none;
     public bool showActionIcon = true;
     public enum eIconLocation { Default = 0, Top, Right, Left, Bottom, TopLeft, TopRight, BottomRight, BottomLeft }
     public eIconLocation iconLocation = eIconLocation.Default;
@@ -54,7 +54,7 @@ public class ControllerSelectable : MonoBehaviour
         }
 
         // Only the focused window's buttons respond, so stacked windows don't fire together.
-        if ((action != ControllerInput.eAction.None) && (parentWindow != null) && (parentWindow.IsFocusWindow())) {
+        if ((action != ControllerInput.eAction.none) && (parentWindow != null) && (parentWindow.IsFocusWindow())) {
             // The object stays active while blocked, so its input can still be remapped to it.
             if (!IsDisabledIfColliderVisible ()) { // we check for invalid tag-buttons here rather than making the actual object deactive so we can remap inputs to it
                 // lastActionClickTime is shared by every button, so at most one button clicks per
@@ -336,7 +336,7 @@ public class ControllerSelectable : MonoBehaviour
         haveJoystickUI = ControllerInput.HaveUIInputFromJoystick();
 
         // disabled
-        if (!showActionIcon || action == ControllerInput.eAction.None) {
+        if (!showActionIcon || action == ControllerInput.eAction.none) {
             DestroyActionIcon();
             return;
         }

@@ -790,7 +790,7 @@ public class ControllerSelectionWindow : MonoBehaviour
 
 		if (showActionIconOnSelection)
 		{
-			GameObject icon = ControllerSelectable.CreateActionIcon(selection, uiClickAction, (csi != null  &&  csi.iconLocation != ControllerSelectable.eIconLocation.Auto) ? csi.iconLocation : ControllerSelectable.eIconLocation.TopLeft, selectionActionIcon, true, axisReleasedMargin);
+			GameObject icon = ControllerSelectable.CreateActionIcon(selection, uiClickAction, (csi != null  &&  csi.iconLocation != ControllerSelectable.eIconLocation.Default) ? csi.iconLocation : ControllerSelectable.eIconLocation.TopLeft, selectionActionIcon, true, axisReleasedMargin);
 			if (icon != null)
 				selectionActionIcon = icon;
 			else if (selectionActionIcon != null)

@@ -13,7 +13,7 @@ public class House : MonoBehaviour
 	public float				width = 10;  // Width of your road segment
 	public float				sideWidth = 5; // The width of your side, where we place the texture [0;0.5]
 
-	public eBridgeType bridgeType = eBridgeType.Footbridge;
+	public eBridgeType bridgeType = eBridgeType.steelRoad;
     
 	private Material myMaterial;
 	public Material mapMaterial;

@@ -185,7 +185,7 @@ public class Hull : MonoBehaviour
 			// Half the time plays the hull's own destroyed message, otherwise a generic one by
 			// type.
 			if (Random.Range(0, 2) < 1) Radio.MessageD(radioOnDestroyed);
-			else Radio.MessageD(type == eHull.plane ? eRadio.sav_being_bombed : eRadio.sav_structure_destroyed);
+			else Radio.MessageD(type == eHull.plane ? eRadio.planeDestroyed : eRadio.targetDestroyed);
 		}
 		// Removed here as well as in OnDestroy, because planes and falling buildings stay in the
 		// scene for a while after death.

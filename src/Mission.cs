@@ -186,14 +186,14 @@ public class Mission : MonoBehaviour
 			return;
 		}
 		Vector3 warp = go.transform.position;
-		// Weather below cloudy shifts the formation 2500 right and turns it -50; above storm, 2500
-		// left and +50; otherwise 1000 right and -20.
-		if (MissionGenerator.weather < eWeather.cloudy)
+		// Morning weather shifts the formation 2500 right and turns it -50; sunset weather, 2500
+		// left and +50; noon weather 1000 right and -20.
+		if (MissionGenerator.weather < eWeather.noon)
 		{
 			go.SendMessage("SetHeading", -50f);
 			warp.x = go.transform.position.x + 2500f;
 		}
-		else if (MissionGenerator.weather > eWeather.storm)
+		else if (MissionGenerator.weather > eWeather.noonCloudy)
 		{
 			go.SendMessage("SetHeading", 50f);
 			warp.x = go.transform.position.x - 2500f;
@@ -225,12 +225,12 @@ public class Mission : MonoBehaviour
 			return;
 		}
 		Vector3 warp = go.transform.position;
-		if (MissionGenerator.weather < eWeather.cloudy)
+		if (MissionGenerator.weather < eWeather.noon)
 		{
 			go.SendMessage("SetHeading", -50f);
 			warp.x = go.transform.position.x + 2500f;
 		}
-		else if (MissionGenerator.weather > eWeather.storm)
+		else if (MissionGenerator.weather > eWeather.noonCloudy)
 		{
 			go.SendMessage("SetHeading", 50f);
 			warp.x = go.transform.position.x - 2500f;

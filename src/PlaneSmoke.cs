@@ -44,7 +44,7 @@ public class PlaneSmoke : MonoBehaviour {
         int which = UnityEngine.Random.Range(0,2);
         // Relies on the two black smoke entries being consecutive in eFX; adding 0 or 1 picks one
         // of them.
-        fx1 = FX_Manager.Get ((eFX)((int)eFX.replaceDecal_BlackSmoke01 + which), transform.position);
+        fx1 = FX_Manager.Get ((eFX)((int)eFX.smoke_Black + which), transform.position);
         if (fx1 != null) {
             fx1.transform.parent = transform.parent;
             fx1.transform.localRotation = Quaternion.identity;
@@ -61,7 +61,7 @@ public class PlaneSmoke : MonoBehaviour {
         transform.localPosition = lp;
         eFX eff;
         if (bomber)
-            eff = (eFX)((int)eFX.smoke_BlackFire01 + UnityEngine.Random.Range(0, 2));
+            eff = (eFX)((int)eFX.smoke_BlackFireBomber1 + UnityEngine.Random.Range(0, 2));
         else
             eff = eFX.smoke_BlackFire;
         fx2 = FX_Manager.Get (eff, transform.position);

@@ -570,9 +570,9 @@ public class PlayerPlanes : MonoBehaviour
 	public int Price()
 	{
 		float k = 1;
-		// The sq_discount booster halves the price. The result is cut down to a whole number, so
+		// The merchant booster halves the price. The result is cut down to a whole number, so
 		// 301 becomes 150.
-		if(Premium.HasBooster((int)eBooster.sq_discount)) k = 0.5f;
+		if(Premium.HasBooster((int)eBooster.merchant)) k = 0.5f;
 		return (int)(planeBody.price *k);
 	}
 

@@ -408,8 +408,8 @@ public class Premium : MonoBehaviour
 
     public static void  AddToken(eToken  type)
     {
-        // applePeeler is never stored.
-        if(type == eToken.applePeeler)
+        // num (no token) is never stored.
+        if(type == eToken.num)
             return;
 
         if(tokens == null) InitTokens();

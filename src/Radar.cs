@@ -38,8 +38,8 @@ public class Radar  : MonoBehaviour
         eRadarType type, 
         bool isObjective)
     {
-        // Parties ranked below Player get no marker.
-        if (radarOff || party < eParty.Player) return;
+        // Parties ranked below friend get no marker.
+        if (radarOff || party < eParty.friend) return;
 
         if (prefab == null) prefab = (GameObject) Resources.Load("RadarSymbol");
         GameObject r = (GameObject) Instantiate(prefab, t.position, Quaternion.identity);

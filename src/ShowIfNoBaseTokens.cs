@@ -15,8 +15,8 @@ public class ShowIfNoBaseTokens : MonoBehaviour
 
 		GetComponent<Renderer>().enabled = false;
 
-		// Shown only when every token from crewToken up to, but not including, livery is zero.
-		for (int i = (int)eToken.crewToken; i < (int)eToken.livery; i++)
+		// Shown only when every token from healAll up to, but not including, _missionTokens is zero.
+		for (int i = (int)eToken.healAll; i < (int)eToken._missionTokens; i++)
 			if (Premium.GetTokenCount((eToken)i) > 0)
 				yield break;
 		

@@ -15,8 +15,8 @@ public class ShowIfNoMissionTokens : MonoBehaviour
 
 		GetComponent<Renderer>().enabled = false;
 			
-		// Shown only when every token from redesignPlane up to, but not including, max is zero.
-		for (int i = (int)eToken.redesignPlane; i < (int)eToken.max; i++)
+		// Shown only when every token from callBombers up to, but not including, num is zero.
+		for (int i = (int)eToken.callBombers; i < (int)eToken.num; i++)
 			if (Premium.GetTokenCount((eToken)i) > 0)
 				yield break;
 		

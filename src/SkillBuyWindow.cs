@@ -121,7 +121,7 @@ public class SkillBuyWindow : MonoBehaviour
 
 		float m = 1;
 
-		if (Premium.HasBooster((int)eBooster.discountL))
+		if (Premium.HasBooster((int)eBooster.coach))
 			m = 0.5f;
 
 		return (int)(10f + Player.skills[(int)skill] * 10 * m);

@@ -51,7 +51,7 @@ public class SpawnArea : MonoBehaviour
 	
 	public void OnDrawGizmos()
 	{
-		if(type == eSpawnArea.standard)
+		if(type == eSpawnArea.ground)
 			Gizmos.color = Color.yellow;
 		if(type == eSpawnArea.road)
 			Gizmos.color = Color.white;

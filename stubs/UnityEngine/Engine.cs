@@ -43,6 +43,8 @@ namespace UnityEngine
             PlayerPrefs.Flush();
             Time.Reset();
             Input.Reset();
+            Rewired.ReInput.Reset();
+            AdinCube.Reset();
             PlayerPrefs.Reload();
             Resources.Reset();
             Screen.Reset();
