@@ -102,7 +102,7 @@ public class ControllerInput : MonoBehaviour
     static ControllerInput instance;
     bool startedDelayed = false;
     bool isEnabled = true;
-    Player rplayer;
+    Rewired.Player rplayer;
     ControlMapper controlMapper;
 
     LanguageData langDataOrg;

@@ -20,6 +20,23 @@ namespace UnityEngine
         }
 
         public static void Quit() { Engine.RequestQuit(); }
+
+        /// The platform the game runs on: this machine's desktop player.
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsPlayer;
+                if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXPlayer;
+                return RuntimePlatform.LinuxPlayer;
+            }
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android,
+        LinuxPlayer, LinuxEditor, WebGLPlayer, WSAPlayerX64, Switch
     }
 
     public struct Resolution
