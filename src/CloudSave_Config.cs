@@ -2,8 +2,7 @@
 /// The cloud save server and its settings. URLtoServer is a plain static so that a setting of the
 /// start can point it at another server.
 /// </summary>
-public static class CloudSave_Config
-{
+public static class CloudSave_Config {
 	public static string URLtoServer = "http://games.studio.example/CloudSave/server.php";
 	public static string cloudSaveSceneName = "CloudSave";
 	public static string gameHashCode = "c0a9f3e1d2b84756";

@@ -4,8 +4,7 @@ using UnityEngine;
 /// The cloud save's own object, made on first use and kept across scenes. It tells whether a
 /// login to the cloud server is under way.
 /// </summary>
-public class CloudSave_Controller : MonoBehaviour
-{
+public class CloudSave_Controller : MonoBehaviour {
 	static CloudSave_Controller instance;
 
 	bool loggingIn;
@@ -21,8 +20,7 @@ public class CloudSave_Controller : MonoBehaviour
 		}
 	}
 
-	public bool IsLoggingIn()
-	{
+	public bool IsLoggingIn() {
 		return loggingIn;
 	}
 }

@@ -4,16 +4,14 @@ using UnityEngine;
 /// What the cloud save asks of the game; the game's own component (CloudSave_Game) fills it in and
 /// is reached through instance once it is awake.
 /// </summary>
-public abstract class CloudSave_GameInterface : MonoBehaviour
-{
+public abstract class CloudSave_GameInterface : MonoBehaviour {
 	public enum SoundType { LoginSound }
 
 	public enum CompareSaveResult { SavesAreSame, SavesAreNotFullyCompatible, SavesAreFullyCompatible }
 
 	public static CloudSave_GameInterface instance;
 
-	void Awake()
-	{
+	void Awake() {
 		instance = this;
 	}
 

@@ -4,8 +4,7 @@ using UnityEngine;
 /// What the game runs on and how this build is sold. The machine flags follow Application.platform;
 /// the store flags describe this build: the free one that sells in-app through no named store.
 /// </summary>
-public static class Platform
-{
+public static class Platform {
 	public static readonly bool editor = Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.LinuxEditor;
 	public static readonly bool winStandalone = Application.platform == RuntimePlatform.WindowsPlayer;
 	public static readonly bool macOsStandalone = Application.platform == RuntimePlatform.OSXPlayer;

@@ -9,8 +9,7 @@ using UnityEngine.SceneManagement;
 /// nation + "_" + i and "PlayerPilot" + nation + "_" + i each plane and pilot in order. Shared by all
 /// nations: "PlayerCommon" (save user id, then the in-app purchases) and "PlayerPremiumCommon".
 /// </summary>
-public static class Player
-{
+public static class Player {
 	public const int USA = 0;
 	public const int ENGLAND = 1;
 	public const int RUSSIA = 2;
@@ -56,32 +55,19 @@ public static class Player
 	/// <summary>
 	/// Saves the profile in use and takes the nation's own, a new one if it has none yet.
 	/// </summary>
-	public static void SetNation(int n)
-	{
+	public static void SetNation(int n) {
 		if (initialized)
 			Save();
 		Load(n);
 	}
 
-	public static int GetNation()
-	{
-		return nation;
-	}
+	public static int GetNation() { return nation; }
 
-	public static string GetNationID()
-	{
-		return nationIDs[nation];
-	}
+	public static string GetNationID() { return nationIDs[nation]; }
 
-	public static bool IsInitialized()
-	{
-		return initialized;
-	}
+	public static bool IsInitialized() { return initialized; }
 
-	public static bool IsInBase()
-	{
-		return SceneManager.GetActiveScene().name == "base";
-	}
+	public static bool IsInBase() { return SceneManager.GetActiveScene().name == "base"; }
 
 	// ---- money
 
@@ -92,8 +78,7 @@ public static class Player
 	/// <summary>
 	/// Fuel beyond what the tanks hold is lost.
 	/// </summary>
-	public static void AddFuel(int v)
-	{
+	public static void AddFuel(int v) {
 		fuel = Mathf.Clamp(fuel + v, 0, Mathf.Max(fuel, fuelInTank * structures[(int)eBuilding.fuelTank]));
 	}
 
@@ -102,8 +87,7 @@ public static class Player
 	public static int GetFuel() { return fuel; }
 	public static int GetExp() { return exp; }
 
-	public static int GetCash(eCash type)
-	{
+	public static int GetCash(eCash type) {
 		switch (type) {
 			case eCash.gold: return gold;
 			case eCash.silver: return silver;
@@ -116,42 +100,25 @@ public static class Player
 	/// Silver that the base costs for each mission: 10 a plane, 5 a pilot and 5 a building, cut 5%
 	/// for each level of the baseCosts skill.
 	/// </summary>
-	public static int BaseCost()
-	{
+	public static int BaseCost() {
 		int cost = GetPlanesCount() * 10 + GetPilotsCount() * 5 + GetAllStructuresCount() * 5;
 		return cost * (100 - skills[(int)eSkills.baseCosts] * 5) / 100;
 	}
 
-	/// <summary>
-	/// Silver for one gold; each level of the silverPrice skill adds 5%.
-	/// </summary>
-	public static int SilverPrice()
-	{
-		return 100 * (100 + skills[(int)eSkills.silverPrice] * 5) / 100;
-	}
+	// Exchange rates; each level of the matching skill adds 5%. Silver for one gold:
+	public static int SilverPrice() { return 100 * (100 + skills[(int)eSkills.silverPrice] * 5) / 100; }
 
-	/// <summary>
-	/// Fuel for one gold; each level of the goldPrice skill adds 5%.
-	/// </summary>
-	public static int GoldFuelPrice()
-	{
-		return 500 * (100 + skills[(int)eSkills.goldPrice] * 5) / 100;
-	}
+	// fuel for one gold:
+	public static int GoldFuelPrice() { return 500 * (100 + skills[(int)eSkills.goldPrice] * 5) / 100; }
 
-	/// <summary>
-	/// Fuel for five silver; each level of the fuelPrice skill adds 5%.
-	/// </summary>
-	public static int FuelPrice()
-	{
-		return 25 * (100 + skills[(int)eSkills.fuelPrice] * 5) / 100;
-	}
+	// fuel for five silver:
+	public static int FuelPrice() { return 25 * (100 + skills[(int)eSkills.fuelPrice] * 5) / 100; }
 
 	/// <summary>
 	/// Pays the generated mission's reward less the base cost, burns the fuel of the planes that
 	/// flew, counts the mission and frees the workshops.
 	/// </summary>
-	public static void EndMission()
-	{
+	public static void EndMission() {
 		AddFuel(-GetFuelAmountForPlanes());
 		AddGold(MissionGenerator.reward[(int)eCash.gold]);
 		AddSilver(MissionGenerator.reward[(int)eCash.silver] - BaseCost());
@@ -162,8 +129,7 @@ public static class Player
 		MissionGenerator.MissionFinished();
 	}
 
-	public static int GetFinishedMessionsInAllNations()
-	{
+	public static int GetFinishedMessionsInAllNations() {
 		int r = 0;
 		for (int n = 0; n < nationIDs.Length; n++)
 			r += initialized && n == nation ? finishedMissions : SavedFinishedMissions(ObscuredPrefs.GetString(ValuesKey(n), string.Empty));
@@ -172,54 +138,31 @@ public static class Player
 
 	// ---- planes
 
-	public static void AddPlayerPlane(PlayerPlane pp)
-	{
+	public static void AddPlayerPlane(PlayerPlane pp) {
 		planes.Add(pp);
 	}
 
-	public static int GetPlanesCount()
-	{
-		return planes.Count;
-	}
+	public static int GetPlanesCount() { return planes.Count; }
 
-	public static PlayerPlane[] GetPlanesArray()
-	{
-		return planes.ToArray();
-	}
+	public static PlayerPlane[] GetPlanesArray() { return planes.ToArray(); }
 
-	public static PlayerPlane GetPlayerPlane(int i)
-	{
-		return i >= 0 && i < planes.Count ? planes[i] : null;
-	}
+	public static PlayerPlane GetPlayerPlane(int i) { return i >= 0 && i < planes.Count ? planes[i] : null; }
 
-	public static PlayerPlane GetPlayerPlane(string prefabID)
-	{
-		return planes.Find(pp => pp.prefabID == prefabID);
-	}
+	public static PlayerPlane GetPlayerPlane(string prefabID) { return planes.Find(pp => pp.prefabID == prefabID); }
 
-	public static PlayerPlane GetPlayerPlane(GameObject prefab)
-	{
-		return prefab == null ? null : GetPlayerPlane(prefab.name);
-	}
+	public static PlayerPlane GetPlayerPlane(GameObject prefab) { return prefab == null ? null : GetPlayerPlane(prefab.name); }
 
-	public static int GetPlaneIndex(PlayerPlane pp)
-	{
-		return planes.IndexOf(pp);
-	}
+	public static int GetPlaneIndex(PlayerPlane pp) { return planes.IndexOf(pp); }
 
 	/// <summary>
 	/// Planes bought with gold, not in-app.
 	/// </summary>
-	public static int GetNonPremiumPlanesCount()
-	{
-		return planes.FindAll(pp => !pp.fromIAP).Count;
-	}
+	public static int GetNonPremiumPlanesCount() { return planes.FindAll(pp => !pp.fromIAP).Count; }
 
 	/// <summary>
 	/// The fuel of the planes set to fly that have their crew.
 	/// </summary>
-	public static int GetFuelAmountForPlanes()
-	{
+	public static int GetFuelAmountForPlanes() {
 		int f = 0;
 		foreach (PlayerPlane pp in planes)
 			if (pp.state == 1 && pp.HasPilots())
@@ -231,8 +174,7 @@ public static class Player
 	/// Upgrade levels still to buy over all planes, counting the cannon ones only where the plane has
 	/// that cannon.
 	/// </summary>
-	public static int GetPossibleToDoPlanesUpgradesCount()
-	{
+	public static int GetPossibleToDoPlanesUpgradesCount() {
 		int r = 0;
 		foreach (PlayerPlane pp in planes) {
 			bool cannon20mm, cannonCooling;
@@ -248,23 +190,13 @@ public static class Player
 
 	// ---- pilots
 
-	public static Pilot GetPilot(int i)
-	{
-		return i >= 0 && i < pilots.Length ? pilots[i] : null;
-	}
+	public static Pilot GetPilot(int i) { return i >= 0 && i < pilots.Length ? pilots[i] : null; }
 
-	public static int GetPilotIndex(Pilot p)
-	{
-		return System.Array.IndexOf(pilots, p);
-	}
+	public static int GetPilotIndex(Pilot p) { return System.Array.IndexOf(pilots, p); }
 
-	public static int GetPilotsCount()
-	{
-		return pilots.Length;
-	}
+	public static int GetPilotsCount() { return pilots.Length; }
 
-	public static PlayerPlane GetPlayerPlaneWithPilot(Pilot p)
-	{
+	public static PlayerPlane GetPlayerPlaneWithPilot(Pilot p) {
 		int i = GetPilotIndex(p);
 		return i < 0 ? null : planes.Find(pp => pp.HasPilot(i));
 	}
@@ -272,8 +204,7 @@ public static class Player
 	/// <summary>
 	/// Pilots sitting in a plane.
 	/// </summary>
-	public static int GetCrewCount()
-	{
+	public static int GetCrewCount() {
 		int r = 0;
 		foreach (Pilot p in pilots)
 			if (GetPlayerPlaneWithPilot(p) != null)
@@ -281,8 +212,7 @@ public static class Player
 		return r;
 	}
 
-	static int AddPilot(Pilot p)
-	{
+	static int AddPilot(Pilot p) {
 		System.Array.Resize(ref pilots, pilots.Length + 1);
 		pilots[pilots.Length - 1] = p;
 		return pilots.Length - 1;
@@ -290,16 +220,14 @@ public static class Player
 
 	// ---- skills and buildings
 
-	public static void AddSkill(eSkills s)
-	{
+	public static void AddSkill(eSkills s) {
 		skills[(int)s]++;
 	}
 
 	/// <summary>
 	/// Skills learnt at least once.
 	/// </summary>
-	public static int GetSkillsNum()
-	{
+	public static int GetSkillsNum() {
 		int r = 0;
 		foreach (int s in skills)
 			if (s > 0)
@@ -310,47 +238,37 @@ public static class Player
 	/// <summary>
 	/// All levels of all skills.
 	/// </summary>
-	public static int GetAllSkillsCount()
-	{
+	public static int GetAllSkillsCount() {
 		int r = 0;
 		foreach (int s in skills)
 			r += s;
 		return r;
 	}
 
-	public static int GetBuildingsCount(int t)
-	{
-		return structures[t];
-	}
+	public static int GetBuildingsCount(int t) { return structures[t]; }
 
-	public static int GetAllStructuresCount()
-	{
+	public static int GetAllStructuresCount() {
 		int r = 0;
 		foreach (int s in structures)
 			r += s;
 		return r;
 	}
 
-	public static void UpgradeStructure(eBuilding t)
-	{
+	public static void UpgradeStructure(eBuilding t) {
 		structures[(int)t]++;
 	}
 
 	/// <summary>
 	/// Each workshop repairs one plane between missions.
 	/// </summary>
-	public static bool HasFreeWorkshops()
-	{
-		return repairsDone < structures[(int)eBuilding.workshop];
-	}
+	public static bool HasFreeWorkshops() { return repairsDone < structures[(int)eBuilding.workshop]; }
 
 	// ---- in-app purchases, shared by all nations
 
 	/// <summary>
 	/// Notes a sku bought in the store, for HasRemovedAds and HaveAnyInAppPurchases.
 	/// </summary>
-	public static void AddInAppPurchase(string sku)
-	{
+	public static void AddInAppPurchase(string sku) {
 		LoadCommon();
 		if (!inAppPurchases.Contains(sku))
 			inAppPurchases.Add(sku);
@@ -358,14 +276,12 @@ public static class Player
 		ObscuredPrefs.Save();
 	}
 
-	public static bool HasRemovedAds()
-	{
+	public static bool HasRemovedAds() {
 		LoadCommon();
 		return inAppPurchases.Contains(IAPSku.sku_warplanes_remove_ads);
 	}
 
-	public static bool HaveAnyInAppPurchases()
-	{
+	public static bool HaveAnyInAppPurchases() {
 		LoadCommon();
 		return inAppPurchases.Count > 0;
 	}
@@ -384,8 +300,7 @@ public static class Player
 	/// tutorial step, MissionGenerator.countryID, then the skills, the structures and
 	/// MissionGenerator.missionID, each as its count and its numbers.
 	/// </summary>
-	public static void Save()
-	{
+	public static void Save() {
 		if (!initialized || Platform.testVersionWithoutSaves)
 			return;
 		string s = finishedMissions + "|" + gold + "|" + silver + "|" + fuel + "|" + exp + "|" + repairsDone + "|" +
@@ -405,8 +320,7 @@ public static class Player
 		ObscuredPrefs.Save();
 	}
 
-	static void Load(int n)
-	{
+	static void Load(int n) {
 		nation = n;
 		LoadCommon();
 		string s = Platform.testVersionWithoutSaves ? string.Empty : ObscuredPrefs.GetString(ValuesKey(n), string.Empty);
@@ -447,8 +361,7 @@ public static class Player
 	/// Starts with one workshop, hangar, barracks and fuel tank, and the nation's start planes with
 	/// a new pilot on every seat; the fighter is set to fly.
 	/// </summary>
-	static void NewProfile()
-	{
+	static void NewProfile() {
 		finishedMissions = 0;
 		gold = 20;
 		silver = 300;
@@ -485,16 +398,14 @@ public static class Player
 		Premium.ResetValues();
 	}
 
-	static string IntsString(int[] a)
-	{
+	static string IntsString(int[] a) {
 		string s = a.Length + "|";
 		foreach (int v in a)
 			s += v + "|";
 		return s;
 	}
 
-	static int[] ReadInts(string[] p, ref int i)
-	{
+	static int[] ReadInts(string[] p, ref int i) {
 		int[] a = new int[int.Parse(p[i++])];
 		for (int k = 0; k < a.Length; k++)
 			a[k] = int.Parse(p[i++]);
@@ -504,34 +415,27 @@ public static class Player
 	/// <summary>
 	/// Writes prefix + 0, 1, ... and removes what an earlier, longer list left after them.
 	/// </summary>
-	static void SetList(string prefix, List<string> list)
-	{
+	static void SetList(string prefix, List<string> list) {
 		for (int i = 0; i < list.Count; i++)
 			ObscuredPrefs.SetString(prefix + i, list[i]);
 		DeleteList(prefix, list.Count);
 	}
 
-	static List<string> GetList(string prefix)
-	{
+	static List<string> GetList(string prefix) {
 		List<string> list = new List<string>();
 		while (ObscuredPrefs.HasKey(prefix + list.Count))
 			list.Add(ObscuredPrefs.GetString(prefix + list.Count));
 		return list;
 	}
 
-	static void DeleteList(string prefix, int from)
-	{
+	static void DeleteList(string prefix, int from) {
 		for (int i = from; ObscuredPrefs.HasKey(prefix + i); i++)
 			ObscuredPrefs.DeleteKey(prefix + i);
 	}
 
-	static int SavedFinishedMissions(string values)
-	{
-		return values.Length == 0 ? 0 : int.Parse(values.Split('|')[0]);
-	}
+	static int SavedFinishedMissions(string values) { return values.Length == 0 ? 0 : int.Parse(values.Split('|')[0]); }
 
-	static void LoadCommon()
-	{
+	static void LoadCommon() {
 		if (commonLoaded)
 			return;
 		commonLoaded = true;
@@ -544,8 +448,7 @@ public static class Player
 		Premium.LoadFromCommonString(ObscuredPrefs.GetString(premiumCommonKey, string.Empty));
 	}
 
-	static void SaveCommon()
-	{
+	static void SaveCommon() {
 		if (Platform.testVersionWithoutSaves)
 			return;
 		ObscuredPrefs.SetString(commonKey, saveCloudUserId + "|" + string.Join("|", inAppPurchases));
@@ -555,8 +458,7 @@ public static class Player
 	/// <summary>
 	/// Removes the nation's profile; choosing the nation again starts a new one.
 	/// </summary>
-	public static void DeleteSave()
-	{
+	public static void DeleteSave() {
 		DeleteNation(nation);
 		initialized = false;
 		ObscuredPrefs.Save();
@@ -566,8 +468,7 @@ public static class Player
 	/// Removes every nation's profile, and with deleteCommon also what the nations share (save user
 	/// id, in-app purchases, premium mode).
 	/// </summary>
-	public static void DeleteAllSaves(bool deleteCommon)
-	{
+	public static void DeleteAllSaves(bool deleteCommon) {
 		for (int n = 0; n < nationIDs.Length; n++)
 			DeleteNation(n);
 		if (deleteCommon) {
@@ -579,8 +480,7 @@ public static class Player
 		ObscuredPrefs.Save();
 	}
 
-	static void DeleteNation(int n)
-	{
+	static void DeleteNation(int n) {
 		ObscuredPrefs.DeleteKey(ValuesKey(n));
 		ObscuredPrefs.DeleteKey(PremiumKey(n));
 		DeleteList(PlaneKey(n), 0);
@@ -593,8 +493,7 @@ public static class Player
 	/// The id made with the first profile on this device; it goes with the profile into the cloud
 	/// and back.
 	/// </summary>
-	public static uint GetSaveCloudUserId()
-	{
+	public static uint GetSaveCloudUserId() {
 		LoadCommon();
 		return saveCloudUserId;
 	}
@@ -602,8 +501,7 @@ public static class Player
 	/// <summary>
 	/// The whole profile, all nations and what they share, as "key=value" lines of the saved keys.
 	/// </summary>
-	public static string ExportCloudSave()
-	{
+	public static string ExportCloudSave() {
 		Save();
 		LoadCommon();
 		SaveCommon();
@@ -626,8 +524,7 @@ public static class Player
 	/// <summary>
 	/// Replaces the whole profile with an exported one; the nation in use is read from it again.
 	/// </summary>
-	public static void ImportCloudSave(string save)
-	{
+	public static void ImportCloudSave(string save) {
 		bool wasInitialized = initialized;
 		DeleteAllSaves(true);
 		foreach (string line in save.Split('\n')) {
@@ -643,13 +540,11 @@ public static class Player
 	/// <summary>
 	/// A new cloud account starts without the nations' progress; what the nations share stays.
 	/// </summary>
-	public static void DeleteSaveOnRegisterNewCloudAccount()
-	{
+	public static void DeleteSaveOnRegisterNewCloudAccount() {
 		DeleteAllSaves(false);
 	}
 
-	public static string GetSavePreviewLabels()
-	{
+	public static string GetSavePreviewLabels() {
 		string s = string.Empty;
 		for (int n = 0; n < nationIDs.Length; n++)
 			s += (n > 0 ? "\n" : string.Empty) + Trl.Get("tNationName_" + n);
@@ -659,8 +554,7 @@ public static class Player
 	/// <summary>
 	/// The finished missions of each nation in an exported save, a line each as the labels.
 	/// </summary>
-	public static string GetSavePreview(string save)
-	{
+	public static string GetSavePreview(string save) {
 		int[] m = FinishedMissionsInSave(save);
 		string s = string.Empty;
 		for (int n = 0; n < m.Length; n++)
@@ -672,8 +566,7 @@ public static class Player
 	/// save1 is fully compatible when it has at least save2's missions in every nation, so taking
 	/// it loses no progress.
 	/// </summary>
-	public static CloudSave_GameInterface.CompareSaveResult CompareSave(string save1, string save2)
-	{
+	public static CloudSave_GameInterface.CompareSaveResult CompareSave(string save1, string save2) {
 		int[] m1 = FinishedMissionsInSave(save1);
 		int[] m2 = FinishedMissionsInSave(save2);
 		for (int n = 0; n < m1.Length; n++)
@@ -682,8 +575,7 @@ public static class Player
 		return CloudSave_GameInterface.CompareSaveResult.SavesAreFullyCompatible;
 	}
 
-	static int[] FinishedMissionsInSave(string save)
-	{
+	static int[] FinishedMissionsInSave(string save) {
 		int[] m = new int[nationIDs.Length];
 		foreach (string line in save.Split('\n'))
 			for (int n = 0; n < m.Length; n++)

@@ -7,8 +7,7 @@ using UnityEngine;
 /// holds "key=text" lines, with \n for a line break. A key missing in the language is taken from
 /// defaultLang, and a key missing there too is shown as it is.
 /// </summary>
-public static class Trl
-{
+public static class Trl {
 	public static string defaultLang = "en";
 	static string systemLanguageKey = "SystemLanguage";
 
@@ -20,8 +19,7 @@ public static class Trl
 	/// The language is the one the player chose, else the system's, else defaultLang, whichever
 	/// has data first.
 	/// </summary>
-	static void Load()
-	{
+	static void Load() {
 		if (texts != null)
 			return;
 		string lan = PlayerPrefs.GetString(GameConfig.languagePlayerProfileKey, string.Empty);
@@ -32,15 +30,13 @@ public static class Trl
 		Use(lan);
 	}
 
-	static void Use(string lan)
-	{
+	static void Use(string lan) {
 		defaultTexts = Read(GameConfig.GetLanguageData(defaultLang));
 		language = lan;
 		texts = lan == defaultLang ? defaultTexts : Read(GameConfig.GetLanguageData(lan));
 	}
 
-	static Dictionary<string, string> Read(string data)
-	{
+	static Dictionary<string, string> Read(string data) {
 		Dictionary<string, string> d = new Dictionary<string, string>();
 		foreach (string l in data.Replace("\r\n", "\n").Split('\n')) {
 			string line = l.Trim();
@@ -52,8 +48,7 @@ public static class Trl
 		return d;
 	}
 
-	public static string Get(string key)
-	{
+	public static string Get(string key) {
 		Load();
 		string t;
 		if (texts.TryGetValue(key, out t) || defaultTexts.TryGetValue(key, out t))
@@ -61,13 +56,11 @@ public static class Trl
 		return key;
 	}
 
-	public static string GetFormat(string key, params object[] args)
-	{
+	public static string GetFormat(string key, params object[] args) {
 		return string.Format(Get(key), args);
 	}
 
-	public static bool Has(string key)
-	{
+	public static bool Has(string key) {
 		Load();
 		return texts.ContainsKey(key) || defaultTexts.ContainsKey(key);
 	}
@@ -75,14 +68,12 @@ public static class Trl
 	/// <summary>
 	/// True only when the current language itself has the text.
 	/// </summary>
-	public static bool HasTranslated(string key)
-	{
+	public static bool HasTranslated(string key) {
 		Load();
 		return texts.ContainsKey(key);
 	}
 
-	public static void SetLanguage(string lan)
-	{
+	public static void SetLanguage(string lan) {
 		PlayerPrefs.SetString(GameConfig.languagePlayerProfileKey, lan);
 		texts = null;
 		Load();
@@ -91,26 +82,22 @@ public static class Trl
 	/// <summary>
 	/// Takes a language whose file GameConfig has just stored, reading it again.
 	/// </summary>
-	public static void SetDownloadedLanguage(string lan, bool setLanguageInPrefs)
-	{
+	public static void SetDownloadedLanguage(string lan, bool setLanguageInPrefs) {
 		if (setLanguageInPrefs)
 			PlayerPrefs.SetString(GameConfig.languagePlayerProfileKey, lan);
 		Use(lan);
 	}
 
-	public static string GetCurrentLanguageCode()
-	{
+	public static string GetCurrentLanguageCode() {
 		Load();
 		return language;
 	}
 
-	public static string GetLanguage()
-	{
+	public static string GetLanguage() {
 		return GetCurrentLanguageCode();
 	}
 
-	public static string GetSystemLanguageID()
-	{
+	public static string GetSystemLanguageID() {
 		return CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
 	}
 
@@ -119,8 +106,7 @@ public static class Trl
 	/// dropped so that the game follows the new system language. It reads no texts, as GameConfig
 	/// calls it while it starts.
 	/// </summary>
-	public static void UpdateChangedSystemLanguageID()
-	{
+	public static void UpdateChangedSystemLanguageID() {
 		string sys = GetSystemLanguageID();
 		if (PlayerPrefs.GetString(systemLanguageKey, sys) != sys) {
 			PlayerPrefs.DeleteKey(GameConfig.languagePlayerProfileKey);
