@@ -129,7 +129,7 @@ public class CloudSave_Game : CloudSave_GameInterface
         if (sndType == CloudSave_GameInterface.SoundType.LoginSound)
         {
             // in this game here is play sound when user successfully logs in
-            MUI_Sound.Play((int)MUI_Sound.Items.MapSelectedNotReady);
+            MUI_Sound.Play(MUI_Sound.eSound.MapSelectedNotReady);
         }
     }
 

@@ -20,6 +20,9 @@ namespace UnityEngine
         }
 
         public static void Quit() { Engine.RequestQuit(); }
+
+        /// No browser here: the address is written to the log.
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public struct Resolution

@@ -32,6 +32,12 @@ namespace UnityEngine
         /// Forgets every object, routine and setting held in memory, as a new run of the program.
         public static void Reset()
         {
+            // The last run's objects are gone: they compare equal to null from now on.
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             routines.Clear();
             invocations.Clear();
