@@ -21,6 +21,9 @@ namespace UnityEngine
 
         public static void Quit() { Engine.RequestQuit(); }
 
+        /// No browser here: the address is written to the log.
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+
         /// The platform the game runs on: this machine's desktop player.
         public static RuntimePlatform platform
         {
