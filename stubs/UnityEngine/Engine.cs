@@ -32,6 +32,12 @@ namespace UnityEngine
         /// Forgets every object, routine and setting held in memory, as a new run of the program.
         public static void Reset()
         {
+            // The old run's objects are gone: references the game still holds to them read as null.
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             routines.Clear();
             invocations.Clear();

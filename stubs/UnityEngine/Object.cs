@@ -125,7 +125,10 @@ namespace UnityEngine
                 foreach (Component c in go.components)
                     if (type.IsInstanceOfType(c) && (c is not Behaviour b || b.enabled)) list.Add(c);
             }
-            return list.ToArray();
+            // Typed as the type asked for, so the caller may cast it to that array type, as the engine allows.
+            Array typed = Array.CreateInstance(type, list.Count);
+            Array.Copy(list.ToArray(), typed, list.Count);
+            return (Object[])typed;
         }
     }
 

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Clouds on the horizon: copies of prefab on a ring round the map, facing its centre.
+/// </summary>
+public class DistantClouds : MonoBehaviour
+{
+	public GameObject prefab;
+	public float distance = 8000;
+	public float height = 300;
+	private static DistantClouds instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
+	public static void Create(int num)
+	{
+		if (instance == null || instance.prefab == null) return;
+		for (int i = 0; i < num; i++)
+		{
+			float angle = (360f * i / num + Random.Range(0f, 360f / num)) * Mathf.Deg2Rad;
+			Vector3 pos = new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * instance.distance;
+			pos.y = instance.height;
+			GameObject c = Instantiate(instance.prefab, pos, Quaternion.LookRotation(-new Vector3(pos.x, 0, pos.z)));
+			c.transform.parent = instance.transform;
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// A button of the hangar's upgrades list; its bar shows the selected plane's level of the upgrade,
+/// 0.2 of alpha a level as in UpgradeBuyWindow.
+/// </summary>
+public class UpgradeButton : MonoBehaviour
+{
+	public eUpgrade upgrade;
+	public Renderer progress;
+
+	public void UpdatePlane()
+	{
+		if (PlayerPlanes.playerPlane == null) return;
+		Color c = progress.material.GetColor("_Color");
+		c.a = PlayerPlanes.playerPlane.GetUpgrade((int)upgrade) * 0.2f;
+		progress.material.SetColor("_Color", c);
+	}
+}
