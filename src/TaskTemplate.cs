@@ -41,7 +41,7 @@ public class TaskTemplate : MonoBehaviour
 	public static string GetTaskGeneral(eTask type, eqType eType)
 	{
 		string side = (type == eTask.destroyEnemy || type == eTask.ignoreEnemy) ? "Attack" : "Defend";
-		if (eType < eqType._____BALOONS__) return side + "Air";
+		if (eType < eqType._____VEHICLES__) return side + "Air";
 		if (eType < eqType._____SHIPS__) return side + "Ground";
 		if (eType < eqType._____STRUCTURES__) return side + "Naval";
 		return side + "Town";
