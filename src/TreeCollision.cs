@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class TreeCollision
 {
-	public static float radius = 6f;
-	public static float height = 20f;
+	const float radius = 6f;
+	const float height = 20f;
 
 	public static bool Check(Vector3 pos)
 	{
