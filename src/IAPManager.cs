@@ -109,7 +109,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	/// </summary>
 	public static int GetPurchasedCount(string sku)
 	{
-		return ObscuredPrefs.GetInt("IAPPurchased_" + sku, 0);
+		return ObscuredPrefs.GetInt("IAPPurchased_" + sku);
 	}
 
 	public bool GetActiveIAPPromotion()
