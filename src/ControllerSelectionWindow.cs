@@ -697,11 +697,11 @@ public class ControllerSelectionWindow : MonoBehaviour
 	{
 		if (selected != null)
 		{
-			ControllerSelectable csi = selected.GetComponent<ControllerSelectable>();
-			if (csi != null)
+			ControllerSelectable prevCsi = selected.GetComponent<ControllerSelectable>();
+			if (prevCsi != null)
 			{
-				if (csi.customSelection)
-					csi.customSelection.SetActive(false);
+				if (prevCsi.customSelection)
+					prevCsi.customSelection.SetActive(false);
 			}
 
 			// deactivate keyboard input of previously selected input text

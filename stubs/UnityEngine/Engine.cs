@@ -51,6 +51,7 @@ namespace UnityEngine
             Input.Reset();
             Rewired.ReInput.Reset();
             AdinCube.Reset();
+            Purchasing.Store.Reset();
             PlayerPrefs.Reload();
             Resources.Reset();
             Screen.Reset();

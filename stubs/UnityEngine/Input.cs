@@ -70,11 +70,20 @@ namespace UnityEngine
         public static bool GetKey(string name) { return held.Contains(name); }
         public static bool GetKeyDown(string name) { return pressed.Contains(name); }
         public static bool GetKeyUp(string name) { return released.Contains(name); }
+        public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
         public static bool GetMouseButton(int button) { return GetKey("mouse " + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse " + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp("mouse " + button); }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
         public static float GetAxisRaw(string name) { return GetAxis(name); }
         public static string[] GetJoystickNames() { return joysticks.ToArray(); }
+    }
+
+    /// The keys that the game asks for by code; the start names them the same way ("key Escape down").
+    public enum KeyCode
+    {
+        None, Backspace, Return, Escape, Space,
+        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
     }
 }

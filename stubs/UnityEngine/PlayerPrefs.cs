@@ -10,8 +10,8 @@ namespace UnityEngine
     {
         static Dictionary<string, JsonElement> values;
         static bool dirty;
-
-        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+        /// The file that the values in memory were read from, and are written back to.
+        static string file;
 
         static Dictionary<string, JsonElement> Values
         {
@@ -19,9 +19,10 @@ namespace UnityEngine
             {
                 if (values == null)
                 {
-                    values = new Dictionary<string, JsonElement>();
-                    if (File.Exists(FilePath))
-                        values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath));
+                    file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+                    values = File.Exists(file)
+                        ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file))
+                        : new Dictionary<string, JsonElement>();
                 }
                 return values;
             }
@@ -78,7 +79,7 @@ namespace UnityEngine
         internal static void Flush()
         {
             if (!dirty || values == null) return;
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
+            File.WriteAllText(file, JsonSerializer.Serialize(values));
             dirty = false;
         }
 

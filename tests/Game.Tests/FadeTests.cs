@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -9,8 +8,7 @@ public class FadeTests
     [Fact]
     public void ASceneLoadButtonFadesOutLoadsThenTheNewSceneFadesIn()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
-        Engine.Reset();
+        Run.New();
         Engine.SceneBuilder = name => { new GameObject(name + " camera"); return true; };
         SceneManager.LoadScene("menu");
         Engine.Frame(1 / 30f);

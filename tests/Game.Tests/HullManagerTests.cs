@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +13,7 @@ public class HullManagerTests
 		return h;
 	}
 
-	static void Run(float seconds)
+	static void Seconds(float seconds)
 	{
 		for (float t = 0; t < seconds; t += 0.1f) Engine.Frame(0.1f);
 	}
@@ -22,8 +21,7 @@ public class HullManagerTests
 	[Fact]
 	public void AntiAircraftGunTakesTheNearestHullOfTheOtherParty()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-		Engine.Reset();
+		Run.New();
 		GameObject gun = new GameObject("aa");
 		gun.SetActive(false);
 		gun.AddComponent<Hull>().party = eParty.friend;
@@ -41,11 +39,11 @@ public class HullManagerTests
 		MakeHull("neutral", eParty.none, new Vector3(0, 100, 20));
 		Hull near = MakeHull("near", eParty.enemy, new Vector3(0, 100, 200));
 		Hull far = MakeHull("far", eParty.enemy, new Vector3(0, 100, 400));
-		Run(4.5f);
+		Seconds(4.5f);
 		Assert.Same(near, ai.target);
 
 		UnityEngine.Object.Destroy(near.gameObject);
-		Run(2.5f);
+		Seconds(2.5f);
 		Assert.Same(far, ai.target);
 	}
 }

@@ -1,21 +1,15 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
 public class IAPTests
 {
-    static void NewRun()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "iap-" + Guid.NewGuid()));
-        Engine.Reset();
-    }
-
     [Fact]
     public void APremiumPlaneHasItsSkuAndAnUnpaidPurchaseGivesNoPlane()
     {
-        NewRun();
+        Run.New();
+        Player.SetNation(Player.GERMANY);
         GameObject go = new GameObject("Gs__Me262(Clone)");
         go.SetActive(false);
         PlaneBody plane = go.AddComponent<PlaneBody>();
@@ -35,7 +29,7 @@ public class IAPTests
     [Fact]
     public void TheBankWithdrawButtonPaysOutOnlyAPurchaseTheStoreReportsPaid()
     {
-        NewRun();
+        Run.New();
         Premium.AddGoldToBank(Premium.minimumBankValueToPurchaseWithdraw);
         int bank = Premium.GetBankValue();
         int gold = Player.GetGold();

@@ -18,7 +18,7 @@ public class MUI_InputTests
     [Fact]
     public void APressAndReleaseOnAButtonClicksItAndAPressThatMovesDragsTheCamera()
     {
-        Engine.Reset();
+        Run.New();
         var ui = new GameObject("MUI_Camera");
         ui.transform.position = new Vector3(0, 0, -10);
         ui.AddComponent<Camera>().orthographic = true;

@@ -1,21 +1,13 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class MUI_dataTests
 {
-    static void NewRun(string dir)
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        Engine.Reset();
-    }
-
     [Fact]
     public void SettingsChangedInTheMenuAreReadBackInTheNextRun()
     {
-        string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-        NewRun(dir);
+        Run.New();
         var go = new GameObject("lowRes");
         go.SetActive(false);
         var box = go.AddComponent<MUI_Checkbox>();
@@ -36,7 +28,7 @@ public class MUI_dataTests
         slider.SetVal(0.25f);
         MUI_data.Save();
 
-        NewRun(dir);
+        Run.Again();
         var deleted = new GameObject("deleted when lowRes").AddComponent<DeleteWhenCheck>();
         deleted.check = eCheck.lowRes;
         Engine.Frame(1 / 30f);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,8 +7,7 @@ public class MessageBoxTests
     [Fact]
     public void AYesNoBoxWaitsForTheAnswerAndKeepsIt()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
-        Engine.Reset();
+        Run.New();
 
         MessageBox.ShowMechanicYesNo("Sell fuel?");
         Assert.True(MessageBox.IsOpen());

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -30,8 +29,7 @@ public class PlaneColorSetupTests
 	[Fact]
 	public void PaintPickedInTheShopReplacesThePresetAndIsSavedAndReadBackWithThePlane()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-		Engine.Reset();
+		Run.New();
 		PlayerPlane pp = new PlayerPlane { prefabID = "PaintTestPlane", colorID = 20, state = 0, HP = 100 };
 		PlayerPlanes.playerPlane = pp;
 		PlayerPlanes.currentPlane = new GameObject("plane");

@@ -1,25 +1,13 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class PlayerTests
 {
-    static void NewRun(string dir)
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        Engine.Reset();
-    }
-
-    static string FreshDir()
-    {
-        return Path.Combine(Path.GetTempPath(), "PlayerTests_" + Guid.NewGuid().ToString("N"));
-    }
-
     [Fact]
     public void ProfileIsKeptBetweenRunsForEachNation()
     {
-        NewRun(FreshDir());
+        Run.New();
         Player.SetNation(Player.GERMANY);
         Assert.Equal(0, Player.finishedMissions);
         Assert.Equal(2, Player.GetPlanesCount());
@@ -35,7 +23,7 @@ public class PlayerTests
         Player.finishedMissions = 2;
         Player.Save();
 
-        NewRun(Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
+        Run.Again();
         Player.SetNation(Player.GERMANY);
         Assert.Equal(4, Player.finishedMissions);
         Assert.Equal(gold, Player.GetGold());
@@ -48,7 +36,7 @@ public class PlayerTests
     [Fact]
     public void BuildingIsRefusedWithoutTheSilverAndPaidWithIt()
     {
-        NewRun(FreshDir());
+        Run.New();
         Player.SetNation(Player.ENGLAND);
         new GameObject("base").AddComponent<BaseStructures>();
         var go = new GameObject("tag");
@@ -76,7 +64,7 @@ public class PlayerTests
     [Fact]
     public void WholeProfileGoesIntoAnEmptyOneThroughTheCloudSave()
     {
-        NewRun(FreshDir());
+        Run.New();
         CloudSave_Game cloud = new GameObject("cloud").AddComponent<CloudSave_Game>();
         Player.SetNation(Player.RUSSIA);
         Player.finishedMissions = 7;
@@ -87,7 +75,7 @@ public class PlayerTests
         string save = cloud.ExportGameSave();
         uint id = cloud.GetSaveCloudUserId();
 
-        NewRun(FreshDir());
+        Run.New();
         Player.DeleteAllSaves(true);
         Assert.False(Player.HasRemovedAds());
         string empty = cloud.ExportGameSave();

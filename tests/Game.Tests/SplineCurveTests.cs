@@ -15,7 +15,7 @@ public class SplineCurveTests
     [Fact]
     public void RoadSplineRunsFlatThroughItsPointsAndABridgeIsStraight()
     {
-        Engine.Reset();
+        Run.New();
         SplineCurve spline = new GameObject("road").AddComponent<SplineCurve>();
         spline.CalculateSpline(new[] { Point(0, 5, 0), Point(300, 0, 0), Point(300, 0, 300) });
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -28,7 +27,7 @@ public class TaskTests
 			UnityEngine.Object.Destroy(h.gameObject);
 	}
 
-	static void Run(float seconds)
+	static void Seconds(float seconds)
 	{
 		for (float t = 0; t < seconds; t += 0.1f) Engine.Frame(0.1f);
 	}
@@ -36,8 +35,7 @@ public class TaskTests
 	[Fact]
 	public void MissionIsCompletedWhenEveryWaveOfTheTargetsIsDestroyedAndFailsWhenTheProtectedAreLost()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-		Engine.Reset();
+		Run.New();
 		GameObject radio = new GameObject("radio");
 		radio.AddComponent<AudioSource>();
 		radio.AddComponent<Radio>();
@@ -47,27 +45,27 @@ public class TaskTests
 
 		Task destroy = new Task { type = eTask.destroyEnemy, eType = eqType.tank, num = 4, squadron = StartSquadron(eParty.enemy, 2, 2) };
 		Mission.tasks = new[] { destroy };
-		Run(0.5f);
+		Seconds(0.5f);
 		Assert.Equal(4, destroy.GetCount());
 		Assert.Equal(eTaskResult.none, mission.Evaluate());
 
 		DestroyUnits(eParty.enemy);
-		Run(0.5f);
+		Seconds(0.5f);
 		Assert.Equal(2, destroy.GetCount());
 		Assert.Equal(eTaskResult.none, mission.Evaluate());
 
-		Run(1.5f);
+		Seconds(1.5f);
 		DestroyUnits(eParty.enemy);
-		Run(0.5f);
+		Seconds(0.5f);
 		Assert.Equal(0, destroy.GetCount());
 		Assert.Equal(eTaskResult.completed, mission.Evaluate());
 
 		Task protect = new Task { type = eTask.protectFriend, eType = eqType.truck, num = 1, squadron = StartSquadron(eParty.friend, 1, 1) };
 		Mission.tasks = new[] { destroy, protect };
-		Run(0.5f);
+		Seconds(0.5f);
 		Assert.Equal(eTaskResult.completed, mission.Evaluate());
 		DestroyUnits(eParty.friend);
-		Run(0.5f);
+		Seconds(0.5f);
 		Assert.Equal(eTaskResult.failed, mission.Evaluate());
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -17,8 +16,7 @@ public class TrlTests
     [Fact]
     public void TextsComeInTheChosenLanguageAndFallBack()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "TrlTests_" + Guid.NewGuid().ToString("N")));
-        Engine.Reset();
+        Run.New();
         Trl.SetLanguage("en");
         TextMesh intro = Text("t_IntroGER");
         Translate tr = intro.gameObject.AddComponent<Translate>();

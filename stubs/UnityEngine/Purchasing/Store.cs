@@ -57,6 +57,15 @@ namespace UnityEngine.Purchasing
             foreach (string sku in owned.ToArray()) listener.OnPurchased(sku);
         }
 
+        /// A new machine: no account, nothing approved.
+        internal static void Reset()
+        {
+            listener = null;
+            products.Clear();
+            approved.Clear();
+            owned.Clear();
+        }
+
         /// FOR TESTS ONLY: approves the next purchase of this product, as a paying user would. Only
         /// a test calls it; nothing in the game, the start, a setting or the data does.
         public static void ApprovePurchaseForTest(string sku)
