@@ -3,7 +3,6 @@ using UnityEngine.Purchasing;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Buys the SKUs of IAPSku from the store and delivers what the store reports paid, through each
@@ -86,7 +85,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	void Deliver(string sku)
 	{
 		IAPSkuItem item = IAPSku.FindItem(sku);
-		if(item == null || (!item.consumable && GetPurchasedCount(sku) > 0))
+		if(item == null || (!item.consumable && Player.HasInAppPurchase(sku)))
 			return;
 
 		int cnt;
@@ -99,17 +98,8 @@ public class IAPManager : MonoBehaviour, IStoreListener
 		else if(item.purchaseItemCallback != null)
 			item.purchaseItemCallback(item);
 
-		ObscuredPrefs.SetInt("IAPPurchased_" + sku, GetPurchasedCount(sku) + 1);
-		ObscuredPrefs.Save();
+		Player.AddInAppPurchase(sku);
 		Player.Save();
-	}
-
-	/// <summary>
-	/// How many purchases of the SKU were delivered on this device.
-	/// </summary>
-	public static int GetPurchasedCount(string sku)
-	{
-		return ObscuredPrefs.GetInt("IAPPurchased_" + sku);
 	}
 
 	public bool GetActiveIAPPromotion()

@@ -45,7 +45,7 @@ public class IAP_click_Purchase : MonoBehaviour
 
 	bool CanPurchase(IAPSkuItem item)
 	{
-		return item != null && !disablePurchaseConsumable && (item.consumable || IAPManager.GetPurchasedCount(sku) == 0);
+		return item != null && !disablePurchaseConsumable && (item.consumable || !Player.HasInAppPurchase(sku));
 	}
 
 	/// <summary>

@@ -276,10 +276,12 @@ public static class Player {
 		ObscuredPrefs.Save();
 	}
 
-	public static bool HasRemovedAds() {
+	public static bool HasInAppPurchase(string sku) {
 		LoadCommon();
-		return inAppPurchases.Contains(IAPSku.sku_warplanes_remove_ads);
+		return inAppPurchases.Contains(sku);
 	}
+
+	public static bool HasRemovedAds() { return HasInAppPurchase(IAPSku.sku_warplanes_remove_ads); }
 
 	public static bool HaveAnyInAppPurchases() {
 		LoadCommon();

@@ -23,7 +23,7 @@ public class IAPTests
 
         Assert.False(delivered);
         Assert.Null(Player.GetPlayerPlane("Gs__Me262"));
-        Assert.Equal(0, IAPManager.GetPurchasedCount(sku));
+        Assert.False(Player.HaveAnyInAppPurchases());
     }
 
     [Fact]
