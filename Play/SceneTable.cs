@@ -1,5 +1,6 @@
 // The scene table: for each scene that the game loads, the objects that its jobs run through, with
-// their inspector values. No art, no layout.
+// their inspector values. No art, no layout. A scene's scripts wake once all its objects are made,
+// so the values set here are there in their Awake, as a scene's inspector values are.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,8 +29,11 @@ public static partial class SceneTable
 
     static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
+    /// A text, with the renderer that shows it.
     static TextMesh Text(string name, GameObject parent, bool active = true)
     {
-        return Add<TextMesh>(Obj(name, parent, active));
+        GameObject go = Obj(name, parent, active);
+        Add<MeshRenderer>(go);
+        return Add<TextMesh>(go);
     }
 }

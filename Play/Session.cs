@@ -19,7 +19,7 @@ public static class Session
         Ended = false;
         Engine.SceneBuilder = SceneTable.Build;
         Servers.Start();
-        SceneManager.LoadScene("menu");
+        Engine.LoadSceneNow("menu");
         Frames(1);
     }
 

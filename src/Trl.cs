@@ -80,12 +80,15 @@ public static class Trl {
 	}
 
 	/// <summary>
-	/// Takes a language whose file GameConfig has just stored, reading it again.
+	/// Takes a language whose file GameConfig has just stored, reading it again, and shows the texts
+	/// on screen in it.
 	/// </summary>
 	public static void SetDownloadedLanguage(string lan, bool setLanguageInPrefs) {
 		if (setLanguageInPrefs)
 			PlayerPrefs.SetString(GameConfig.languagePlayerProfileKey, lan);
 		Use(lan);
+		foreach (Translate t in Resources.FindObjectsOfTypeAll(typeof(Translate)))
+			t.TranslateText();
 	}
 
 	public static string GetCurrentLanguageCode() {

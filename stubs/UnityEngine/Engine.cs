@@ -143,7 +143,8 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToArray(); }
 
-        static void LoadSceneNow(string name)
+        /// Loads a scene now, in place of the scenes loaded before: the first scene, as the program starts.
+        public static void LoadSceneNow(string name)
         {
             foreach (GameObject go in objects.ToArray())
                 if (!go.destroyed && go.transform.parent == null && !go.dontDestroyOnLoad) DestroyNow(go);

@@ -23,7 +23,16 @@ namespace UnityEngine
             }
         }
 
-        protected virtual Bounds LocalBounds() { return new Bounds(Vector3.zero, Vector3.one); }
+        /// A text is as wide as its longest line, a character size a character, and a line high a line.
+        protected virtual Bounds LocalBounds()
+        {
+            TextMesh text = GetComponent<TextMesh>();
+            if (text == null) return new Bounds(Vector3.zero, Vector3.one);
+            string[] lines = text.text.Split('\n');
+            int width = 0;
+            foreach (string l in lines) width = System.Math.Max(width, l.Length);
+            return new Bounds(Vector3.zero, new Vector3(width * text.characterSize, lines.Length * text.characterSize * text.lineSpacing, 0f));
+        }
 
         internal static Bounds WorldBounds(Transform t, Bounds local)
         {

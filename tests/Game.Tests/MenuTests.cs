@@ -1,0 +1,116 @@
+using System;
+using System.Globalization;
+using System.IO;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+/// The start and the main menu, driven as Play drives them.
+public class MenuTests
+{
+    static void Start(string serverDir = null)
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_DIR", serverDir);
+        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+        Session.Start();
+        Session.Frames(5);
+    }
+
+    static void Click(string button)
+    {
+        Assert.True(Session.Send(button, "Click", null), button + " is not on the screen");
+        Session.Frames(2);
+    }
+
+    [Fact]
+    public void TheMenuShowsTheBundledVersion()
+    {
+        Run.New();
+        Start();
+        Assert.Contains("Version: Version 1.0.0.0", Session.Texts());
+        Assert.Contains("PlayLabel: Play", Session.Texts());
+    }
+
+    [Fact]
+    public void ANewerConfigFromTheServerIsKeptAndItsNewLanguageIsOfferedAndApplied()
+    {
+        string server = Directory.CreateTempSubdirectory("game-server-").FullName;
+        File.WriteAllText(Path.Combine(server, "GameConfig.txt"),
+            "GameID = Warplanes\nConfigVersion = 1.0.0.1\nApplicationVersion = 1.0.0.0\n" +
+            "loc = locen.txt 1.0.0.0 English Switch to English?\nloc = locfr.txt 1.0.0.0 Francais Passer au francais ?\n");
+        File.WriteAllText(Path.Combine(server, "locfr.txt"), "tPlay=Jouer\n");
+        Run.New();
+        Start(server);
+        Click("Languages");
+        Assert.DoesNotContain("Label: Francais", Session.Texts());
+
+        Run.Again();
+        Start(server);
+        Click("Languages");
+        Assert.Contains("Label: Francais", Session.Texts());
+        Click("fr");
+        Click("LangBack");
+        Assert.Contains("PlayLabel: Jouer", Session.Texts());
+
+        Run.Again();
+        Start();
+        Assert.Contains("PlayLabel: Jouer", Session.Texts());
+    }
+
+    [Fact]
+    public void ALanguageChosenChangesTheTextsAndIsKeptInANewRun()
+    {
+        Run.New();
+        Start();
+        Click("Languages");
+        Click("de");
+        Click("LangBack");
+        Assert.Contains("PlayLabel: Spielen", Session.Texts());
+
+        Run.Again();
+        Start();
+        Assert.Contains("PlayLabel: Spielen", Session.Texts());
+    }
+
+    [Fact]
+    public void DeletingTheSaveTakesBothStepsAndLeavesAnEmptyProfile()
+    {
+        Run.New();
+        Player.SetNation(Player.USA);
+        Player.finishedMissions = 3;
+        Player.Save();
+        Start();
+
+        Click("DeleteSave");
+        Click("MenuMessageNo");
+        Click("DeleteSave");
+        Click("MenuMessageYes");
+        Session.Frames(35);
+        Assert.Contains("MenuMessageText: Are you sure? This cannot be undone.", Session.Texts());
+        Assert.Equal(3, Player.GetFinishedMessionsInAllNations());
+        Click("MenuMessageYes");
+        Assert.Contains("PlayLabel: Play", Session.Texts());
+
+        Run.Again();
+        Assert.Equal(0, Player.GetFinishedMessionsInAllNations());
+    }
+
+    [Fact]
+    public void VersionNumbersAndTheStoredConfigOnlyWhenStrictlyNewer()
+    {
+        Assert.Equal(1020304, GameConfig.GetVersionNumber("1.2.3.4"));
+        Assert.Equal(1200, GameConfig.GetVersionNumberShort("1.2"));
+        Assert.True(GameConfig.GetVersionNumber("1.0.0.10") > GameConfig.GetVersionNumber("1.0.0.9"));
+
+        Run.New();
+        ObscuredPrefs.SetString(GameConfig.configFile, "ConfigVersion = 1.0.0.0\nTShirtLink = http://shop.example/t\n");
+        Run.Again();
+        Assert.False(GameConfig.HaveConfigValue("TShirtLink"));
+        Assert.False(ObscuredPrefs.HasKey(GameConfig.configFile));
+
+        ObscuredPrefs.SetString(GameConfig.configFile, "ConfigVersion = 1.0.1.0 // newer\nTShirtLink = http://shop.example/t\n");
+        Run.Again();
+        Assert.Equal("http://shop.example/t", GameConfig.GetConfigValue("TShirtLink"));
+        Assert.Equal("1.0.0.0", GameConfig.GetApplicationVersion());
+    }
+}
