@@ -74,6 +74,10 @@ public static partial class SceneTable
         menu.messageBoxText = Text("MenuMessageText", menu.messageBoxWindow);
         Button("MenuMessageYes", menu.messageBoxWindow, root, "OnMessageBoxYes", "tYes");
         Button("MenuMessageNo", menu.messageBoxWindow, root, "OnMessageBoxNo", "tNo");
+
+        MenuSettings(root, menu);
+        MenuCloud(root, menu);
+        MenuSelection(root, menu);
     }
 
     /// A menu button: its click hides one screen and shows another, where it names them, then calls
