@@ -75,7 +75,11 @@ public static class Session
                 return new string[0];
             case "axis":
                 if (w.Length < 3) break;
-                Input.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture));
+                Input.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), float.Parse(w[w.Length - 1], CultureInfo.InvariantCulture));
+                return new string[0];
+            case "joystick":
+                if (w.Length < 2) break;
+                Input.PlugJoystick(string.Join(" ", w.Skip(1)));
                 return new string[0];
             case "scene":
                 if (w.Length < 2) break;

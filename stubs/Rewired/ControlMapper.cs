@@ -9,7 +9,8 @@ namespace Rewired.UI.ControlMapper
 {
     public class ControlMapper : MonoBehaviour
     {
-        public LanguageData language;
+        /// The library's own texts, until the game sets a translated copy.
+        public LanguageData language = ScriptableObject.CreateInstance<LanguageData>();
         public bool showKeyboard = true;
         public bool showMouse = true;
 

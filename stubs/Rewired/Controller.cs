@@ -37,8 +37,8 @@ namespace Rewired
 
         internal Joystick(string name) : base(ControllerType.Joystick, name) { }
 
-        /// The engine names no hardware, so a joystick is of no known type.
-        public Guid hardwareTypeGuid { get { return Guid.Empty; } }
+        /// The hardware type that the setup knows the joystick's name by; Guid.Empty for another name.
+        public Guid hardwareTypeGuid { get { return DefaultMaps.HardwareType(name); } }
         public bool supportsVibration { get { return true; } }
         public int vibrationMotorCount { get { return levels.Length; } }
 
@@ -62,6 +62,9 @@ namespace Rewired
 
         public Controller controller { get; }
         public ControllerType controllerType { get { return controller.type; } }
+
+        /// The elements in the order of their ids, before the element maps name them.
+        internal void Elements(params string[] inputs) { elements.AddRange(inputs); }
 
         /// A key or button of the engine's Input driving actions; an action named "-X" is driven to
         /// the negative side of axis X.

@@ -4,6 +4,9 @@
 // engine's Input names. The joystick reads "joystick axis 0".."joystick axis 4" (0/1 left stick,
 // right/up positive; 2/3 right stick; 4 right trigger) and "joystick button 0".."joystick button 13"
 // (0 A, 1 B, 2 X, 3 Y, 4/5 bumpers, 6 back, 7 start, 8/9 stick presses, 10-13 pad up, down, left, right).
+// The gamepads that it knows by the name the engine gives them have a hardware type and number these
+// elements as that hardware does; a joystick of another name is of no known type.
+using System;
 using System.Collections.Generic;
 
 namespace Rewired.Data.Mapping
@@ -29,6 +32,28 @@ namespace Rewired.Data.Mapping
             new[] { "UI_BaseCamera_AxisX", "Right", "Left" },
             new[] { "UI_BaseCamera_AxisY", "Up", "Down" },
         };
+
+        /// The gamepads known by the engine's name for them, with their hardware type.
+        static readonly Dictionary<string, Guid> gamepads = new Dictionary<string, Guid>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["Controller (Xbox One For Windows)"] = new Guid("19002688-7406-4f4a-8340-8d25335406c8"),
+            ["Controller (XBOX 360 For Windows)"] = new Guid("d74a350e-fe8b-4e9e-bbcd-efff16d34115"),
+        };
+
+        /// A joystick's elements in the order of their element ids (4, the left trigger, is read by no map).
+        static readonly string[] joystickElements =
+        {
+            "joystick axis 0", "joystick axis 1", "joystick axis 2", "joystick axis 3", "", "joystick axis 4",
+            "joystick button 0", "joystick button 1", "joystick button 2", "joystick button 3", "joystick button 4",
+            "joystick button 5", "joystick button 6", "joystick button 7", "joystick button 8", "joystick button 9",
+            "joystick button 10", "joystick button 13", "joystick button 11", "joystick button 12",
+        };
+
+        /// The hardware type of a joystick of that name; Guid.Empty for one the setup doesn't know.
+        internal static Guid HardwareType(string joystickName)
+        {
+            return gamepads.TryGetValue(joystickName, out Guid type) ? type : Guid.Empty;
+        }
 
         internal static List<InputAction> Actions()
         {
@@ -81,6 +106,7 @@ namespace Rewired.Data.Mapping
                 m.Button("mouse 1", "Aim");
                 break;
             case ControllerType.Joystick:
+                m.Elements(joystickElements);
                 m.Axis("joystick axis 0", "FlyHorizontal", "UI_Selection_AxisX");
                 m.Axis("joystick axis 1", "FlyVertical", "UI_Selection_AxisY");
                 m.Axis("joystick axis 2", "UI_BaseCamera_AxisX");

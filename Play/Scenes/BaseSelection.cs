@@ -1,0 +1,31 @@
+// The base's controller selection: the previous and next buttons, which move through the menu buttons
+// on the prev and next actions, the settings button on the fourth context action (start), and the
+// buttons of the selection windows made selectable.
+using UnityEngine;
+
+public static partial class SceneTable
+{
+    static partial void BaseSelection(GameObject root, BaseMenu menu)
+    {
+        menu.controllerButtonPrevWnd.action = ControllerInput.eAction.UI_Action_Prev;
+        menu.controllerButtonNextWnd.action = ControllerInput.eAction.UI_Action_Next;
+        menu.controllerButtonSettings.action = ControllerInput.eAction.UI_Action_Context4;
+        Call(menu.controllerButtonPrevWnd.gameObject, menu.gameObject, "OnMenuButtonSelectionPrev");
+        Call(menu.controllerButtonNextWnd.gameObject, menu.gameObject, "OnMenuButtonSelectionNext");
+
+        foreach (ControllerSelectionWindow window in new[] { menu.controllerWindowMenuButtons, menu.controllerWindowInterior, menu.controllerWindowHangar })
+            foreach (MonoBehaviour click in window.GetComponentsInChildren<MonoBehaviour>(true))
+                if ((click is MUI_click_CallFunction_String || click is MUI_click_ShowHideObjects || click is ShowMessageBox)
+                    && click.GetComponent<ControllerSelectable>() == null && click.GetComponent<MUI_click_Effect>() == null)
+                    Add<ControllerSelectable>(click.gameObject);
+    }
+
+    /// A click that calls the target's handler, unless the button has one already.
+    static void Call(GameObject button, GameObject target, string handler)
+    {
+        if (button.GetComponent<MUI_click_CallFunction_String>() != null) return;
+        var click = Add<MUI_click_CallFunction_String>(button);
+        click.target = target;
+        click.functionName = handler;
+    }
+}

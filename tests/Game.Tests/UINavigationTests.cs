@@ -1,0 +1,52 @@
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+/// Moving through the menu with the UI actions, as typed at the start, and the controls setup screen.
+public class UINavigationTests
+{
+    static void Type(params string[] lines)
+    {
+        foreach (string line in lines) Session.Execute(line);
+    }
+
+    /// The button that the selection frame is around; null where none is shown.
+    internal static string Selected()
+    {
+        return GameObject.Find("Selection(Clone)")?.transform.parent.name;
+    }
+
+    internal static void Start()
+    {
+        Run.New();
+        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+        Session.Start();
+        Session.Frames(5);
+    }
+
+    [Fact]
+    public void ATypedUIActionMovesTheSelectionToTheNextButtonAndASubmitClicksIt()
+    {
+        Start();
+        Type("joystick Controller (Xbox One For Windows)", "frames 2");
+        Assert.Equal("Play", Selected());
+
+        Type("key down down", "frames 1", "key down up", "frames 1");
+        Assert.Equal("Languages", Selected());
+
+        Type("key return down", "frames 2");
+        Assert.Contains("Label: Deutsch", Session.Texts());
+    }
+
+    [Fact]
+    public void TheControlsSetupCallsItsOpenerBackOnceForEachTimeItCloses()
+    {
+        Start();
+        int closed = 0;
+        Assert.True(ControllerInput.OpenControlsSetup(() => closed++));
+        Session.Frames(2);
+        Assert.True(ControllerInput.OpenControlsSetup(() => closed++));
+        Session.Frames(2);
+        Assert.Equal(2, closed);
+    }
+}
