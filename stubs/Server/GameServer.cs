@@ -1,6 +1,7 @@
 // Stand-in for the game's servers, on 127.0.0.1: the config server (GameConfig.serverUrl), which
 // serves the config and localization files from a folder, and the cloud save server
-// (CloudSave_Config.URLtoServer), which answers the actions that ServerWWW posts.
+// (CloudSave_Config.URLtoServer, at CloudSaveUrl), which answers the actions that ServerWWW posts
+// and keeps what each user set, by the form's Mail field that names the user.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +34,21 @@ namespace Server
         }
 
         public string Url { get; }
+
+        /// The cloud save server's address.
+        public string CloudSaveUrl { get { return Url + "/cloudsave"; } }
+
+        readonly Dictionary<(string, string), string> held = new Dictionary<(string, string), string>();
+        int posts;
+
+        /// The requests posted to the cloud save server so far.
+        public int Posts { get { return posts; } }
+
+        /// What a user (the Mail field as posted) last set of a field, e.g. "Newsletter"; null if nothing.
+        public string Held(string mail, string field)
+        {
+            lock (held) return held.TryGetValue((mail, field), out string v) ? v : null;
+        }
 
         void Serve()
         {
@@ -67,7 +83,26 @@ namespace Server
                 else Reply(c, 404, "Not Found");
                 return;
             }
-            Reply(c, 404, "Not Found");
+            if (c.Request.Url.AbsolutePath != "/cloudsave")
+            {
+                Reply(c, 404, "Not Found");
+                return;
+            }
+            Interlocked.Increment(ref posts);
+            var form = new Dictionary<string, string>();
+            foreach (string pair in new StreamReader(c.Request.InputStream).ReadToEnd().Split('&', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] kv = pair.Split('=', 2);
+                form[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "";
+            }
+            form.TryGetValue("Action", out string action);
+            if (action == "SetNewsletter" && form.TryGetValue("Mail", out string mail) && form.TryGetValue("Newsletter", out string agree))
+            {
+                lock (held) held[(mail, "Newsletter")] = agree;
+                Reply(c, 200, "<RESULT>OK</RESULT>");
+                return;
+            }
+            Reply(c, 400, "error: no action " + action);
         }
 
         static void Reply(HttpListenerContext c, int status, string body)

@@ -121,13 +121,7 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            float now = Time.time;
-            foreach (var p in pendingDestroy.ToArray())
-            {
-                if (p.time > now) continue;
-                pendingDestroy.Remove(p);
-                DestroyNow(p.obj);
-            }
+            DestroyDue();
             if (pendingScene != null)
             {
                 string scene = pendingScene;
@@ -135,6 +129,17 @@ namespace UnityEngine
                 LoadSceneNow(scene);
             }
             PlayerPrefs.Flush();
+        }
+
+        static void DestroyDue()
+        {
+            float now = Time.time;
+            foreach (var p in pendingDestroy.ToArray())
+            {
+                if (p.time > now) continue;
+                pendingDestroy.Remove(p);
+                DestroyNow(p.obj);
+            }
         }
 
         // ---- scenes ----
@@ -152,6 +157,9 @@ namespace UnityEngine
             SceneManager.activeSceneName = name;
             Time.levelLoadTime = Time.time;
             BuildScene(name);
+            // What the scene's scripts destroy as they wake (a second copy of a kept object) is gone
+            // before any of them starts, as in the engine.
+            DestroyDue();
         }
 
         /// Makes the scene's objects through the scene table; their scripts wake once all are made, as a scene's do.

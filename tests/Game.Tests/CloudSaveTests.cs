@@ -1,0 +1,104 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// The cloud save's game side, in the menu and the cloud save scene, driven as Play drives them; the
+/// calls that the cloud save's own screens would make go to CloudSave_GameInterface.instance.
+public class CloudSaveTests
+{
+    static void Start()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
+        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+        Session.Start();
+        Session.Frames(5);
+    }
+
+    static void Click(string button, int frames = 2)
+    {
+        Assert.True(Session.Send(button, "Click", null), button + " is not on the screen");
+        Session.Frames(frames);
+    }
+
+    static string Planes() { return string.Join("\n", Player.GetPlanesArray().Select(p => p.GetSaveString())); }
+
+    [Fact]
+    public void AProfileExportedAndImportedOnANewMachineHasTheSameNationGoldAndPlanes()
+    {
+        Run.New();
+        Player.SetNation(Player.GERMANY);
+        Player.finishedMissions = 2;
+        Player.AddGold(50);
+        Player.GetPlayerPlane(1).AddUpgrade((int)eUpgrade.armor);
+        string planes = Planes();
+        Player.Save();
+        Start();
+        Click("Cloud", 15);
+        Assert.Equal(CloudSave_Config.cloudSaveSceneName, SceneManager.GetActiveScene().name);
+        string save = CloudSave_GameInterface.instance.ExportGameSave();
+        Assert.Equal("0\n0\n0\n2\n0", CloudSave_GameInterface.instance.GetSavePreview(save));
+        Click("CloudBack");
+        Assert.Equal("menu", SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.Exceptions);
+
+        Run.New();
+        Start();
+        Click("Cloud", 15);
+        CloudSave_GameInterface.instance.ImportGameSave(save);
+        Click("CloudBack");
+
+        Run.Again();
+        Assert.Equal(2, Player.GetFinishedMessionsInAllNations());
+        Player.SetNation(Player.GERMANY);
+        Assert.Equal(2, Player.finishedMissions);
+        Assert.Equal(70, Player.GetGold());
+        Assert.Equal(planes, Planes());
+    }
+
+    [Fact]
+    public void TheConflictMessageShowsOnlyInTheMenuAndItsButtonOpensTheCloudSaveScene()
+    {
+        Run.New();
+        Start();
+        Assert.Equal("Cloud_Status_Text", CloudSave_GameInterface.instance.GetCloudStatusLineObject().name);
+        Assert.True(CloudSave_GameInterface.instance.ShowCloudSavesConflictMessageBox());
+        Session.Frames(1);
+        Assert.Contains("CloudConflictText: The save in the cloud differs from the save on this device.", Session.Texts());
+
+        Click("CloudConflictCloud", 15);
+        Assert.Equal(CloudSave_Config.cloudSaveSceneName, SceneManager.GetActiveScene().name);
+        Assert.Null(CloudSave_GameInterface.instance.GetCloudStatusLineObject());
+        Assert.False(CloudSave_GameInterface.instance.ShowCloudSavesConflictMessageBox());
+    }
+
+    [Fact]
+    public void SavesCompareByEachNationsProgressAndANewAccountKeepsOnlyWhatTheNationsShare()
+    {
+        Run.New();
+        CloudSave_Game cloud = new GameObject("cloud").AddComponent<CloudSave_Game>();
+        Player.SetNation(Player.USA);
+        Player.finishedMissions = 3;
+        Player.SetNation(Player.JAPAN);
+        Player.finishedMissions = 1;
+        string a = cloud.ExportGameSave();
+        Player.finishedMissions = 2;
+        Player.SetNation(Player.USA);
+        Player.finishedMissions = 1;
+        string b = cloud.ExportGameSave();
+
+        Assert.Equal(CloudSave_GameInterface.CompareSaveResult.SavesAreSame, cloud.CompareSave(a, " " + a + "\n"));
+        Assert.Equal(CloudSave_GameInterface.CompareSaveResult.SavesAreNotFullyCompatible, cloud.CompareSave("", a));
+        Assert.Equal(CloudSave_GameInterface.CompareSaveResult.SavesAreFullyCompatible, cloud.CompareSave(a, ""));
+        Assert.Equal(CloudSave_GameInterface.CompareSaveResult.SavesAreNotFullyCompatible, cloud.CompareSave(a, b));
+        Assert.Equal(CloudSave_GameInterface.CompareSaveResult.SavesAreNotFullyCompatible, cloud.CompareSave(b, a));
+
+        Player.AddInAppPurchase(IAPSku.sku_warplanes_remove_ads);
+        cloud.DeleteLocalSaveOnRegister();
+        Run.Again();
+        Assert.Equal(0, Player.GetFinishedMessionsInAllNations());
+        Assert.True(Player.HasRemovedAds());
+    }
+}
