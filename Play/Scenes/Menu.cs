@@ -7,6 +7,9 @@ public static partial class SceneTable
     static SceneTable()
     {
         scenes["menu"] = Menu;
+        scenes["ChooseNation"] = ChooseNation;
+        scenes["Intro"] = Intro;
+        scenes["BaseLoader"] = BaseLoaderScene;
     }
 
     static void Menu()

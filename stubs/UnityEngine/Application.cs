@@ -71,7 +71,14 @@ namespace UnityEngine
             fullScreen = full;
         }
 
-        internal static void Reset() { SetResolution(1280, 720, false); }
+        static Screen() { Reset(); }
+
+        /// A run starts in the size and mode last saved, as the engine keeps them.
+        internal static void Reset()
+        {
+            SetResolution(PlayerPrefs.GetInt("Screenmanager Resolution Width", 1280), PlayerPrefs.GetInt("Screenmanager Resolution Height", 720),
+                PlayerPrefs.GetInt("Screenmanager Fullscreen mode", 3) != 3);
+        }
     }
 
     public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
@@ -84,11 +91,16 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 2;
+        static int level;
+
+        static QualitySettings() { Reset(); }
 
         public static string[] names { get; } = { "Low", "Medium", "High" };
         public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
+
+        /// A run starts at the level last saved, as the engine keeps it.
+        internal static void Reset() { SetQualityLevel(PlayerPrefs.GetInt("UnityGraphicsQuality", names.Length - 1)); }
     }
 }

@@ -55,6 +55,7 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             Resources.Reset();
             Screen.Reset();
+            QualitySettings.Reset();
             SceneManager.activeSceneName = "";
         }
 

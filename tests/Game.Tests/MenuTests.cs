@@ -8,7 +8,7 @@ using Xunit;
 /// The start and the main menu, driven as Play drives them.
 public class MenuTests
 {
-    static void Start(string serverDir = null)
+    internal static void Start(string serverDir = null)
     {
         Environment.SetEnvironmentVariable("GAME_SERVER_DIR", serverDir);
         CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
@@ -16,7 +16,7 @@ public class MenuTests
         Session.Frames(5);
     }
 
-    static void Click(string button)
+    internal static void Click(string button)
     {
         Assert.True(Session.Send(button, "Click", null), button + " is not on the screen");
         Session.Frames(2);

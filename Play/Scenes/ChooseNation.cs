@@ -1,0 +1,40 @@
+// The nation choice: a button for each nation sets the player's nation and shows the start screen,
+// which names the nation chosen; its start button goes on to the intro (a new player) or the base.
+using UnityEngine;
+
+public static partial class SceneTable
+{
+    static void ChooseNation()
+    {
+        GameObject root = Obj("ChooseNation");
+        SelectNationMenu menu = Add<SelectNationMenu>(root);
+        menu.mainScreen = Obj("NationScreen", root);
+        Add<ControllerSelectionWindow>(menu.mainScreen);
+        menu.joysticScreen = Obj("JoystickScreen", root, false);
+        GameObject start = Obj("NationStartScreen", root, false);
+
+        menu.nationButtons = new GameObject[(int)eNation.num];
+        for (int n = 0; n < (int)eNation.num; n++)
+        {
+            string id = ((eNation)n).ToString().ToUpper();
+            GameObject button = menu.nationButtons[n] = Obj("Nation" + id, menu.mainScreen);
+            Add<InitNationOnClick>(button).nation = (eNation)n;
+            var showHide = Add<MUI_click_ShowHideObjects>(button);
+            showHide.objectToHide = new[] { menu.mainScreen };
+            showHide.objectToShow = new[] { start };
+            Translated("Nation" + id + "Label", button, "tNationName_" + n);
+            Add<ShowWhenNation>(Translated("ChosenNation" + id, start, "tNationName_" + n).gameObject).nations = new[] { (eNation)n };
+        }
+        Button("StartGame", start, root, "OnStartGame", "tPlay");
+        Button("NationBack", start, root, null, "tBack", start, menu.mainScreen);
+    }
+
+    /// A text that shows the translation of its key.
+    static TextMesh Translated(string name, GameObject parent, string key)
+    {
+        TextMesh text = Text(name, parent);
+        text.text = key;
+        Add<Translate>(text.gameObject);
+        return text;
+    }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static MenuTests;
+
+/// The nation choice after Play, driven as Play drives it.
+public class NationChoiceTests
+{
+    [Fact]
+    public void ChoosingANationAndStartingAsANewPlayerReachesTheIntroWithThatNationsText()
+    {
+        Run.New();
+        Start();
+        Click("Play");
+        Click("NationGER");
+        Assert.Contains("ChosenNationGER: Germany", Session.Texts());
+        Click("NationBack");
+        Click("NationJAP");
+        Assert.Contains("ChosenNationJAP: Japan", Session.Texts());
+        Assert.DoesNotContain("ChosenNationGER: Germany", Session.Texts());
+        Click("StartGame");
+        Session.Frames(40);
+
+        Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+        Assert.Contains("IntroText: Pilot, the squadron is yours.\\nThe enemy fleet is near. Get into the air!", Session.Texts());
+    }
+
+    [Fact]
+    public void TheLastNationIsPreselectedAndAPlayerWithFinishedMissionsStartsInTheBase()
+    {
+        Run.New();
+        Player.SetNation(Player.RUSSIA);
+        Player.finishedMissions = 2;
+        Player.Save();
+        PlayerPrefs.SetInt("LastBaseNation", Player.RUSSIA);
+        Run.Again();
+        Start();
+        Click("Play");
+        Assert.Equal("NationRUS", Object.FindObjectOfType<ControllerSelectionWindow>().defaultFirstSelected.name);
+
+        Click("NationRUS");
+        Click("StartGame");
+        Session.Frames(40);
+        Assert.Equal("base", SceneManager.GetActiveScene().name);
+    }
+}
