@@ -8,6 +8,9 @@ public static partial class SceneTable
     {
         scenes["menu"] = Menu;
         scenes[CloudSave_Config.cloudSaveSceneName] = CloudSave;
+        scenes["ChooseNation"] = ChooseNation;
+        scenes["Intro"] = Intro;
+        scenes["BaseLoader"] = BaseLoaderScene;
     }
 
     static void Menu()
