@@ -35,12 +35,13 @@ public static class Session
         if (Engine.QuitRequested) Ended = true;
     }
 
-    /// What the screen shows: every active text, by the name of its object.
+    /// What the screen shows: every active text whose renderer is on, by the name of its object.
     public static List<string> Texts()
     {
         var list = new List<string>();
         foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
-            list.Add(t.name + ": " + t.text.Replace("\n", "\\n"));
+            if (t.GetComponent<Renderer>() is not Renderer r || r.enabled)
+                list.Add(t.name + ": " + t.text.Replace("\n", "\\n"));
         return list;
     }
 

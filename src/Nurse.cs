@@ -12,4 +12,15 @@ public class Nurse
 		}
 		return n;
 	}
+
+	/// <summary>
+	/// Every wounded pilot is healed and goes back to the seat held before (Pilot.Heal).
+	/// </summary>
+	public static void HealAll()
+	{
+		foreach (Pilot p in Player.pilots)
+		{
+			if (p != null && p.IsWounded()) p.Heal();
+		}
+	}
 }

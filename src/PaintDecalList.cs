@@ -3,11 +3,24 @@ using UnityEngine;
 /// <summary>
 /// The paint shop's list of colour and decal buttons. ColorTypePick picks the slot (eColorSetup)
 /// being painted; a clicked button's colour or decal goes into that slot of the current plane's
-/// own paint, which then replaces its preset.
+/// own paint, which then replaces its preset. The list's colour buttons show its colours, in order,
+/// and stay locked until the colour editor is unlocked (Premium.GetColorEditorLevel).
 /// </summary>
 public class PaintDecalList : MonoBehaviour
 {
+	public Color[] colors;
+
 	static int id;
+
+	void OnEnable()
+	{
+		ColorButton[] buttons = GetComponentsInChildren<ColorButton>();
+		for (int i = 0; i < buttons.Length && i < colors.Length; i++)
+		{
+			buttons[i].SetPaintColor(colors[i]);
+			buttons[i].Locked(Premium.GetColorEditorLevel() < 1);
+		}
+	}
 
 	public static void SetID(int i)
 	{
