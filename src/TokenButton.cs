@@ -50,13 +50,13 @@ public class TokenButton : MonoBehaviour
 			case eToken.healAll:
 				if (Nurse.GetWoundedPilotsCount() == 0) return false;
 				Nurse.HealAll();
+				ShowStand();
 				return true;
 			case eToken.fixAll:
 				if (Mechanic.GetDamagedPlanesCount() == 0) return false;
 				foreach (PlayerPlane pp in Player.planes)
 					if (pp.IsDamaged()) pp.FinishRepair();
-				if (PlayerPlanes.instance && PlayerPlanes.playerPlane != null)
-					PlayerPlanes.LoadPlane(Player.GetPlaneIndex(PlayerPlanes.playerPlane));
+				ShowStand();
 				return true;
 			case eToken.doubleGold:
 				return Double(ref MissionGenerator.doubleGold);
@@ -78,6 +78,15 @@ public class TokenButton : MonoBehaviour
 				return Set(ref MissionGenerator.usePlane4);
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// The plane on the hangar's stand shows its new state.
+	/// </summary>
+	static void ShowStand()
+	{
+		if (PlayerPlanes.instance && PlayerPlanes.playerPlane != null)
+			PlayerPlanes.LoadPlane(Player.GetPlaneIndex(PlayerPlanes.playerPlane));
 	}
 
 	static bool Set(ref bool flag)

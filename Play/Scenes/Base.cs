@@ -42,11 +42,11 @@ public static partial class SceneTable
         PlayerPlanes planes = Add<PlayerPlanes>(Obj("PlaneStand"));
         planes.hangarPos = Obj("HangarStand", planes.gameObject).transform;
         Add<PlaneStand>(planes.hangarPos.gameObject);
-        planes.planeUS = ShopPlanes("Uf__P40", "Ub__SBD");
-        planes.planeEN = ShopPlanes("Ef__Hurricane", "Eb__Blenheim");
-        planes.planeRUS = ShopPlanes("Rf__I16", "Rb__SB2");
-        planes.planeGER = ShopPlanes("Gf__Bf109E", "Gb__Ju87");
-        planes.planeJAP = ShopPlanes("Jf__A6M2", "Jb__B5N");
+        planes.planeUS = BaseShopPlanes("Uf__P40", "Ub__SBD");
+        planes.planeEN = BaseShopPlanes("Ef__Hurricane", "Eb__Blenheim");
+        planes.planeRUS = BaseShopPlanes("Rf__I16", "Rb__SB2");
+        planes.planeGER = BaseShopPlanes("Gf__Bf109E", "Gb__Ju87");
+        planes.planeJAP = BaseShopPlanes("Jf__A6M2", "Jb__B5N");
         GameObject p = planes.gameObject;
 
         var windows = new List<GameObject>();
@@ -134,7 +134,7 @@ public static partial class SceneTable
 
         GameObject paint = BaseWnd("PaintWindow", root, windows);
         BaseShowHide("ButtonPaint", hangar, hangar, paint);
-        BaseShowHide("PaintBack", paint, paint, hangar);
+        BaseCall(null, BaseShowHide("PaintBack", paint, paint, hangar), p, "SaveGameNow");
         for (int i = 0; i < 5; i++)
             Add<ColorSchemeButton>(Obj("ColorScheme_" + (eCondition)i, paint)).type = i;
         foreach (eColorSetup c in new[] { eColorSetup.colorA1, eColorSetup.colorA2, eColorSetup.colorB1, eColorSetup.colorB2, eColorSetup.colorsB3 })
@@ -239,12 +239,11 @@ public static partial class SceneTable
         MenuBriefing brief = Add<MenuBriefing>(briefing);
         brief.baseMenu = menu;
         brief.windowShow = Obj("MissionWindow", briefing);
-        brief.textTokens = Text("MissionTokensLabel", brief.windowShow);
         menu.missionGenerator.text = Text("MissionBriefing", brief.windowShow);
         menu.missionGenerator.textReward = new TextMesh[4];
         for (eCash c = 0; c < eCash.num; c++)
             menu.missionGenerator.textReward[(int)c] = Text("MissionReward_" + c, brief.windowShow);
-        BaseTokens("MissionTokenList", brief.windowShow, true);
+        brief.textTokens = BaseTokens("MissionTokenList", brief.windowShow, true).textTokens;
         Add<MUI_click_LoadScene_Fade>(Obj("StartMission", brief.windowShow)).sceneName = "mission";
 
         // Controller: the buttons that page through the tabs and open the settings. They wake
@@ -262,7 +261,7 @@ public static partial class SceneTable
         BaseSelection(root, menu);
     }
 
-    static GameObject[] ShopPlanes(params string[] prefabs)
+    static GameObject[] BaseShopPlanes(params string[] prefabs)
     {
         return System.Array.ConvertAll(prefabs, n => Resources.Load<GameObject>("PLANES/" + n));
     }
@@ -321,7 +320,7 @@ public static partial class SceneTable
     }
 
     /// A token list (Tokens) with the row it copies for each token held.
-    static void BaseTokens(string name, GameObject parent, bool mission)
+    static Tokens BaseTokens(string name, GameObject parent, bool mission)
     {
         Tokens list = Add<Tokens>(Obj(name, parent));
         list.missionWindow = mission;
@@ -338,5 +337,6 @@ public static partial class SceneTable
         row.tm = Text("TokenName", list.tokenGO);
         row.tmD = Text("TokenDescription", list.tokenGO);
         row.icon = Add<MeshRenderer>(list.tokenGO);
+        return list;
     }
 }

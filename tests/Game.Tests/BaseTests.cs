@@ -69,4 +69,88 @@ public class BaseTests
         Assert.Equal("2x Hangar", InBase.Text("BuildingCount_hangar"));
         Assert.Equal("40", InBase.Text("Cash_silver"));
     }
+
+    [Fact]
+    public void StructuresCostMoreForEachOneOwnedAndLessWithTheSkillAndTheBuilderAndStopAtTheBasesBuildings()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Player.skills[(int)eSkills.raiseStructureCosts] = 2;
+        Player.structures[(int)eBuilding.workshop] = 4;
+        Player.structures[(int)eBuilding.aa] = 5;
+        Player.AddGold(100);
+        Player.Save();
+        InBase.Start();
+        InBase.Click("ButtonStructures");
+        Assert.Equal("81", InBase.Text("BuildingPrice_workshop"));
+        Assert.Equal("45", InBase.Text("BuildingPrice_baloon"));
+        // The base location has two guns: the five saved are cut to two, and none more is offered.
+        Assert.Equal("2/2x Anti-aircraft gun", InBase.Text("BuildingCount_aa"));
+        Assert.False(Session.Send("Build_aa", "Click", null));
+
+        Premium.AddBooster(eBooster.builder, 60);
+        InBase.Click("ButtonStructures");
+        Assert.Equal("40", InBase.Text("BuildingPrice_workshop"));
+        InBase.Click("Build_baloon");
+        InBase.Click("Build_baloon");
+        Assert.Equal("2/2x Barrage balloon", InBase.Text("BuildingCount_baloon"));
+        Assert.Equal("71", InBase.Text("Cash_gold"));  // 120 - 22 - 27
+        Assert.False(Session.Send("Build_baloon", "Click", null));
+    }
+
+    [Fact]
+    public void TheExchangeRatesRiseFivePercentWithEachLevelOfTheirSkills()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Player.skills[(int)eSkills.silverPrice] = 2;
+        Player.skills[(int)eSkills.fuelPrice] = 1;
+        Player.skills[(int)eSkills.goldPrice] = 3;
+        Player.Save();
+        InBase.Start();
+        InBase.Click("ButtonResources");
+        Assert.Equal("1:110", InBase.Text("PriceGoldSilver"));
+        Assert.Equal("5:26", InBase.Text("PriceSilverFuel"));
+        Assert.Equal("1:575", InBase.Text("PriceGoldFuel"));
+        Assert.Equal("150", InBase.Text("FuelForMission"));
+    }
+
+    [Fact]
+    public void DeletingTheNationsSaveInTheBaseTakesBothAnswersAndKeepsTheOtherNations()
+    {
+        Run.New();
+        InBase.NewProfile(Player.GERMANY);
+        InBase.NewProfile(Player.USA);
+        InBase.Start();
+        InBase.Click("DeleteNationSave");
+        InBase.Click("MessageBoxYes");
+        Session.Frames(32);
+        Assert.Equal("Are you sure? This cannot be undone.", InBase.Text("MessageBox"));
+        InBase.Click("MessageBoxYes");
+        Session.Frames(35);
+        Assert.Equal("menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        Run.Again();
+        Assert.Equal(5, Player.GetFinishedMessionsInAllNations());
+    }
+
+    [Fact]
+    public void TheMechanicsFuelOfferStaysBelowTheFuelHeldAndPaysGold()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Player.structures[(int)eBuilding.fuelTank] = 2;
+        Player.AddFuel(2900);
+        Player.Save();
+        InBase.Start();
+        // The offer comes one time in four: this run rolls it.
+        int seed = 0;
+        while (new System.Random(seed).Next(0, 4) != 0) seed++;
+        Random.InitState(seed);
+        Session.Frames(45);
+        Assert.Equal("Sell 2000 fuel for 9 gold?", InBase.Text("MessageBox"));
+        InBase.Click("MessageBoxYes");
+        Assert.Equal("1500", InBase.Text("Cash_fuel"));
+        Assert.Equal("29", InBase.Text("Cash_gold"));
+    }
 }

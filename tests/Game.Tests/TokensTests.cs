@@ -4,23 +4,25 @@ using Xunit;
 public class TokensTests
 {
     [Fact]
-    public void ADoubleSilverTokenUsedInTheBaseDoublesTheNextMissionsSilverOnly()
+    public void ADoubleSilverTokenUsedInTheBaseDoublesTheNextMissionsSilverOnceAndOnlyThatMission()
     {
         Run.New();
         InBase.NewProfile();
         Premium.AddToken(eToken.doubleSilver);
+        Premium.AddToken(eToken.doubleSilver);
         Player.Save();
         InBase.Start();
         InBase.Click("ButtonTokens");
-        Assert.Equal("Double silver", InBase.Text("TokenName"));
+        Assert.Equal("Double silver x2", InBase.Text("TokenName"));
         Assert.Null(InBase.Text("TokenListEmpty"));
 
         InBase.Click("Token_3");
-        Assert.Null(InBase.Text("TokenName"));
-        Assert.Equal("You have no tokens. Missions and daily rewards bring them.", InBase.Text("TokenListEmpty"));
-        Assert.Equal(0, Premium.GetTokenCount(eToken.doubleSilver));
+        Assert.Equal("Double silver", InBase.Text("TokenName"));
+        // A second one for the same mission is kept.
+        InBase.Click("Token_3");
+        Assert.Equal("Double silver", InBase.Text("TokenName"));
 
-        // The mission ends as the mission scene ends it: its reward less the base cost.
+        // The missions end as the mission scene ends them: the reward less the base cost.
         int silver = Player.GetSilver();
         Player.EndMission();
         Assert.Equal(silver + 2 * 200 - 55, Player.GetSilver());
@@ -28,5 +30,6 @@ public class TokensTests
         MissionGenerator.ReGenerateReward();
         Player.EndMission();
         Assert.Equal(silver + 200 - 55, Player.GetSilver());
+        Assert.Equal(1, Premium.GetTokenCount(eToken.doubleSilver));
     }
 }
