@@ -1,6 +1,6 @@
 using Xunit;
 
-/// The tokens, used in the base for the next mission.
+/// The tokens, used in the base for the next mission; the boosters and the daily challenge.
 public class TokensTests
 {
     [Fact]
@@ -31,5 +31,48 @@ public class TokensTests
         Player.EndMission();
         Assert.Equal(silver + 200 - 55, Player.GetSilver());
         Assert.Equal(1, Premium.GetTokenCount(eToken.doubleSilver));
+    }
+
+    [Fact]
+    public void TheMechanicBoosterShowsItsTimeLeftAndHalvesTheUpgradesAndCutsTheRepairsToAFifth()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Premium.AddBooster(eBooster.mechanic, 90);
+        Player.GetPlayerPlane(0).HP = 450;
+        Player.Save();
+        InBase.Start();
+        Assert.StartsWith("1 h ", InBase.Text("BoosterTime_mechanic"));
+        Assert.Null(InBase.Text("BoosterTime_merchant"));
+        InBase.Click("Booster_mechanic");
+        Assert.Equal("Mechanic", InBase.Text("BoosterName"));
+
+        InBase.Click("ButtonPlanes");
+        Assert.Equal("Repair: 30 silver", InBase.Text("PlaneState"));
+        InBase.Click("ButtonHangar");
+        InBase.Click("Upgrade_enginePower");
+        Assert.Equal("25", InBase.Text("UpgradePriceSilver"));
+    }
+
+    [Fact]
+    public void ADailyChallengeDoneIsClaimedOnceForItsGold()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Premium.StartDC((int)eDailyChallenge.buildStructures);
+        Player.Save();
+        InBase.Start();
+        InBase.Click("ButtonStructures");
+        for (int i = 0; i < 4; i++) InBase.Click("Build_hangar");
+        InBase.Click("CloseWindow");
+        Assert.Equal("Daily challenge\\n100%", InBase.Text("ButtonDailyChallengeLabel"));
+        InBase.Click("ButtonDailyChallenge");
+        Assert.StartsWith("Raise 4 buildings.\\nDone: 4/4\\n", InBase.Text("DailyChallengeText"));
+        Assert.Equal("Reward: 15", InBase.Text("DailyChallengeReward"));
+
+        InBase.Click("ClaimReward");
+        Assert.Equal("35", InBase.Text("Cash_gold"));
+        Assert.Equal("Come back tomorrow for a new challenge.", InBase.Text("DailyChallengeText"));
+        Assert.False(Session.Send("ClaimReward", "Click", null));
     }
 }
