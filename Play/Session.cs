@@ -40,7 +40,8 @@ public static class Session
     {
         var list = new List<string>();
         foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
-            if (t.GetComponent<Renderer>() is not Renderer r || r.enabled) list.Add(t.name + ": " + t.text.Replace("\n", "\\n"));
+            if (t.GetComponent<Renderer>() is not Renderer r || r.enabled)
+                list.Add(t.name + ": " + t.text.Replace("\n", "\\n"));
         return list;
     }
 

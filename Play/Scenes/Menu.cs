@@ -11,6 +11,7 @@ public static partial class SceneTable
         scenes["ChooseNation"] = ChooseNation;
         scenes["Intro"] = Intro;
         scenes["BaseLoader"] = BaseLoaderScene;
+        scenes["base"] = Base;
     }
 
     static void Menu()

@@ -1,0 +1,78 @@
+using Xunit;
+
+/// The tokens, used in the base for the next mission; the boosters and the daily challenge.
+public class TokensTests
+{
+    [Fact]
+    public void ADoubleSilverTokenUsedInTheBaseDoublesTheNextMissionsSilverOnceAndOnlyThatMission()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Premium.AddToken(eToken.doubleSilver);
+        Premium.AddToken(eToken.doubleSilver);
+        Player.Save();
+        InBase.Start();
+        InBase.Click("ButtonTokens");
+        Assert.Equal("Double silver x2", InBase.Text("TokenName"));
+        Assert.Null(InBase.Text("TokenListEmpty"));
+
+        InBase.Click("Token_3");
+        Assert.Equal("Double silver", InBase.Text("TokenName"));
+        // A second one for the same mission is kept.
+        InBase.Click("Token_3");
+        Assert.Equal("Double silver", InBase.Text("TokenName"));
+
+        // The missions end as the mission scene ends them: the reward less the base cost.
+        int silver = Player.GetSilver();
+        Player.EndMission();
+        Assert.Equal(silver + 2 * 200 - 55, Player.GetSilver());
+        silver = Player.GetSilver();
+        MissionGenerator.ReGenerateReward();
+        Player.EndMission();
+        Assert.Equal(silver + 200 - 55, Player.GetSilver());
+        Assert.Equal(1, Premium.GetTokenCount(eToken.doubleSilver));
+    }
+
+    [Fact]
+    public void TheMechanicBoosterShowsItsTimeLeftAndHalvesTheUpgradesAndCutsTheRepairsToAFifth()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Premium.AddBooster(eBooster.mechanic, 90);
+        Player.GetPlayerPlane(0).HP = 450;
+        Player.Save();
+        InBase.Start();
+        Assert.StartsWith("1 h ", InBase.Text("BoosterTime_mechanic"));
+        Assert.Null(InBase.Text("BoosterTime_merchant"));
+        InBase.Click("Booster_mechanic");
+        Assert.Equal("Mechanic", InBase.Text("BoosterName"));
+
+        InBase.Click("ButtonPlanes");
+        Assert.Equal("Repair: 30 silver", InBase.Text("PlaneState"));
+        InBase.Click("ButtonHangar");
+        InBase.Click("Upgrade_enginePower");
+        Assert.Equal("25", InBase.Text("UpgradePriceSilver"));
+    }
+
+    [Fact]
+    public void ADailyChallengeDoneIsClaimedOnceForItsGold()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Premium.StartDC((int)eDailyChallenge.buildStructures);
+        Player.Save();
+        InBase.Start();
+        InBase.Click("ButtonStructures");
+        for (int i = 0; i < 4; i++) InBase.Click("Build_hangar");
+        InBase.Click("CloseWindow");
+        Assert.Equal("Daily challenge\\n100%", InBase.Text("ButtonDailyChallengeLabel"));
+        InBase.Click("ButtonDailyChallenge");
+        Assert.StartsWith("Raise 4 buildings.\\nDone: 4/4\\n", InBase.Text("DailyChallengeText"));
+        Assert.Equal("Reward: 15", InBase.Text("DailyChallengeReward"));
+
+        InBase.Click("ClaimReward");
+        Assert.Equal("35", InBase.Text("Cash_gold"));
+        Assert.Equal("Come back tomorrow for a new challenge.", InBase.Text("DailyChallengeText"));
+        Assert.False(Session.Send("ClaimReward", "Click", null));
+    }
+}
