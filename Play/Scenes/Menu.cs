@@ -7,6 +7,7 @@ public static partial class SceneTable
     static SceneTable()
     {
         scenes["menu"] = Menu;
+        scenes["mission"] = MissionScene;
     }
 
     static void Menu()

@@ -1,0 +1,107 @@
+// The mission scene: the mission with its objectives, and the windows its end opens: the fail window,
+// the complete window with the rewards, and the question of the bonus round. The location, the
+// player's planes and the squadrons come from what the mission generator made before the scene loads.
+using UnityEngine;
+
+public static partial class SceneTable
+{
+    static void MissionScene()
+    {
+        GameObject root = Obj("Mission");
+        Mission mission = Add<Mission>(root);
+        GameObject hud = Obj("InGameUI", root);
+        mission.goalText = Text("Objectives", hud);
+        mission.goalSymbol = new Renderer[5];
+        for (int i = 0; i < 5; i++) mission.goalSymbol[i] = Add<MeshRenderer>(Obj("ObjectiveSymbol" + i, hud));
+
+        GameObject fail = Obj("FailWindow", root, false);
+        mission.failButton = ShowButton("FailButton", root, hud, fail);
+        mission.failText = Text("FailText", fail);
+        ToBase(Button("FailBase", fail, null, null, "tBackToBase"), fail);
+
+        GameObject complete = Obj("CompleteWindow", root, false);
+        mission.completeButton = ShowButton("CompleteButton", root, hud, complete);
+        Label("CompleteTitle", complete, "tMissionCompleted");
+        // By Mission.Print's slots: the reward paid in gold, silver, fuel and exp, the bonus round's
+        // silver and exp, the exp for no damage, the premium mission's gold and the base's cost.
+        string[] slots = { "Gold", "Silver", "Fuel", "Exp", "BonusSilver", "BonusExp", "NoDamageExp", "PremiumGold", "BaseCost" };
+        mission.reward = new TextMesh[slots.Length];
+        for (int i = 0; i < slots.Length; i++) mission.reward[i] = Text(slots[i], complete);
+        mission.textLabelPremium = Text("PremiumLabel", complete);
+        ToBase(Button("Claim", complete, root, "ClaimMissionReward", "tBackToBase"), complete);
+
+        GameObject question = Obj("QuestionWindow", root, false);
+        mission.questionButton = ShowButton("QuestionButton", root, hud, question);
+        Label("QuestionText", question, "tBonusRoundQuestion");
+        Button("BonusRound", question, root, "ContinueMission", "tYes", question, hud);
+        Button("EndNow", question, root, "EndMission", "tNo", question, hud);
+
+        MissionSteering(root, hud);
+    }
+
+    /// After the button's own click, the way back to the base; the window closes, so it is clicked once.
+    static void ToBase(GameObject button, GameObject window)
+    {
+        Add<MUI_click_LoadScene_Fade>(button).sceneName = "base";
+        ShowButton(button, window, null);
+    }
+
+    /// The steering of the player's planes: the steered plane, its camera and crosshair, and the
+    /// in-game buttons, blank.
+    static void MissionSteering(GameObject root, GameObject ui)
+    {
+        PlaneSteering steering = Add<PlaneSteering>(Obj("PlaneSteering", root));
+        steering.ingameUI = ui;
+        steering.pausedMessage = Obj("PausedMessage", root, false);
+        steering.cannon20mmText = Text("Cannon20mmText", ui);
+        steering.rocketText = Text("RocketText", ui);
+        steering.bombText = Text("BombText", ui);
+        steering.planesText = Text("PlanesText", Obj("Planes", ui));
+        steering.torpedoText = Text("TorpedoText", ui);
+        steering.bombModeButton = Obj("BombMode", ui);
+        Add<MeshRenderer>(steering.bombModeButton);
+        steering.backCannonsButton = Obj("BackCannons", ui);
+        Add<MeshRenderer>(steering.backCannonsButton);
+        steering.gunButton = Obj("Gun", ui);
+        steering.missileViewButton = Obj("MissileView", ui);
+        steering.missileViewOffButton = Obj("MissileViewOff", ui);
+        steering.planesListButton = Obj("PlanesList", ui);
+        steering.menuButton = Obj("Menu", ui);
+        steering.inGameButtonsColliders = new Collider[0];
+        steering.gunTemp = Add<MeshRenderer>(Obj("GunTemp", ui));
+        steering.accTemp = Add<MeshRenderer>(Obj("AccTemp", ui));
+        steering.planeHP = Add<MeshRenderer>(Obj("PlaneHP", ui));
+        steering.hideInBombMode = steering.showInBombMode = steering.hideInBackCannonsMode =
+            steering.showInBackCannonsMode = steering.hideIfNoBackCanons = new GameObject[0];
+
+        GameObject cam = Obj("Camera", root);
+        Add<Camera>(cam);
+        PlaneCamera planeCamera = Add<PlaneCamera>(cam);
+        planeCamera.missileViewButton = steering.missileViewButton;
+        planeCamera.missileViewOffButton = steering.missileViewOffButton;
+        Add<Crosshair>(Obj("Crosshair", root));
+    }
+
+    /// A translated text.
+    static TextMesh Label(string name, GameObject parent, string key)
+    {
+        TextMesh text = Text(name, parent);
+        text.text = key;
+        Add<Translate>(text.gameObject);
+        return text;
+    }
+
+    /// A button that the mission clicks: it hides one window and shows another.
+    static GameObject ShowButton(string name, GameObject parent, GameObject hide, GameObject show)
+    {
+        return ShowButton(Obj(name, parent), hide, show);
+    }
+
+    static GameObject ShowButton(GameObject button, GameObject hide, GameObject show)
+    {
+        var showHide = Add<MUI_click_ShowHideObjects>(button);
+        showHide.objectToHide = new[] { hide };
+        showHide.objectToShow = show != null ? new[] { show } : new GameObject[0];
+        return button;
+    }
+}
