@@ -12,6 +12,7 @@ public static partial class SceneTable
         scenes["Intro"] = Intro;
         scenes["BaseLoader"] = BaseLoaderScene;
         scenes["base"] = Base;
+        scenes["mission"] = MissionScene;
     }
 
     static void Menu()
