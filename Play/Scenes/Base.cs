@@ -19,7 +19,6 @@ public static partial class SceneTable
 
         GameObject root = Obj("BaseMenu");
         BaseMenu menu = Add<BaseMenu>(root);
-        Add<BaseStructures>(root);
         Add<FixDeadlock>(root);
         Add<Mechanic>(root);
         Add<FuelExchange>(root);
