@@ -61,11 +61,6 @@ public class MissionGenerator : MonoBehaviour
 	public static bool usePlane3 = false;
 	public static bool usePlane4 = false;
 
-	// The base's reward tokens double the next mission's gold, silver or fuel until it is finished.
-	public static bool doubleGold = false;
-	public static bool doubleSilver = false;
-	public static bool doubleFuel = false;
-
 	public static void ResetTokens()
 	{
 		bombersAssist = false;
@@ -199,7 +194,6 @@ public class MissionGenerator : MonoBehaviour
 	public static void MissionFinished()
 	{
 		missionID[campaignID]++;
-		doubleGold = doubleSilver = doubleFuel = false;
 	}
 	//=======COMPABILITY==============================================
 	public static void Init()
@@ -546,10 +540,6 @@ public class MissionGenerator : MonoBehaviour
 		reward[1] += Player.skills[5] * 30; 
 		reward[2] += Player.skills[7] * 50;
 		reward[3] += Player.skills[6] * 2;
-
-		if(doubleGold) reward[0] *= 2;
-		if(doubleSilver) reward[1] *= 2;
-		if(doubleFuel) reward[2] *= 2;
 
 	}
 

@@ -28,7 +28,7 @@ public static class Player {
 		new string[] { "Gf__Bf109E", "Gb__Ju87" },
 		new string[] { "Jf__A6M2", "Jb__B5N" },
 	};
-	static int[] startPlanesColorID = { 0, 100, 230, 300, 400 };
+	static int[] startPlanesColorID = { 1, 100, 230, 300, 400 };
 
 	public static int planesInHangar = 4;
 	public static int pilotsInBarrack = 6;

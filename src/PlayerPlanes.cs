@@ -132,9 +132,9 @@ public class PlayerPlanes : MonoBehaviour
 		currentPlane = (GameObject)Instantiate(Resources.Load("Planes/"+playerPlane.prefabID), hangarPos.position, hangarPos.rotation);
 
 		Log("playerPlane.colorID ="+playerPlane.colorID);
-		// A colorID of 0 or more picks a preset colour. Otherwise (-1) the plane's own colorSetup is
+		// A colorID greater than 0 picks a preset colour. Otherwise the plane's own colorSetup is
 		// applied.
-		if (playerPlane.colorID >= 0)
+		if (playerPlane.colorID > 0)
 			currentPlane.SendMessage("SetColorID", playerPlane.colorID);
 		else
 			currentPlane.SendMessage("SetColorSetup", playerPlane.colorSetup);

@@ -167,6 +167,7 @@ public class ServerWWW : MonoBehaviour
 		}
 		serverWWW.returnCallback = _returnCallback;
 		serverWWW.errorCallback = _errorCallback;
+		serverWWW.resendIfFailed = true;
 		return serverWWW;
 	}
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A row of a token list: Tokens makes one for each token held and sends it "SetupToken" with the
 /// token's number. A click uses one token of the profile: healAll heals the wounded pilots, fixAll
-/// repairs the damaged planes, the double tokens double that reward of the next mission, and the
+/// repairs the damaged planes, the double tokens double what the profile holds of their cash, and the
 /// mission tokens call their help or plane into the next mission (MissionGenerator's token flags).
 /// A token without effect now (nobody wounded, nothing damaged, already used) is kept; the upgrade
 /// and skill tokens are used in UpgradeBuyWindow and SkillBuyWindow.
@@ -59,11 +59,14 @@ public class TokenButton : MonoBehaviour
 				ShowStand();
 				return true;
 			case eToken.doubleGold:
-				return Double(ref MissionGenerator.doubleGold);
+				Player.AddGold(Player.GetGold());
+				return true;
 			case eToken.doubleSilver:
-				return Double(ref MissionGenerator.doubleSilver);
+				Player.AddSilver(Player.GetSilver());
+				return true;
 			case eToken.doubleFuel:
-				return Double(ref MissionGenerator.doubleFuel);
+				Player.AddFuel(Player.GetFuel());
+				return true;
 			case eToken.callBombers:
 				return Set(ref MissionGenerator.bombersAssist);
 			case eToken.callFighters:
@@ -93,14 +96,6 @@ public class TokenButton : MonoBehaviour
 	{
 		if (flag) return false;
 		flag = true;
-		return true;
-	}
-
-	static bool Double(ref bool flag)
-	{
-		if (!Set(ref flag)) return false;
-		MissionGenerator.ReGenerateReward();
-		if (MissionGenerator.instance) MissionGenerator.PrintS();
 		return true;
 	}
 }

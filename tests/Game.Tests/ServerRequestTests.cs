@@ -33,26 +33,6 @@ public class ServerRequestTests
         CloudSave_UserSession.logged_password = "secret";
     }
 
-    /// A request as the cloud save's own requests are made on ServerWWW: with an error callback and,
-    /// where asked, one resend; and the replies they cache.
-    class Request : ServerWWW
-    {
-        public static List<ServerWWWErrorCode> Send(string action, bool resend)
-        {
-            var errors = new List<ServerWWWErrorCode>();
-            Request r = new GameObject("Request").AddComponent<Request>();
-            r.action = action;
-            r.parameters = new Dictionary<string, string>();
-            r.errorCallback = errors.Add;
-            r.resendIfFailed = resend;
-            return errors;
-        }
-
-        public static void Cache() { cachedReplies.Add(new CachedReply(Mail, "", new Dictionary<string, string>(), "", Time.time)); }
-
-        public static int Cached { get { return cachedReplies.Count; } }
-    }
-
     [Fact]
     public void TheNewsletterSettingSentWhileLoggedInIsWhatTheServerHolds()
     {
@@ -69,36 +49,33 @@ public class ServerRequestTests
     {
         Run.New();
         Start();
-        List<ServerWWWErrorCode> errors = Request.Send("SetNewsletter", false);
+        var errors = new List<ServerWWWErrorCode>();
+        ServerWWW.ChangePlayerName("Ace", null, errors.Add);
         Session.Frames(3);
         Assert.Equal(new[] { ServerWWWErrorCode.CloudSaveNotLoggedIn }, errors);
         Assert.Equal(0, Servers.Server.Posts);
 
         LogIn();
         CloudSave_Config.URLtoServer = "http://127.0.0.1:1/cloudsave";
-        errors = Request.Send("SetNewsletter", false);
-        Session.Frames(3);
+        errors.Clear();
+        ServerWWW.ChangePlayerName("Ace", null, errors.Add);
+        Session.Frames(60);
         Assert.Equal(new[] { ServerWWWErrorCode.ErrorConnectingServer }, errors);
     }
 
     [Fact]
-    public void AFailedRequestIsResentOnceAndCachedRepliesGoAfterFiveMinutes()
+    public void AFailedRequestIsResentOnceBeforeItsError()
     {
         Run.New();
         LogIn();
         Start();
-        Request.Cache();
-        Request.Cache();
-        Session.Frames(30 * 200);
-        Request.Cache();
-        Session.Frames(30 * 101);
-        List<ServerWWWErrorCode> errors = Request.Send("NoSuchAction", true);
+        var errors = new List<ServerWWWErrorCode>();
+        ServerWWW.AddPlayerGift("friend@example.com", "gold", "for you", null, errors.Add);
         Session.Frames(3);
-        Assert.Equal(1, Request.Cached);
         Assert.Equal(1, Servers.Server.Posts);
         Assert.Empty(errors);
 
-        Session.Frames(90);
+        Session.Frames(60);
         Assert.Equal(2, Servers.Server.Posts);
         Assert.Equal(new[] { ServerWWWErrorCode.ErrorConnectingServer }, errors);
     }

@@ -4,32 +4,37 @@ using Xunit;
 public class TokensTests
 {
     [Fact]
-    public void ADoubleSilverTokenUsedInTheBaseDoublesTheNextMissionsSilverOnceAndOnlyThatMission()
+    public void TokensUsedInTheBaseDoubleTheSilverAndCallTheFightersIntoTheNextMission()
     {
         Run.New();
         InBase.NewProfile();
         Premium.AddToken(eToken.doubleSilver);
         Premium.AddToken(eToken.doubleSilver);
+        Premium.AddToken(eToken.callFighters);
+        Premium.AddToken(eToken.callFighters);
         Player.Save();
         InBase.Start();
+        int silver = Player.GetSilver();
         InBase.Click("ButtonTokens");
         Assert.Equal("Double silver x2", InBase.Text("TokenName"));
         Assert.Null(InBase.Text("TokenListEmpty"));
 
         InBase.Click("Token_3");
         Assert.Equal("Double silver", InBase.Text("TokenName"));
-        // A second one for the same mission is kept.
-        InBase.Click("Token_3");
-        Assert.Equal("Double silver", InBase.Text("TokenName"));
+        Assert.Equal((2 * silver).ToString(), InBase.Text("Cash_silver"));
 
-        // The missions end as the mission scene ends them: the reward less the base cost.
-        int silver = Player.GetSilver();
-        Player.EndMission();
-        Assert.Equal(silver + 2 * 200 - 55, Player.GetSilver());
-        silver = Player.GetSilver();
-        MissionGenerator.ReGenerateReward();
-        Player.EndMission();
-        Assert.Equal(silver + 200 - 55, Player.GetSilver());
+        InBase.Click("ButtonBriefing");
+        InBase.Click("MissionType_0");
+        InBase.Click("MessageBoxYes");
+        InBase.Click("Token_42");
+        Assert.Equal("tToken_42_US  -  active", InBase.Text("TokenName"));
+        // A second call for the same mission is refused: the token is kept.
+        InBase.Click("Token_42");
+        Assert.Equal(1, Premium.GetTokenCount(eToken.callFighters));
+
+        Run.Again();
+        Player.SetNation(Player.USA);
+        Assert.Equal(2 * silver, Player.GetSilver());
         Assert.Equal(1, Premium.GetTokenCount(eToken.doubleSilver));
     }
 
