@@ -37,12 +37,14 @@ public static partial class SceneTable
         Button("EndNow", question, root, "EndMission", "tNo", question, hud);
 
         MissionSteering(root, hud);
+        MissionWorld(root, mission);
     }
 
-    /// After the button's own click, the way back to the base; the window closes, so it is clicked once.
+    /// After the button's own click, the way back to the base through its loader; the window closes,
+    /// so it is clicked once.
     static void ToBase(GameObject button, GameObject window)
     {
-        Add<MUI_click_LoadScene_Fade>(button).sceneName = "base";
+        Add<MUI_click_LoadScene_Fade>(button).sceneName = "BaseLoader";
         ShowButton(button, window, null);
     }
 

@@ -19,6 +19,9 @@ public static partial class SceneTable
     static partial void MenuCloud(GameObject root, MainMenu menu);
     static partial void MenuSelection(GameObject root, MainMenu menu);
 
+    // The mission's tutorial, radio, music and weather.
+    static partial void MissionWorld(GameObject root, Mission mission);
+
     // The base's shop and ads, and its controller selection.
     static partial void BaseShop(GameObject root, BaseMenu menu);
     static partial void BaseSelection(GameObject root, BaseMenu menu);

@@ -44,7 +44,8 @@ public class MissionEndTests
         Assert.Equal(1, Premium.GetAllTokensCount());
         Assert.Equal((2 / 200f + 2 / 100f + 1 / 100f + 2 / 10f) / 12, Achievements.GetTotalProgressF(), 5);
 
-        Generator(Player.USA).SendMessage("InitFirstMission");
+        Generator(Player.USA, 3).SendMessage("InitFirstMission");
+        Player.Save();
         Fly();
         Destroy(h => h.party == eParty.friend);
         Session.Frames(200);
@@ -54,7 +55,7 @@ public class MissionEndTests
 
         Run.Again();
         Player.SetNation(Player.USA);
-        Assert.Equal(0, Player.finishedMissions);
+        Assert.Equal(3, Player.finishedMissions);
         Assert.Equal(300, Player.GetSilver());
     }
 
