@@ -1,5 +1,5 @@
-// The main menu scene: the game's config and music, the cloud save's game side, and the menu with its
-// screens, language buttons and message box.
+// The main menu scene: the game's config and music, the cloud save's game side, the ad manager (it
+// lives on through the run), and the menu with its screens, language buttons and message box.
 using UnityEngine;
 
 public static partial class SceneTable
@@ -26,6 +26,7 @@ public static partial class SceneTable
         music.songs = new[] { Resources.Load<AudioClip>("MUSIC/Menu") };
 
         Add<CloudSave_Game>(Obj("CloudSave"));
+        Obj("AdsManager").AddComponent(typeof(Player).Assembly.GetType("AdsManager"));
 
         GameObject root = Obj("MainMenu");
         MainMenu menu = Add<MainMenu>(root);

@@ -24,11 +24,13 @@ namespace UnityEngine
         /// No browser here: the address is written to the log.
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
-        /// The platform the game runs on: this machine's desktop player.
+        /// The platform the game runs on: the one the GAME_PLATFORM setting names (e.g. Android), else
+        /// this machine's desktop player.
         public static RuntimePlatform platform
         {
             get
             {
+                if (Enum.TryParse(Environment.GetEnvironmentVariable("GAME_PLATFORM"), out RuntimePlatform p)) return p;
                 if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsPlayer;
                 if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXPlayer;
                 return RuntimePlatform.LinuxPlayer;
