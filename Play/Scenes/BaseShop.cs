@@ -40,18 +40,24 @@ public static partial class SceneTable
             if (tab.objectToHide == null || tab.objectToHide.Length > 1) tab.objectToHide = windows;
 
         // The plane shop at the stand: the nation's planes for gold and its premium plane in the
-        // store, bought with the buy button; the planes tab shows the plane bought.
+        // store, with their price and the buy button; the planes tab leaves it for the planes
+        // owned, the one just bought last.
         PlayerPlanes planes = Object.FindObjectOfType<PlayerPlanes>();
         planes.planeEN = planes.planeEN.Concat(BaseShopPlanes("Es__Tempest")).ToArray();
         planes.planeRUS = planes.planeRUS.Concat(BaseShopPlanes("Rs__La_5FN")).ToArray();
         planes.planeGER = planes.planeGER.Concat(BaseShopPlanes("Gs__Me262")).ToArray();
-        planes.iapPrice.textPrice = Text("PlaneIAPPriceText", planes.iapPrice.gameObject);
         GameObject planesWnd = planes.iapPrice.transform.parent.gameObject;
-        var planeShop = Add<MUI_click_CallFunction_GameObject>(Obj("PlaneShop", planesWnd));
-        planeShop.target = planes.gameObject;
-        planeShop.functionName = "StartPlaneShop";
-        BaseCall("BuyPlane", planesWnd, planes.gameObject, "TryPurchasePlane");
-        BaseCall(null, menu.menuButtonPlanes, planes.gameObject, "EndPlaneShop");
+        GameObject planeShop = Obj("PlaneShopPanel", planesWnd, false);
+        planes.tmP.transform.SetParent(planeShop.transform, false);
+        planes.iapPrice.transform.SetParent(planeShop.transform, false);
+        planes.iapPrice.textPrice = Text("PlaneIAPPriceText", planes.iapPrice.gameObject);
+        BaseCall("BuyPlane", planeShop, planes.gameObject, "TryPurchasePlane");
+        GameObject open = BaseShowHide("PlaneShop", planesWnd, null, planeShop);
+        open.GetComponent<MUI_click_ShowHideObjects>().objectToHide = new GameObject[0];
+        var start = Add<MUI_click_CallFunction_GameObject>(open);
+        start.target = planes.gameObject;
+        start.functionName = "StartPlaneShop";
+        BaseCall(null, BaseShowHide(null, menu.menuButtonPlanes, planeShop, null), planes.gameObject, "EndPlaneShop");
 
         // The rewarded video button (its click offers the reward) and its confirm window.
         AdsRewardedVideoButton video = Add<AdsRewardedVideoButton>(Obj("VideoReward", root));
