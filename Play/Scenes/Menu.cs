@@ -26,7 +26,7 @@ public static partial class SceneTable
         music.songs = new[] { Resources.Load<AudioClip>("MUSIC/Menu") };
 
         Add<CloudSave_Game>(Obj("CloudSave"));
-        Obj("AdsManager").AddComponent(typeof(Player).Assembly.GetType("AdsManager")); // an internal class
+        Add<AdsManager>(Obj("AdsManager"));
 
         GameObject root = Obj("MainMenu");
         MainMenu menu = Add<MainMenu>(root);
