@@ -20,10 +20,7 @@ public static partial class SceneTable
         GameConfig config = Add<GameConfig>(Obj("GameConfig"));
         if (Servers.Url != null) config.serverUrl = Servers.Url;
 
-        MusicManager2 music = Add<MusicManager2>(Obj("Music"));
-        Add<AudioSource>(music.gameObject);
-        music.type = eMusic.menu;
-        music.songs = new[] { Resources.Load<AudioClip>("MUSIC/Menu") };
+        Music(Obj("Music"), eMusic.menu);
 
         Add<CloudSave_Game>(Obj("CloudSave"));
 

@@ -98,10 +98,14 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
+        bool playing;
+        float playStart;
 
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
+        /// A clip plays for its length (unscaled time), a looped one until stopped.
+        public bool isPlaying { get { return playing && clip != null && (loop || Time.unscaledTime < playStart + clip.length); } }
+
+        public void Play() { playing = clip != null; playStart = Time.unscaledTime; }
+        public void Stop() { playing = false; }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
