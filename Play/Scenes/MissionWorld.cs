@@ -17,7 +17,6 @@ public static partial class SceneTable
         Add<GraphicQuality>(root);
 
         Weather weather = Add<Weather>(Obj("Weather", root));
-        weather.type = eWeather.noon;
         weather.colorLight = new Color(1f, 0.95f, 0.85f);
         weather.colorAmbient = new Color(0.45f, 0.5f, 0.6f);
         weather.colorSky = weather.colorSkySun = new Color(0.45f, 0.65f, 0.9f);
@@ -40,11 +39,9 @@ public static partial class SceneTable
         GameObject clouds = Obj("Clouds", root);
         Add<CloudSystem>(clouds);
         Add<MeshFilter>(clouds);
-        Add<MeshRenderer>(clouds);
         Add<CloudArea>(clouds);
         GameObject flare = Obj("LensFlare", root.GetComponentInChildren<PlaneCamera>().gameObject);
         Add<MeshFilter>(flare);
-        Add<MeshRenderer>(flare);
         Add<LensFlare2>(flare);
     }
 
