@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class HideWhentutorialBelow : MonoBehaviour
+public class HideWhenTutorialBelow : MonoBehaviour
 {
 	public eTutorial step;
 

@@ -96,6 +96,8 @@ public class Radio : MonoBehaviour {
     }
     public static void MessageB(string t)
     {
+        dir = "Briefing/";
+        PlayFile(t);
     }
     public static void MessageI(string t)
     {
@@ -104,6 +106,8 @@ public class Radio : MonoBehaviour {
     }
     public static void MessageBase(string t)
     {
+        dir = "Base/";
+        PlayFile(t);
     }
 
     public static void PlayFile(string t)

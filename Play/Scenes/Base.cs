@@ -55,7 +55,7 @@ public static partial class SceneTable
         // Structures: a tag for each building type, whose button builds one more.
         GameObject structures = BaseWnd("StructuresWindow", root, windows);
         Add<StructuresMenu>(structures);
-        BaseTab("ButtonStructures", tabs, structures, root, "Overview");
+        Add<HideWhenTutorialBelow>(BaseTab("ButtonStructures", tabs, structures, root, "Overview")).step = eTutorial.raiseStructures;
         for (eBuilding t = 0; t < eBuilding.num; t++)
         {
             BuildingTag tag = Add<BuildingTag>(Obj("Building_" + t, structures));
@@ -153,7 +153,7 @@ public static partial class SceneTable
 
         // Skills: a button for each skill opens its buy window.
         GameObject skills = BaseWnd("SkillsWindow", root, windows);
-        BaseTab("ButtonSkills", tabs, skills, root, "Overview");
+        Add<HideWhenTutorialBelow>(BaseTab("ButtonSkills", tabs, skills, root, "Overview")).step = eTutorial.learnSkills;
         GameObject learn = Obj("SkillBuyWindow", skills, false);
         SkillBuyWindow learnWnd = Add<SkillBuyWindow>(learn);
         learnWnd.icon = Add<MeshRenderer>(learn);
@@ -255,6 +255,13 @@ public static partial class SceneTable
         // The tabs and the close button close every window.
         foreach (MUI_click_ShowHideObjects tab in root.GetComponentsInChildren<MUI_click_ShowHideObjects>(true))
             if (tab.objectToHide == null) tab.objectToHide = windows.ToArray();
+
+        // The tutorial's base steps (no pilot training window: a blank one) and the base's music.
+        Tutorial tutorial = Add<Tutorial>(Obj("Tutorial", root));
+        tutorial.learnWindow = learn;
+        tutorial.upgradeWindow = buy;
+        tutorial.trainWindow = Obj("TrainWindow", root, false);
+        Music(Obj("Music"), eMusic.inbase);
 
         BaseShop(root, menu);
         BaseSelection(root, menu);
