@@ -78,6 +78,10 @@ public static class Session
                 if (w.Length < 3) break;
                 Input.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), float.Parse(w[w.Length - 1], CultureInfo.InvariantCulture));
                 return new string[0];
+            case "mouse":
+                if (w.Length < 3) break;
+                Input.mousePosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0f);
+                return new string[0];
             case "joystick":
                 if (w.Length < 2) break;
                 Input.PlugJoystick(string.Join(" ", w.Skip(1)));

@@ -85,6 +85,8 @@ public class Squadron : MonoBehaviour
 			GameObject go = Instantiate(prefab, pos, rot);
 			go.SendMessage("SetParty", party, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("SetObjective", isObjective, SendMessageOptions.DontRequireReceiver);
+			// A plane steers by its own heading, so it flies off the way the squadron faces.
+			go.SendMessage("SetHeading", rot.eulerAngles.y, SendMessageOptions.DontRequireReceiver);
 			Hull h = go.GetComponent<Hull>();
 			if (h != null) units.Add(h);
 		}

@@ -1,6 +1,7 @@
 // The mission scene: the mission with its objectives, and the windows its end opens: the fail window,
-// the complete window with the rewards, and the question of the bonus round. The location, the
-// player's planes and the squadrons come from what the mission generator made before the scene loads.
+// the complete window with the rewards, and the question of the bonus round; the steering of the
+// player's planes with its camera and the HUD. The location, the player's planes and the squadrons
+// come from what the mission generator made before the scene loads.
 using UnityEngine;
 
 public static partial class SceneTable
@@ -8,6 +9,7 @@ public static partial class SceneTable
     static void MissionScene()
     {
         GameObject root = Obj("Mission");
+        Add<InitiateLayerMasks>(Obj("LayerMasks", root));
         Mission mission = Add<Mission>(root);
         GameObject hud = Obj("InGameUI", root);
         mission.goalText = Text("Objectives", hud);
@@ -37,6 +39,7 @@ public static partial class SceneTable
         Button("EndNow", question, root, "EndMission", "tNo", question, hud);
 
         MissionSteering(root, hud);
+        MissionHud(root, hud);
         MissionWorld(root, mission);
     }
 
@@ -49,7 +52,7 @@ public static partial class SceneTable
     }
 
     /// The steering of the player's planes: the steered plane, its camera and crosshair, and the
-    /// in-game buttons, blank.
+    /// in-game buttons (the keys and the mouse press them through ControllerInput), blank.
     static void MissionSteering(GameObject root, GameObject ui)
     {
         PlaneSteering steering = Add<PlaneSteering>(Obj("PlaneSteering", root));
@@ -65,6 +68,8 @@ public static partial class SceneTable
         steering.backCannonsButton = Obj("BackCannons", ui);
         Add<MeshRenderer>(steering.backCannonsButton);
         steering.gunButton = Obj("Gun", ui);
+        steering.aimButton = Obj("Aim", ui);
+        steering.accelerateButton1 = Obj("Accelerate", ui);
         steering.missileViewButton = Obj("MissileView", ui);
         steering.missileViewOffButton = Obj("MissileViewOff", ui);
         steering.planesListButton = Obj("PlanesList", ui);
@@ -77,11 +82,32 @@ public static partial class SceneTable
             steering.showInBackCannonsMode = steering.hideIfNoBackCanons = new GameObject[0];
 
         GameObject cam = Obj("Camera", root);
+        cam.tag = "MainCamera";
         Add<Camera>(cam);
         PlaneCamera planeCamera = Add<PlaneCamera>(cam);
         planeCamera.missileViewButton = steering.missileViewButton;
         planeCamera.missileViewOffButton = steering.missileViewOffButton;
         Add<Crosshair>(Obj("Crosshair", root));
+    }
+
+    /// The HUD: the speed streaks, the radar and its arrow to the nearest enemy, the aim mark, the
+    /// message line, the hint and the accelerometer's readout.
+    static void MissionHud(GameObject root, GameObject ui)
+    {
+        GameObject speed = Obj("Speed", root);
+        Add<MeshFilter>(speed);
+        Add<MeshRenderer>(speed);
+        Add<Speed>(speed);
+        Add<Radar>(Obj("Radar", root)).on = true;
+        Add<RadarArrows>(Obj("RadarArrows", ui)).arrow = Obj("Arrow", ui);
+        GameObject aim = Obj("CrosshairAim", root);
+        Add<MeshRenderer>(aim);
+        Add<CrosshairAim>(aim);
+        Message message = Add<Message>(Obj("Message", ui));
+        message.text = Text("MessageText", message.gameObject);
+        message.bkg = Obj("MessageBkg", message.gameObject);
+        Add<HintText>(Text("Hint", ui).gameObject);
+        Add<DisplayAcceleration>(Text("Acceleration", ui).gameObject);
     }
 
     /// A translated text.

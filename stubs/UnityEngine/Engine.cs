@@ -391,7 +391,8 @@ namespace UnityEngine
             foreach (Component c in go.components.ToArray())
             {
                 if (c is not MonoBehaviour mb || mb.destroyed) continue;
-                Call(mb, name, value, out bool found);
+                // A message to a coroutine method starts it, as in the engine.
+                if (Call(mb, name, value, out bool found) is IEnumerator e) StartCoroutine(mb, e);
                 received |= found;
             }
             return received;

@@ -81,7 +81,8 @@ namespace UnityEngine
             return Cast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask);
         }
 
-        /// The nearest enabled collider on an active object of the layers asked for, its box grown by the radius.
+        /// The nearest enabled collider on an active object of the layers asked for, its box grown by the radius;
+        /// as in the engine, not one that the cast starts inside.
         static bool Cast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
@@ -95,7 +96,7 @@ namespace UnityEngine
                     if (!c.enabled || c.isTrigger) continue;
                     Bounds b = c.bounds;
                     b.extents += Vector3.one * radius;
-                    if (!b.IntersectRay(ray, out float d) || d > best) continue;
+                    if (b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > best) continue;
                     best = d;
                     found = true;
                     Vector3 p = ray.GetPoint(d);

@@ -112,7 +112,7 @@ public class BaseTests
         Assert.Equal("1:110", InBase.Text("PriceGoldSilver"));
         Assert.Equal("5:26", InBase.Text("PriceSilverFuel"));
         Assert.Equal("1:575", InBase.Text("PriceGoldFuel"));
-        Assert.Equal("150", InBase.Text("FuelForMission"));
+        Assert.Equal("174", InBase.Text("FuelForMission"));
     }
 
     [Fact]

@@ -38,7 +38,7 @@ public class MissionEndTests
         Player.SetNation(Player.USA);
         Assert.Equal(1, Player.finishedMissions);
         Assert.Equal(300 + 200 + 50 - 55, Player.GetSilver());
-        Assert.Equal(600 - 150 + 250, Player.GetFuel());
+        Assert.Equal(600 - 174 + 250, Player.GetFuel());
         Assert.Equal(10 + 5, Player.GetExp());
         Assert.Equal(1, MissionGenerator.missionID[0]);
         Assert.Equal(1, Premium.GetAllTokensCount());

@@ -1,3 +1,5 @@
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// The tokens, used in the base for the next mission; the boosters and the daily challenge.
@@ -31,6 +33,9 @@ public class TokensTests
         // A second call for the same mission is refused: the token is kept.
         InBase.Click("Token_42");
         Assert.Equal(1, Premium.GetTokenCount(eToken.callFighters));
+        // The fighters called in fly with ours in the next mission.
+        MissionGenerationTests.Fly();
+        Assert.Equal(2, Object.FindObjectsOfType<AIPilot>().Count(a => a.GetComponent<Hull>().party == eParty.friend && !PlaneSteering.IsPlayer(a.GetComponent<Hull>())));
 
         Run.Again();
         Player.SetNation(Player.USA);
