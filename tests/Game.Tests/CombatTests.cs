@@ -1,0 +1,89 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static FlyingTests;
+using static MissionGenerationTests;
+
+/// Combat in the mission scene: the player's guns and bombs against the targets that the mission
+/// places, the enemy's fighters, and the damage rules.
+public class CombatTests
+{
+    static void Press(string key)
+    {
+        Session.Execute("key " + key + " down");
+        Session.Frames(2);
+        Session.Execute("key " + key + " up");
+    }
+
+    static PlaneBody Enemy() { return Object.FindObjectsOfType<PlaneBody>().First(p => p.GetComponent<Hull>().party == eParty.enemy); }
+
+    [Fact]
+    public void AFighterUnderTheGunsIsDestroyedAndCountedInItsTaskAndABombDroppedOverAHouseDestroysIt()
+    {
+        PlaneBody plane = FlyFirstMission(Generator(Player.USA));
+        PlaneBody enemy = Enemy();
+        Hull hull = enemy.GetComponent<Hull>();
+        Session.Execute("key space down");
+        for (int i = 0; i < 600 && hull.IsAlive(); i++)
+        {
+            enemy.transform.position = plane.transform.position + plane.transform.forward * 150;
+            Session.Frames(1);
+        }
+        Session.Execute("key space up");
+        Assert.False(hull.IsAlive());
+        Session.Frames(60);
+        Assert.Contains(Session.Texts(), t => t.StartsWith("Objectives:      Destroy fighters: 1\\n"));
+
+        // The town mission, flown in the bomber.
+        MissionGenerator generator = Generator(Player.USA, 3);
+        MissionGenerator.missionID[3] = 1;
+        generator.SetMissionType(1);
+        Player.GetPlayerPlane(1).state = 1;
+        Fly();
+        Press("n");
+        plane = PlaneSteering.GetPlane();
+        Assert.Equal("Ub__SBD(Clone)", plane.name);
+        Press("b");
+        Hull house = Object.FindObjectsOfType<Hull>().First(h => h.name == "House");
+        // Level, 160 above the house, as far short of it as the bomb flies forward while it falls.
+        plane.transform.position = house.transform.position + Vector3.up * 160 - plane.transform.forward * plane.speed * Mathf.Sqrt(2 * 160 / 200f);
+        Press("space");
+        Session.Frames(60);
+        Assert.False(house.IsAlive());
+        Assert.Equal(1, Mission.tasks[0].GetCount());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AnEnemyFighterAlongsideTurnsInAndClosesOnThePlayer()
+    {
+        PlaneBody plane = FlyFirstMission(Generator(Player.USA));
+        PlaneBody enemy = Enemy();
+        plane.transform.position = new Vector3(0, 500, -500);
+        enemy.transform.position = new Vector3(600, 500, -500);
+        enemy.heading = plane.heading;
+        enemy.pitch = 0;
+        Session.Frames(300);
+        Assert.Same(plane.hull, enemy.aiPilot.target);
+        Assert.True((enemy.transform.position - plane.transform.position).magnitude < 480);
+    }
+
+    [Fact]
+    public void ArmourTakesItsShareOfEachHitButEveryHitDealsOneAndAFriendBadlyHitFliesHomeOutOfHarm()
+    {
+        MissionGenerator generator = Generator(Player.USA);
+        Player.GetPlayerPlane(1).state = 1;
+        Player.GetPlayerPlane(1).AddUpgrade((int)eUpgrade.armor);
+        FlyFirstMission(generator);
+        PlaneBody bomber = Object.FindObjectsOfType<PlaneBody>().First(p => p.name == "Ub__SBD(Clone)");
+        bomber.hull.Hit(10);
+        Assert.Equal(800 - 7, bomber.hull.GetHP());
+        bomber.hull.Hit(2);
+        Assert.Equal(800 - 8, bomber.hull.GetHP());
+        bomber.hull.Hit(600);
+        Assert.False(bomber.aiPilot.flyHome);
+        bomber.hull.Hit(100);
+        Assert.True(bomber.aiPilot.flyHome);
+        Assert.Equal(800 - 605, bomber.hull.GetHP());
+    }
+}
