@@ -170,17 +170,10 @@ namespace UnityEngine
 
         // ---- finding ----
 
-        /// An active object by name, or by a path of names from a root ("A/B").
+        /// An active object of that name.
         public static GameObject Find(string name)
         {
-            bool path = name.Contains('/');
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (!path ? go.objectName == name : go.transform.parent == null && go.transform.Find(name.TrimStart('/')) is Transform found && found.gameObject.activeInHierarchy)
-                    return path ? go.transform.Find(name.TrimStart('/')).gameObject : go;
-            }
-            return null;
+            return Engine.SceneObjects().FirstOrDefault(go => go.activeInHierarchy && go.objectName == name);
         }
 
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
