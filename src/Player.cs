@@ -212,7 +212,7 @@ public static class Player {
 		return r;
 	}
 
-	static int AddPilot(Pilot p) {
+	public static int AddPilot(Pilot p) {
 		System.Array.Resize(ref pilots, pilots.Length + 1);
 		pilots[pilots.Length - 1] = p;
 		return pilots.Length - 1;

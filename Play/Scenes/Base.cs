@@ -256,14 +256,14 @@ public static partial class SceneTable
         foreach (MUI_click_ShowHideObjects tab in root.GetComponentsInChildren<MUI_click_ShowHideObjects>(true))
             if (tab.objectToHide == null) tab.objectToHide = windows.ToArray();
 
-        // The tutorial's base steps (no pilot training window: a blank one) and the base's music.
+        // The tutorial's base steps (its train window is the pilots window) and the base's music.
         Tutorial tutorial = Add<Tutorial>(Obj("Tutorial", root));
         tutorial.learnWindow = learn;
         tutorial.upgradeWindow = buy;
-        tutorial.trainWindow = Obj("TrainWindow", root, false);
         Music(Obj("Music"), eMusic.inbase);
 
         BaseShop(root, menu);
+        BasePilots(root, menu);
         BaseSelection(root, menu);
     }
 

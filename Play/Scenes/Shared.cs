@@ -25,4 +25,7 @@ public static partial class SceneTable
     // The base's shop and ads, and its controller selection.
     static partial void BaseShop(GameObject root, BaseMenu menu);
     static partial void BaseSelection(GameObject root, BaseMenu menu);
+
+    // The base's pilots window, the tutorial's train window.
+    static partial void BasePilots(GameObject root, BaseMenu menu);
 }
