@@ -74,7 +74,7 @@ public class PlayerPlanes : MonoBehaviour
 				break;
 			case Player.USA: 
 				plane = planeUS; 
-				newPlaneColorID = 0;
+				newPlaneColorID = 1;
 				break;
 			case Player.JAPAN: 
 				plane = planeJAP; 

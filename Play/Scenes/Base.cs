@@ -84,7 +84,9 @@ public static partial class SceneTable
         planes.tm = Text("PlaneName", planesWnd);
         planes.tmState = Text("PlaneState", planesWnd);
         BaseCall(null, planes.tmState.gameObject, p, "ChangePlaneState");
-        planes.checkboxDefaultPlane = Add<CloudSave_Checkbox>(BaseCall("DefaultPlane", planesWnd, p, "OnSwitchIsDefaultPlane"));
+        planes.checkboxDefaultPlane = Add<CloudSave_Checkbox>(Obj("DefaultPlane", planesWnd));
+        planes.checkboxDefaultPlane.target = p;
+        planes.checkboxDefaultPlane.function = "OnSwitchIsDefaultPlane";
         BaseCall("NextPlane", planesWnd, p, "ShowNextShopPlane");
         BaseCall("PrevPlane", planesWnd, p, "ShowPrewShopPlane");
         planes.paramsTM = Text("PlaneParams", planesWnd);

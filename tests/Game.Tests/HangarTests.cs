@@ -104,12 +104,35 @@ public class HangarTests
         Assert.Equal("Ready to fly", InBase.Text("PlaneState"));
         InBase.Click("DefaultPlane");
         InBase.Click("PlanesClose");
+        Assert.Empty(UnityEngine.Engine.Exceptions);
 
         Run.Again();
         Player.SetNation(Player.USA);
         Assert.False(Player.GetPlayerPlane(0).isDefaultPlane);
         Assert.True(Player.GetPlayerPlane(1).isDefaultPlane);
         Assert.Equal(1, Player.GetPlayerPlane(1).state);
+    }
+
+    [Fact]
+    public void APlaneBoughtForGoldIsShownAndKeptInTheNationsPaint()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Player.planes.RemoveAt(1);
+        Player.AddGold(1000);
+        Player.Save();
+        InBase.Start();
+        InBase.Click("ButtonPlanes");
+        InBase.Click("PlaneShop");
+        InBase.Click("NextPlane");
+        Assert.Equal("SBD Dauntless", InBase.Text("PlaneName"));
+        InBase.Click("BuyPlane");
+        Assert.Empty(UnityEngine.Engine.Exceptions);
+        Assert.Equal("SBD Dauntless", InBase.Text("PlaneName"));
+
+        Run.Again();
+        Player.SetNation(Player.USA);
+        Assert.Equal(1, Player.GetPlayerPlane("Ub__SBD").colorID);
     }
 
     [Fact]
