@@ -45,11 +45,14 @@ public static class Session
         return list;
     }
 
-    /// What a click does: the message sent to the active object of that name.
+    /// What a click does: the message sent to the active object of that name, or to the one that a
+    /// path of names leads to from it ("Row/Button"), where rows copied from one template share names.
     public static bool Send(string objectName, string message, string arg)
     {
-        GameObject go = GameObject.Find(objectName);
-        if (go == null) return false;
+        string[] path = objectName.Split('/', 2);
+        GameObject go = GameObject.Find(path[0]);
+        if (go != null && path.Length > 1) go = go.transform.Find(path[1])?.gameObject;
+        if (go == null || !go.activeInHierarchy) return false;
         if (arg == null) go.SendMessage(message);
         else go.SendMessage(message, arg);
         return true;
