@@ -92,6 +92,7 @@ public static partial class SceneTable
         planes.paramsTM = Text("PlaneParams", planesWnd);
         planes.paramsListTM = Text("PlaneParamsList", planesWnd);
         planes.buttonInfo = Obj("PlaneInfo", planesWnd);
+        Add<ShowMessageBox>(planes.buttonInfo).plane = true;
         planes.tmP = Text("PlanePrice", planesWnd);
         planes.iapPrice = Add<IAP_click_Purchase>(Obj("PlaneIAPPrice", planesWnd, false));
         planes.purchaseLoadout = Obj("PurchaseLoadout", planesWnd);
@@ -200,7 +201,7 @@ public static partial class SceneTable
         GameObject bank = BaseWnd("BankWindow", root, windows);
         BankWindow bankWnd = Add<BankWindow>(bank);
         bankWnd.premiumBankDescription = Text("BankDescription", bank);
-        bankWnd.infoNotEnoughGold = Obj("BankNotEnoughGold", bank);
+        bankWnd.infoNotEnoughGold = Translated("BankNotEnoughGold", bank, "tBank_NotEnoughGold").gameObject;
         bankWnd.withdrawPurchase = Add<IAP_click_Purchase>(Obj("BankWithdraw", bank));
         bankWnd.withdrawPurchase.sku = IAPSku.sku_warplanes_bank_withdraw;
         bankWnd.withdrawPurchase.purchasedMessage = "OnPurchasedBankWithdraw";
