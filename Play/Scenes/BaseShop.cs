@@ -2,7 +2,7 @@
 // purchase button each, the token rows with their 12 and 20 offers, an info button that opens a
 // pack's preview) and close, opened by its tab, the premium mode button and the promotion; the
 // plane shop at the stand, where a premium plane is bought in the store; the rewarded video button
-// with its confirm window.
+// with its icon, its confirm window and the info windows of its reward.
 using System.Linq;
 using UnityEngine;
 
@@ -62,7 +62,7 @@ public static partial class SceneTable
         // The rewarded video button (its click offers the reward) and its confirm window.
         AdsRewardedVideoButton video = Add<AdsRewardedVideoButton>(Obj("VideoReward", root));
         Add<BoxCollider>(video.gameObject);
-        video.rewardIcons = new Renderer[] { Add<MeshRenderer>(video.gameObject) };
+        video.rewardIcons = new Renderer[] { Add<MeshRenderer>(BaseCall("VideoRewardIcon", video.gameObject, video.gameObject, "OnClickVideoReward")) };
         video.rewardNames = new[] { Text("VideoRewardName", video.gameObject) };
         video.showObjects = new[] { video.gameObject };
         video.windowConfirm = Obj("VideoRewardWindow", root, false);
@@ -71,6 +71,13 @@ public static partial class SceneTable
         video.confirmButton = BaseCall("VideoRewardWatch", video.windowConfirm, video.gameObject, "OnClickConfirmShowVideoReward");
         video.confirmButtonText = Text("VideoRewardWatchLabel", video.confirmButton);
         BaseCall(null, BaseShowHide("VideoRewardClose", video.windowConfirm, video.windowConfirm, null), video.gameObject, "OnClickCloseConfirmVideoReward");
+        // Its info button opens the booster or token window of the reward offered; their close
+        // buttons go back to the confirm window.
+        video.confirmInfoButton = BaseCall("VideoRewardInfo", video.windowConfirm, video.gameObject, "OnClickShowInfoVideoReward");
+        video.windowInfoBooster = root.transform.Find("BoosterWindow").gameObject;
+        video.windowInfoToken = root.transform.Find("TokensWindow").gameObject;
+        BaseClose("BoosterClose", video.windowInfoBooster, video.gameObject, "OnClickCloseWindowBooster");
+        BaseClose("TokensClose", video.windowInfoToken, video.gameObject, "OnClickCloseWindowToken");
     }
 
     /// A shop row: its purchase button with the SKU's name, description, price and icon, and the
