@@ -1,8 +1,8 @@
 // The base scene: the camera and the plane stand, the base's own scripts (structures, deadlock fix,
 // mechanic, fuel offer, bank reminder) and the base menu with its tabs, counters and windows:
-// structures, resources, planes, hangar (upgrades, paint), skills, tokens and boosters, bank, daily
-// challenge, and the mission choice and briefing. The base location, with its buildings, is the
-// nation's Resources/MISSIONS/BASE_LOCATION_<nation>, which BaseMenu loads.
+// structures, resources, planes, hangar (upgrades, paint with colours and decals), skills, tokens
+// and boosters, bank, daily challenge, and the mission choice and briefing. The base location, with
+// its buildings, is the nation's Resources/MISSIONS/BASE_LOCATION_<nation>, which BaseMenu loads.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -36,7 +36,7 @@ public static partial class SceneTable
         foreach (eCash cash in new[] { eCash.gold, eCash.silver, eCash.fuel, eCash.exp })
             Add<CashCounter>(Text("Cash_" + cash, root).gameObject).type = cash;
         Add<BaseCostCounter>(Text("BaseCost", root).gameObject);
-        BaseCall("DeleteNationSave", root, root, "OnDeleteSave");
+        BaseShowWhen(BaseCall("DeleteNationSave", root, root, "OnDeleteSave"), root, "Condition_IsTutorialFinished");
 
         PlayerPlanes planes = Add<PlayerPlanes>(Obj("PlaneStand"));
         planes.hangarPos = Obj("HangarStand", planes.gameObject).transform;
@@ -89,6 +89,8 @@ public static partial class SceneTable
         planes.checkboxDefaultPlane.function = "OnSwitchIsDefaultPlane";
         BaseCall("NextPlane", planesWnd, p, "ShowNextShopPlane");
         BaseCall("PrevPlane", planesWnd, p, "ShowPrewShopPlane");
+        BaseCall("NextReadyPlane", planesWnd, p, "ShowNextReadyToFlyPlane", "1");
+        BaseCall("PrevReadyPlane", planesWnd, p, "ShowNextReadyToFlyPlane", "-1");
         planes.paramsTM = Text("PlaneParams", planesWnd);
         planes.paramsListTM = Text("PlaneParamsList", planesWnd);
         planes.buttonInfo = Obj("PlaneInfo", planesWnd);
@@ -139,8 +141,9 @@ public static partial class SceneTable
         BaseCall(null, BaseShowHide("PaintBack", paint, paint, hangar), p, "SaveGameNow");
         for (int i = 0; i < 5; i++)
             Add<ColorSchemeButton>(Obj("ColorScheme_" + (eCondition)i, paint)).type = i;
-        foreach (eColorSetup c in new[] { eColorSetup.colorA1, eColorSetup.colorA2, eColorSetup.colorB1, eColorSetup.colorB2, eColorSetup.colorsB3 })
+        for (eColorSetup c = 0; c <= eColorSetup.decal6_right; c++)
         {
+            if (c == eColorSetup.colorA3_unused) continue;
             ColorTypePick pick = Add<ColorTypePick>(Obj("ColorSlot_" + c, paint));
             pick.type = c;
             pick.color = Add<MeshRenderer>(pick.gameObject);
@@ -153,6 +156,20 @@ public static partial class SceneTable
             b.colorR = Add<MeshRenderer>(b.gameObject);
             b.padlock = Obj("Padlock_" + i, b.gameObject);
         }
+        // The decal buttons, after the colour ones: decals for the shape and decal slots, and
+        // whole-plane textures (a negative number) shown on the plane with its background.
+        foreach (int d in new[] { 1, 2, 3, -1, -2 })
+        {
+            ColorButton b = Add<ColorButton>(Obj(d > 0 ? "Decal_" + d : "PlaneTexture_" + -d, paints.gameObject));
+            b.decalR = Add<MeshRenderer>(Obj("DecalImage", b.gameObject));
+            b.planeR = Add<MeshRenderer>(Obj("PlaneImage", b.gameObject));
+            b.planeBkg = Obj("PlaneBackground", b.gameObject);
+            Add<MeshRenderer>(b.planeBkg);
+            b.padlock = Obj("DecalPadlock", b.gameObject, false);
+            b.SetTextureName(d > 0 ? "Decal_" : "Plane_");
+            b.SetDecal(d);
+        }
+        BaseShowWhen(Translated("EditorUnlocked", paint, "tColorEditorUnlocked").gameObject, root, "Condition_CanShowButtonEditorUnlocked");
 
         // Skills: a button for each skill opens its buy window.
         GameObject skills = BaseWnd("SkillsWindow", root, windows);
@@ -268,6 +285,14 @@ public static partial class SceneTable
 
         BaseShop(root, menu);
         BaseSelection(root, menu);
+    }
+
+    /// Shown only while the target's condition function answers true.
+    static void BaseShowWhen(GameObject shown, GameObject target, string condition)
+    {
+        var when = Add<ShowWhenScriptConditionResult>(shown);
+        when.target = target;
+        when.function = condition;
     }
 
     static GameObject[] BaseShopPlanes(params string[] prefabs)

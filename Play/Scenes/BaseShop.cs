@@ -1,8 +1,8 @@
 // The base's shop and ads: the in-app shop window (IAPShopWindow) with its categories, its rows (a
 // purchase button each, the token rows with their 12 and 20 offers, an info button that opens a
-// pack's preview) and close, opened by its tab, the premium mode button and the promotion; the
-// plane shop at the stand, where a premium plane is bought in the store; the rewarded video button
-// with its icon, its confirm window and the info windows of its reward.
+// pack's preview), scroll down and close, opened by its tab, the premium mode button and the
+// promotion; the plane shop at the stand, where a premium plane is bought in the store; the
+// rewarded video button with its icon, its confirm window and the info windows of its reward.
 using System.Linq;
 using UnityEngine;
 
@@ -29,6 +29,7 @@ public static partial class SceneTable
         shop.selectCategoryButton = Obj("ShopCategorySelector", shopWnd);
         Add<MeshRenderer>(shop.selectCategoryButton);
         BaseCall("ShopClose", shopWnd, shopWnd, "OnClickClose");
+        BaseCall("ShopScrollDown", shopWnd, shopWnd, "OnScrollDown");
 
         // Opened by its tab, the premium mode button (at gold and premium) and the promotion; the
         // shop is one of the windows that the tabs and the close button close.
