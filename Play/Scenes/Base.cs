@@ -61,7 +61,7 @@ public static partial class SceneTable
             BuildingTag tag = Add<BuildingTag>(Obj("Building_" + t, structures));
             tag.type = t;
             tag.useGold = t == eBuilding.baloon || t == eBuilding.aa;
-            tag.tmN = Text("BuildingCount_" + t, tag.gameObject);
+            tag.tmN = Shadowed(Text("BuildingCount_" + t, tag.gameObject));
             tag.tmP = Text("BuildingPrice_" + t, tag.gameObject);
             tag.progress = Add<MeshRenderer>(tag.gameObject);
             tag.btn = BaseCall("Build_" + t, tag.gameObject, tag.gameObject, "Build");
@@ -81,8 +81,8 @@ public static partial class SceneTable
         menu.controllerWindowHangar = Add<ControllerSelectionWindow>(planesWnd);
         menu.menuButtonPlanes = BaseTab("ButtonPlanes", tabs, planesWnd, root, "Hangar");
         menu.planesCloseButton = BaseCall(null, BaseClose("PlanesClose", planesWnd, root, "Overview"), p, "SaveGameNow");
-        planes.tm = Text("PlaneName", planesWnd);
-        planes.tmState = Text("PlaneState", planesWnd);
+        planes.tm = Shadowed(Text("PlaneName", planesWnd));
+        planes.tmState = Shadowed(Text("PlaneState", planesWnd));
         BaseCall(null, planes.tmState.gameObject, p, "ChangePlaneState");
         planes.checkboxDefaultPlane = Add<CloudSave_Checkbox>(Obj("DefaultPlane", planesWnd));
         planes.checkboxDefaultPlane.target = p;
@@ -95,7 +95,7 @@ public static partial class SceneTable
         planes.paramsListTM = Text("PlaneParamsList", planesWnd);
         planes.buttonInfo = Obj("PlaneInfo", planesWnd);
         Add<ShowMessageBox>(planes.buttonInfo).plane = true;
-        planes.tmP = Text("PlanePrice", planesWnd);
+        planes.tmP = Shadowed(Text("PlanePrice", planesWnd));
         planes.iapPrice = Add<IAP_click_Purchase>(Obj("PlaneIAPPrice", planesWnd, false));
         planes.purchaseLoadout = Obj("PurchaseLoadout", planesWnd);
         planes.purchaseLoadoutText = Text("PurchaseLoadoutText", planes.purchaseLoadout);
@@ -128,8 +128,8 @@ public static partial class SceneTable
         buyWnd.hangarWindow = upgrades;
         buyWnd.icon = Add<MeshRenderer>(buy);
         buyWnd.progress = Add<MeshRenderer>(Obj("UpgradeProgress", buy));
-        buyWnd.tm = Text("UpgradeName", buy);
-        buyWnd.tmD = Text("UpgradeDescription", buy);
+        buyWnd.tm = Shadowed(Text("UpgradeName", buy));
+        buyWnd.tmD = Shadowed(Text("UpgradeDescription", buy));
         buyWnd.tmP = Text("UpgradePriceGold", buy);
         buyWnd.tmPs = Text("UpgradePriceSilver", buy);
         buyWnd.buyButton = BaseCall("BuyUpgrade", buy, buy, "Click");
@@ -179,7 +179,7 @@ public static partial class SceneTable
         learnWnd.icon = Add<MeshRenderer>(learn);
         learnWnd.progress = Add<MeshRenderer>(Obj("SkillProgress", learn));
         learnWnd.tm = Text("SkillBuyName", learn);
-        learnWnd.tmD = Text("SkillBuyDescription", learn);
+        learnWnd.tmD = Shadowed(Text("SkillBuyDescription", learn));
         learnWnd.tmP = Text("SkillPrice", Obj("SkillPriceBox", learn));
         learnWnd.tokenButton = BaseCall("LearnSkillForToken", learn, learn, "LearnByToken");
         BaseCall("LearnSkill", learn, learn, "Click");
@@ -188,7 +188,7 @@ public static partial class SceneTable
             SkillButton b = Add<SkillButton>(Obj("Skill_" + s, skills));
             b.skill = s;
             b.icon = Add<MeshRenderer>(b.gameObject);
-            b.tm = Text("SkillName_" + s, b.gameObject);
+            b.tm = Shadowed(Text("SkillName_" + s, b.gameObject));
             b.skillBuyWindow = learnWnd;
         }
 
@@ -200,8 +200,8 @@ public static partial class SceneTable
         GameObject boosterWnd = BaseWnd("BoosterWindow", root, windows);
         BoosterWindow booster = Add<BoosterWindow>(boosterWnd);
         booster.icon = Add<MeshRenderer>(boosterWnd);
-        booster.tm = Text("BoosterName", boosterWnd);
-        booster.tmD = Text("BoosterDescription", boosterWnd);
+        booster.tm = Shadowed(Text("BoosterName", boosterWnd));
+        booster.tmD = Shadowed(Text("BoosterDescription", boosterWnd));
         var boosters = new List<GameObject>();
         for (eBooster b = eBooster.merchant; b < eBooster.num; b++)
         {
@@ -225,7 +225,7 @@ public static partial class SceneTable
         bankWnd.withdrawPurchase.textPrice = Text("BankWithdrawPrice", bankWnd.withdrawPurchase.gameObject);
         GameObject challenge = BaseWnd("DailyChallengeWindow", root, windows);
         DailyChallengeWindow challengeWnd = Add<DailyChallengeWindow>(challenge);
-        challengeWnd.tm = Text("DailyChallengeText", challenge);
+        challengeWnd.tm = Shadowed(Text("DailyChallengeText", challenge));
         challengeWnd.tReward = Text("DailyChallengeReward", challenge);
         challengeWnd.claimRewardButton = BaseCall("ClaimReward", challenge, challenge, "ClaimReward");
         menu.hideUtilsButtons = new[] {
@@ -249,7 +249,7 @@ public static partial class SceneTable
         }
         chooseWnd.premiumButton = choose.transform.Find("MissionType_3").gameObject;
         chooseWnd.premiumInfo = Obj("PremiumMissionInfo", choose);
-        chooseWnd.textLabelPremium = Text("PremiumMissionLabel", choose);
+        chooseWnd.textLabelPremium = Shadowed(Text("PremiumMissionLabel", choose));
         chooseWnd.testCountryButtons = new[] { Obj("TestCountry", choose, false) };
         chooseWnd.testLocationButtons = new[] { Obj("TestLocation", choose, false) };
         menu.menuButtonBriefing = BaseTab("ButtonBriefing", tabs, choose, root, "Overview");
@@ -258,7 +258,7 @@ public static partial class SceneTable
         MenuBriefing brief = Add<MenuBriefing>(briefing);
         brief.baseMenu = menu;
         brief.windowShow = Obj("MissionWindow", briefing);
-        menu.missionGenerator.text = Text("MissionBriefing", brief.windowShow);
+        menu.missionGenerator.text = Shadowed(Text("MissionBriefing", brief.windowShow));
         menu.missionGenerator.textReward = new TextMesh[4];
         for (eCash c = 0; c < eCash.num; c++)
             menu.missionGenerator.textReward[(int)c] = Text("MissionReward_" + c, brief.windowShow);
@@ -285,6 +285,13 @@ public static partial class SceneTable
 
         BaseShop(root, menu);
         BaseSelection(root, menu);
+    }
+
+    /// A text that the code tells of its changes (TextChanged), with the shadow that follows them.
+    static TextMesh Shadowed(TextMesh text)
+    {
+        Add<MUI_CreateTextShadow>(text.gameObject);
+        return text;
     }
 
     /// Shown only while the target's condition function answers true.
@@ -360,7 +367,7 @@ public static partial class SceneTable
         list.missionWindow = mission;
         list.textTokens = Text(name + "Label", list.gameObject);
         list.textTokens.text = mission ? "tMissionTokens" : "tTokens";
-        list.textNoTokens = Text(name + "Empty", list.gameObject);
+        list.textNoTokens = Shadowed(Text(name + "Empty", list.gameObject));
         list.textNoTokens.text = mission ? "tNoTokensInfo" : "tNoTokensBaseInfo";
         Add<Translate>(list.textTokens.gameObject);
         Add<Translate>(list.textNoTokens.gameObject);
