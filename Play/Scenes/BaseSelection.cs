@@ -13,6 +13,19 @@ public static partial class SceneTable
         Call(menu.controllerButtonPrevWnd.gameObject, menu.gameObject, "OnMenuButtonSelectionPrev");
         Call(menu.controllerButtonNextWnd.gameObject, menu.gameObject, "OnMenuButtonSelectionNext");
 
+        // The UI camera, which places the action icons; the tabs in a row that the prev and next
+        // actions walk, those two buttons answering only their actions; the windows that take the
+        // pad in front of the tabs, so that an open one has the focus.
+        GameObject camera = Obj("UICamera");
+        camera.transform.position = new Vector3(0, 0, -10);
+        Add<Camera>(camera).orthographic = true;
+        Add<MUI_Input>(camera);
+        int x = 0;
+        foreach (Transform tab in menu.controllerWindowMenuButtons.transform)
+            tab.localPosition = new Vector3(x++, 0, 0);
+        menu.controllerButtonPrevWnd.disableSelection = menu.controllerButtonNextWnd.disableSelection = true;
+        menu.controllerWindowHangar.transform.position = menu.controllerWindowInterior.transform.position = new Vector3(0, 0, -1);
+
         foreach (ControllerSelectionWindow window in new[] { menu.controllerWindowMenuButtons, menu.controllerWindowInterior, menu.controllerWindowHangar })
             foreach (MonoBehaviour click in window.GetComponentsInChildren<MonoBehaviour>(true))
                 if ((click is MUI_click_CallFunction_String || click is MUI_click_ShowHideObjects || click is ShowMessageBox)
