@@ -1,8 +1,8 @@
 // The base scene: the camera and the plane stand, the base's own scripts (structures, deadlock fix,
 // mechanic, fuel offer, bank reminder) and the base menu with its tabs, counters and windows:
-// structures, resources, planes, hangar (upgrades, paint), skills, tokens and boosters, bank, daily
-// challenge, and the mission choice and briefing. The base location, with its buildings, is the
-// nation's Resources/MISSIONS/BASE_LOCATION_<nation>, which BaseMenu loads.
+// structures, resources, planes, hangar (upgrades, paint with colours and decals), skills, tokens
+// and boosters, bank, daily challenge, and the mission choice and briefing. The base location, with
+// its buildings, is the nation's Resources/MISSIONS/BASE_LOCATION_<nation>, which BaseMenu loads.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -36,7 +36,7 @@ public static partial class SceneTable
         foreach (eCash cash in new[] { eCash.gold, eCash.silver, eCash.fuel, eCash.exp })
             Add<CashCounter>(Text("Cash_" + cash, root).gameObject).type = cash;
         Add<BaseCostCounter>(Text("BaseCost", root).gameObject);
-        BaseCall("DeleteNationSave", root, root, "OnDeleteSave");
+        BaseShowWhen(BaseCall("DeleteNationSave", root, root, "OnDeleteSave"), root, "Condition_IsTutorialFinished");
 
         PlayerPlanes planes = Add<PlayerPlanes>(Obj("PlaneStand"));
         planes.hangarPos = Obj("HangarStand", planes.gameObject).transform;
@@ -61,7 +61,7 @@ public static partial class SceneTable
             BuildingTag tag = Add<BuildingTag>(Obj("Building_" + t, structures));
             tag.type = t;
             tag.useGold = t == eBuilding.baloon || t == eBuilding.aa;
-            tag.tmN = Text("BuildingCount_" + t, tag.gameObject);
+            tag.tmN = Shadowed(Text("BuildingCount_" + t, tag.gameObject));
             tag.tmP = Text("BuildingPrice_" + t, tag.gameObject);
             tag.progress = Add<MeshRenderer>(tag.gameObject);
             tag.btn = BaseCall("Build_" + t, tag.gameObject, tag.gameObject, "Build");
@@ -81,16 +81,21 @@ public static partial class SceneTable
         menu.controllerWindowHangar = Add<ControllerSelectionWindow>(planesWnd);
         menu.menuButtonPlanes = BaseTab("ButtonPlanes", tabs, planesWnd, root, "Hangar");
         menu.planesCloseButton = BaseCall(null, BaseClose("PlanesClose", planesWnd, root, "Overview"), p, "SaveGameNow");
-        planes.tm = Text("PlaneName", planesWnd);
-        planes.tmState = Text("PlaneState", planesWnd);
+        planes.tm = Shadowed(Text("PlaneName", planesWnd));
+        planes.tmState = Shadowed(Text("PlaneState", planesWnd));
         BaseCall(null, planes.tmState.gameObject, p, "ChangePlaneState");
-        planes.checkboxDefaultPlane = Add<CloudSave_Checkbox>(BaseCall("DefaultPlane", planesWnd, p, "OnSwitchIsDefaultPlane"));
+        planes.checkboxDefaultPlane = Add<CloudSave_Checkbox>(Obj("DefaultPlane", planesWnd));
+        planes.checkboxDefaultPlane.target = p;
+        planes.checkboxDefaultPlane.function = "OnSwitchIsDefaultPlane";
         BaseCall("NextPlane", planesWnd, p, "ShowNextShopPlane");
         BaseCall("PrevPlane", planesWnd, p, "ShowPrewShopPlane");
+        BaseCall("NextReadyPlane", planesWnd, p, "ShowNextReadyToFlyPlane", "1");
+        BaseCall("PrevReadyPlane", planesWnd, p, "ShowNextReadyToFlyPlane", "-1");
         planes.paramsTM = Text("PlaneParams", planesWnd);
         planes.paramsListTM = Text("PlaneParamsList", planesWnd);
         planes.buttonInfo = Obj("PlaneInfo", planesWnd);
-        planes.tmP = Text("PlanePrice", planesWnd);
+        Add<ShowMessageBox>(planes.buttonInfo).plane = true;
+        planes.tmP = Shadowed(Text("PlanePrice", planesWnd));
         planes.iapPrice = Add<IAP_click_Purchase>(Obj("PlaneIAPPrice", planesWnd, false));
         planes.purchaseLoadout = Obj("PurchaseLoadout", planesWnd);
         planes.purchaseLoadoutText = Text("PurchaseLoadoutText", planes.purchaseLoadout);
@@ -123,8 +128,8 @@ public static partial class SceneTable
         buyWnd.hangarWindow = upgrades;
         buyWnd.icon = Add<MeshRenderer>(buy);
         buyWnd.progress = Add<MeshRenderer>(Obj("UpgradeProgress", buy));
-        buyWnd.tm = Text("UpgradeName", buy);
-        buyWnd.tmD = Text("UpgradeDescription", buy);
+        buyWnd.tm = Shadowed(Text("UpgradeName", buy));
+        buyWnd.tmD = Shadowed(Text("UpgradeDescription", buy));
         buyWnd.tmP = Text("UpgradePriceGold", buy);
         buyWnd.tmPs = Text("UpgradePriceSilver", buy);
         buyWnd.buyButton = BaseCall("BuyUpgrade", buy, buy, "Click");
@@ -136,8 +141,9 @@ public static partial class SceneTable
         BaseCall(null, BaseShowHide("PaintBack", paint, paint, hangar), p, "SaveGameNow");
         for (int i = 0; i < 5; i++)
             Add<ColorSchemeButton>(Obj("ColorScheme_" + (eCondition)i, paint)).type = i;
-        foreach (eColorSetup c in new[] { eColorSetup.colorA1, eColorSetup.colorA2, eColorSetup.colorB1, eColorSetup.colorB2, eColorSetup.colorsB3 })
+        for (eColorSetup c = 0; c <= eColorSetup.decal6_right; c++)
         {
+            if (c == eColorSetup.colorA3_unused) continue;
             ColorTypePick pick = Add<ColorTypePick>(Obj("ColorSlot_" + c, paint));
             pick.type = c;
             pick.color = Add<MeshRenderer>(pick.gameObject);
@@ -150,6 +156,20 @@ public static partial class SceneTable
             b.colorR = Add<MeshRenderer>(b.gameObject);
             b.padlock = Obj("Padlock_" + i, b.gameObject);
         }
+        // The decal buttons, after the colour ones: decals for the shape and decal slots, and
+        // whole-plane textures (a negative number) shown on the plane with its background.
+        foreach (int d in new[] { 1, 2, 3, -1, -2 })
+        {
+            ColorButton b = Add<ColorButton>(Obj(d > 0 ? "Decal_" + d : "PlaneTexture_" + -d, paints.gameObject));
+            b.decalR = Add<MeshRenderer>(Obj("DecalImage", b.gameObject));
+            b.planeR = Add<MeshRenderer>(Obj("PlaneImage", b.gameObject));
+            b.planeBkg = Obj("PlaneBackground", b.gameObject);
+            Add<MeshRenderer>(b.planeBkg);
+            b.padlock = Obj("DecalPadlock", b.gameObject, false);
+            b.SetTextureName(d > 0 ? "Decal_" : "Plane_");
+            b.SetDecal(d);
+        }
+        BaseShowWhen(Translated("EditorUnlocked", paint, "tColorEditorUnlocked").gameObject, root, "Condition_CanShowButtonEditorUnlocked");
 
         // Skills: a button for each skill opens its buy window.
         GameObject skills = BaseWnd("SkillsWindow", root, windows);
@@ -159,7 +179,7 @@ public static partial class SceneTable
         learnWnd.icon = Add<MeshRenderer>(learn);
         learnWnd.progress = Add<MeshRenderer>(Obj("SkillProgress", learn));
         learnWnd.tm = Text("SkillBuyName", learn);
-        learnWnd.tmD = Text("SkillBuyDescription", learn);
+        learnWnd.tmD = Shadowed(Text("SkillBuyDescription", learn));
         learnWnd.tmP = Text("SkillPrice", Obj("SkillPriceBox", learn));
         learnWnd.tokenButton = BaseCall("LearnSkillForToken", learn, learn, "LearnByToken");
         BaseCall("LearnSkill", learn, learn, "Click");
@@ -168,7 +188,7 @@ public static partial class SceneTable
             SkillButton b = Add<SkillButton>(Obj("Skill_" + s, skills));
             b.skill = s;
             b.icon = Add<MeshRenderer>(b.gameObject);
-            b.tm = Text("SkillName_" + s, b.gameObject);
+            b.tm = Shadowed(Text("SkillName_" + s, b.gameObject));
             b.skillBuyWindow = learnWnd;
         }
 
@@ -180,8 +200,8 @@ public static partial class SceneTable
         GameObject boosterWnd = BaseWnd("BoosterWindow", root, windows);
         BoosterWindow booster = Add<BoosterWindow>(boosterWnd);
         booster.icon = Add<MeshRenderer>(boosterWnd);
-        booster.tm = Text("BoosterName", boosterWnd);
-        booster.tmD = Text("BoosterDescription", boosterWnd);
+        booster.tm = Shadowed(Text("BoosterName", boosterWnd));
+        booster.tmD = Shadowed(Text("BoosterDescription", boosterWnd));
         var boosters = new List<GameObject>();
         for (eBooster b = eBooster.merchant; b < eBooster.num; b++)
         {
@@ -198,14 +218,14 @@ public static partial class SceneTable
         GameObject bank = BaseWnd("BankWindow", root, windows);
         BankWindow bankWnd = Add<BankWindow>(bank);
         bankWnd.premiumBankDescription = Text("BankDescription", bank);
-        bankWnd.infoNotEnoughGold = Obj("BankNotEnoughGold", bank);
+        bankWnd.infoNotEnoughGold = Translated("BankNotEnoughGold", bank, "tBank_NotEnoughGold").gameObject;
         bankWnd.withdrawPurchase = Add<IAP_click_Purchase>(Obj("BankWithdraw", bank));
         bankWnd.withdrawPurchase.sku = IAPSku.sku_warplanes_bank_withdraw;
         bankWnd.withdrawPurchase.purchasedMessage = "OnPurchasedBankWithdraw";
         bankWnd.withdrawPurchase.textPrice = Text("BankWithdrawPrice", bankWnd.withdrawPurchase.gameObject);
         GameObject challenge = BaseWnd("DailyChallengeWindow", root, windows);
         DailyChallengeWindow challengeWnd = Add<DailyChallengeWindow>(challenge);
-        challengeWnd.tm = Text("DailyChallengeText", challenge);
+        challengeWnd.tm = Shadowed(Text("DailyChallengeText", challenge));
         challengeWnd.tReward = Text("DailyChallengeReward", challenge);
         challengeWnd.claimRewardButton = BaseCall("ClaimReward", challenge, challenge, "ClaimReward");
         menu.hideUtilsButtons = new[] {
@@ -229,7 +249,7 @@ public static partial class SceneTable
         }
         chooseWnd.premiumButton = choose.transform.Find("MissionType_3").gameObject;
         chooseWnd.premiumInfo = Obj("PremiumMissionInfo", choose);
-        chooseWnd.textLabelPremium = Text("PremiumMissionLabel", choose);
+        chooseWnd.textLabelPremium = Shadowed(Text("PremiumMissionLabel", choose));
         chooseWnd.testCountryButtons = new[] { Obj("TestCountry", choose, false) };
         chooseWnd.testLocationButtons = new[] { Obj("TestLocation", choose, false) };
         menu.menuButtonBriefing = BaseTab("ButtonBriefing", tabs, choose, root, "Overview");
@@ -238,7 +258,7 @@ public static partial class SceneTable
         MenuBriefing brief = Add<MenuBriefing>(briefing);
         brief.baseMenu = menu;
         brief.windowShow = Obj("MissionWindow", briefing);
-        menu.missionGenerator.text = Text("MissionBriefing", brief.windowShow);
+        menu.missionGenerator.text = Shadowed(Text("MissionBriefing", brief.windowShow));
         menu.missionGenerator.textReward = new TextMesh[4];
         for (eCash c = 0; c < eCash.num; c++)
             menu.missionGenerator.textReward[(int)c] = Text("MissionReward_" + c, brief.windowShow);
@@ -265,6 +285,21 @@ public static partial class SceneTable
         BaseShop(root, menu);
         BasePilots(root, menu);
         BaseSelection(root, menu);
+    }
+
+    /// A text that the code tells of its changes (TextChanged), with the shadow that follows them.
+    static TextMesh Shadowed(TextMesh text)
+    {
+        Add<MUI_CreateTextShadow>(text.gameObject);
+        return text;
+    }
+
+    /// Shown only while the target's condition function answers true.
+    static void BaseShowWhen(GameObject shown, GameObject target, string condition)
+    {
+        var when = Add<ShowWhenScriptConditionResult>(shown);
+        when.target = target;
+        when.function = condition;
     }
 
     static GameObject[] BaseShopPlanes(params string[] prefabs)
@@ -332,7 +367,7 @@ public static partial class SceneTable
         list.missionWindow = mission;
         list.textTokens = Text(name + "Label", list.gameObject);
         list.textTokens.text = mission ? "tMissionTokens" : "tTokens";
-        list.textNoTokens = Text(name + "Empty", list.gameObject);
+        list.textNoTokens = Shadowed(Text(name + "Empty", list.gameObject));
         list.textNoTokens.text = mission ? "tNoTokensInfo" : "tNoTokensBaseInfo";
         Add<Translate>(list.textTokens.gameObject);
         Add<Translate>(list.textNoTokens.gameObject);

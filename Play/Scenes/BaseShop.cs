@@ -1,8 +1,8 @@
 // The base's shop and ads: the in-app shop window (IAPShopWindow) with its categories, its rows (a
 // purchase button each, the token rows with their 12 and 20 offers, an info button that opens a
-// pack's preview) and close, opened by its tab, the premium mode button and the promotion; the
-// plane shop at the stand, where a premium plane is bought in the store; the rewarded video button
-// with its confirm window.
+// pack's preview), scroll down and close, opened by its tab, the premium mode button and the
+// promotion; the plane shop at the stand, where a premium plane is bought in the store; the
+// rewarded video button with its icon, its confirm window and the info windows of its reward.
 using System.Linq;
 using UnityEngine;
 
@@ -29,6 +29,7 @@ public static partial class SceneTable
         shop.selectCategoryButton = Obj("ShopCategorySelector", shopWnd);
         Add<MeshRenderer>(shop.selectCategoryButton);
         BaseCall("ShopClose", shopWnd, shopWnd, "OnClickClose");
+        BaseCall("ShopScrollDown", shopWnd, shopWnd, "OnScrollDown");
 
         // Opened by its tab, the premium mode button (at gold and premium) and the promotion; the
         // shop is one of the windows that the tabs and the close button close.
@@ -62,7 +63,7 @@ public static partial class SceneTable
         // The rewarded video button (its click offers the reward) and its confirm window.
         AdsRewardedVideoButton video = Add<AdsRewardedVideoButton>(Obj("VideoReward", root));
         Add<BoxCollider>(video.gameObject);
-        video.rewardIcons = new Renderer[] { Add<MeshRenderer>(video.gameObject) };
+        video.rewardIcons = new Renderer[] { Add<MeshRenderer>(BaseCall("VideoRewardIcon", video.gameObject, video.gameObject, "OnClickVideoReward")) };
         video.rewardNames = new[] { Text("VideoRewardName", video.gameObject) };
         video.showObjects = new[] { video.gameObject };
         video.windowConfirm = Obj("VideoRewardWindow", root, false);
@@ -71,6 +72,13 @@ public static partial class SceneTable
         video.confirmButton = BaseCall("VideoRewardWatch", video.windowConfirm, video.gameObject, "OnClickConfirmShowVideoReward");
         video.confirmButtonText = Text("VideoRewardWatchLabel", video.confirmButton);
         BaseCall(null, BaseShowHide("VideoRewardClose", video.windowConfirm, video.windowConfirm, null), video.gameObject, "OnClickCloseConfirmVideoReward");
+        // Its info button opens the booster or token window of the reward offered; their close
+        // buttons go back to the confirm window.
+        video.confirmInfoButton = BaseCall("VideoRewardInfo", video.windowConfirm, video.gameObject, "OnClickShowInfoVideoReward");
+        video.windowInfoBooster = root.transform.Find("BoosterWindow").gameObject;
+        video.windowInfoToken = root.transform.Find("TokensWindow").gameObject;
+        BaseClose("BoosterClose", video.windowInfoBooster, video.gameObject, "OnClickCloseWindowBooster");
+        BaseClose("TokensClose", video.windowInfoToken, video.gameObject, "OnClickCloseWindowToken");
     }
 
     /// A shop row: its purchase button with the SKU's name, description, price and icon, and the
