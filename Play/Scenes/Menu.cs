@@ -39,7 +39,9 @@ public static partial class SceneTable
         menu.specialVersionInfo = Text("SpecialVersionInfo", menu.mainScreen);
         menu.updateAvailableInfo = Text("UpdateAvailable", menu.mainScreen);
         menu.testBuildText = Obj("TestBuild", menu.mainScreen);
+        Add<MUI_click_OpenUrl>(menu.updateAvailableInfo.gameObject);
         menu.showTShirtObjects = new[] { Obj("TShirt", menu.mainScreen) };
+        Add<MUI_click_OpenUrl>(menu.showTShirtObjects[0]);
         menu.hideTShirtObjects = new[] { Obj("Community", menu.mainScreen) };
         Add<PlatformCondition>(Obj("SteamOnly", menu.mainScreen)).showIfWindowsOther = false;
 
@@ -50,6 +52,7 @@ public static partial class SceneTable
         Button("Credits", menu.mainScreen, root, "UpdateCreditsText", "tCredits", menu.mainScreen, credits);
         Button("CreditsBack", credits, root, null, "tBack", credits, menu.mainScreen);
         menu.communityScreen = Obj("CommunityScreen", root, false);
+        Button("CommunityBack", menu.communityScreen, root, null, "tBack", menu.communityScreen, menu.mainScreen);
 
         menu.langButtonArea = Obj("LangButtonArea", languages);
         Add<MeshRenderer>(menu.langButtonArea);
@@ -63,7 +66,8 @@ public static partial class SceneTable
 
         menu.newLanguageChangeScreen = Obj("NewLanguageScreen", root, false);
         menu.newLanguageChangeText = Text("NewLanguageQuestion", menu.newLanguageChangeScreen);
-        Button("NewLanguageYes", menu.newLanguageChangeScreen, root, "OnApplyNewLanguageChange", "tYes");
+        Button("NewLanguageYes", menu.newLanguageChangeScreen, root, "OnApplyNewLanguageChange", "tYes", menu.newLanguageChangeScreen, menu.mainScreen);
+        Button("NewLanguageNo", menu.newLanguageChangeScreen, root, null, "tNo", menu.newLanguageChangeScreen, menu.mainScreen);
 
         menu.creditsAnchor = Obj("CreditsAnchor", credits);
         menu.creditsAnchorTop = Obj("CreditsTop", menu.creditsAnchor);

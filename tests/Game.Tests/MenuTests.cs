@@ -8,10 +8,10 @@ using Xunit;
 /// The start and the main menu, driven as Play drives them.
 public class MenuTests
 {
-    internal static void Start(string serverDir = null)
+    internal static void Start(string serverDir = null, string culture = "")
     {
         Environment.SetEnvironmentVariable("GAME_SERVER_DIR", serverDir);
-        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentUICulture = new CultureInfo(culture);
         Session.Start();
         Session.Frames(5);
     }
@@ -31,14 +31,21 @@ public class MenuTests
         Assert.Contains("PlayLabel: Play", Session.Texts());
     }
 
-    [Fact]
-    public void ANewerConfigFromTheServerIsKeptAndItsNewLanguageIsOfferedAndApplied()
+    /// A config server whose newer config offers French.
+    static string FrenchServer()
     {
         string server = Directory.CreateTempSubdirectory("game-server-").FullName;
         File.WriteAllText(Path.Combine(server, "GameConfig.txt"),
             "GameID = Warplanes\nConfigVersion = 1.0.0.1\nApplicationVersion = 1.0.0.0\n" +
             "loc = locen.txt 1.0.0.0 English Switch to English?\nloc = locfr.txt 1.0.0.0 Francais Passer au francais ?\n");
         File.WriteAllText(Path.Combine(server, "locfr.txt"), "tPlay=Jouer\n");
+        return server;
+    }
+
+    [Fact]
+    public void ANewerConfigFromTheServerIsKeptAndItsNewLanguageIsOfferedAndApplied()
+    {
+        string server = FrenchServer();
         Run.New();
         Start(server);
         Click("Languages");
@@ -55,6 +62,56 @@ public class MenuTests
         Run.Again();
         Start();
         Assert.Contains("PlayLabel: Jouer", Session.Texts());
+    }
+
+    [Fact]
+    public void TheQuestionForANewSystemLanguageClosesOnNoAndOnYesWhichAppliesIt()
+    {
+        string server = FrenchServer();
+        foreach (string answer in new[] { "No", "Yes" })
+        {
+            Run.New();
+            Start(null, "fr");
+            Run.Again();
+            Start(server, "fr");
+            Assert.Contains("NewLanguageQuestion: Passer au francais ?", Session.Texts());
+            Click("NewLanguage" + answer);
+            Assert.Contains(answer == "No" ? "PlayLabel: Play" : "PlayLabel: Jouer", Session.Texts());
+        }
+    }
+
+    [Fact]
+    public void TheCommunityScreenAtTenFinishedMissionsLeadsBackToTheMenu()
+    {
+        Run.New();
+        Player.SetNation(Player.USA);
+        Player.finishedMissions = 10;
+        Player.Save();
+        Start();
+        Assert.DoesNotContain("PlayLabel: Play", Session.Texts());
+        Click("CommunityBack");
+        Assert.Contains("PlayLabel: Play", Session.Texts());
+    }
+
+    [Fact]
+    public void TheTShirtPromoShowsEveryOtherRunAndOpensItsLink()
+    {
+        Run.New();
+        ObscuredPrefs.SetString(GameConfig.configFile, "ConfigVersion = 1.0.1.0\nTShirtLink = http://shop.example/t\n");
+        Run.Again();
+        Start();
+        Assert.Null(GameObject.Find("TShirt"));
+        Run.Again();
+        TextWriter stdout = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Start();
+            Click("TShirt");
+        }
+        finally { Console.SetOut(stdout); }
+        Assert.Contains("OpenURL http://shop.example/t", log.ToString());
     }
 
     [Fact]
