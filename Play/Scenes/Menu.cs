@@ -1,5 +1,6 @@
-// The main menu scene: the game's config and music, the cloud save's game side, the ad manager (it
-// lives on through the run), and the menu with its screens, language buttons and message box.
+// The main menu scene: the game's config and music, the cloud save's game side, the ad manager with
+// its reward window (it lives on through the run), and the menu with its screens, language buttons
+// and message box.
 using UnityEngine;
 
 public static partial class SceneTable
@@ -23,7 +24,12 @@ public static partial class SceneTable
         Music(Obj("Music"), eMusic.menu);
 
         Add<CloudSave_Game>(Obj("CloudSave"));
-        Add<AdsManager>(Obj("AdsManager"));
+        AdsManager ads = Add<AdsManager>(Obj("AdsManager"));
+        ads.rewardWindow = Obj("RewardWindow", ads.gameObject, false);
+        ads.rewardWindowText = Text("RewardWindowText", ads.rewardWindow);
+        ads.rewardWindowButtonYes = Button("RewardWindowYes", ads.rewardWindow, ads.gameObject, "OnRewardWindowYes", "tYes");
+        ads.rewardWindowButtonNo = Button("RewardWindowNo", ads.rewardWindow, ads.gameObject, "OnRewardWindowNo", "tNo");
+        ads.rewardWindowButtonClose = Button("RewardWindowClose", ads.rewardWindow, ads.gameObject, "OnRewardWindowClose", "tClose");
 
         GameObject root = Obj("MainMenu");
         MainMenu menu = Add<MainMenu>(root);

@@ -99,4 +99,24 @@ public class AdsTests : IDisposable
         Session.Frames(16);
         Assert.NotNull(InBase.Text("VideoRewardName"));
     }
+
+    [Fact]
+    public void AVideoButtonWithoutItsOwnWindowAsksAndReportsThroughTheAdManagersWindow()
+    {
+        Run.New();
+        InBase.NewProfile();
+        InBase.Start();
+        // A video button without a window of its own, and a UI camera, which the window is put before
+        // and which the base's scene doesn't hold yet.
+        UnityEngine.GameObject.Find("VideoReward").GetComponent<AdsRewardedVideoButton>().windowConfirm = null;
+        new UnityEngine.GameObject("UICamera").AddComponent<UnityEngine.Camera>().gameObject.AddComponent<MUI_Input>();
+        string offer = InBase.Text("VideoRewardName");
+        InBase.Click("VideoReward");
+        Assert.Equal("Watch a video for " + offer + "?", InBase.Text("RewardWindowText"));
+        InBase.Click("RewardWindowYes");
+        Assert.Equal("Received: " + offer, InBase.Text("RewardWindowText"));
+        InBase.Click("RewardWindowClose");
+        Assert.Null(InBase.Text("RewardWindowText"));
+        Assert.Equal(20 + int.Parse(offer.Split(' ')[0]), Player.GetGold());
+    }
 }
