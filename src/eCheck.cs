@@ -12,13 +12,17 @@ public enum eCheck {
 	lowRes,
 	autoShoot,
 	disableAim,
-	noDamage,
 	easyTouchControl,
 	frontPitchControl,
 	useVirtualJoystick,
 	virtualJoystick,
 	invertYinExterior,
 	missionLevelHard,
+	/// <summary>
+	/// The hard mission level, by the name the mission's reward list reads it: the 10 exp it adds
+	/// shown on a line of their own.
+	/// </summary>
+	noDamage = missionLevelHard,
 	checkMission1,
 	checkMission2,
 	checkMission3,

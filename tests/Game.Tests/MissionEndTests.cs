@@ -23,11 +23,15 @@ public class MissionEndTests
     [Fact]
     public void ACompletedMissionPaysItsRewardIntoTheProfileAndALostOneFailsAndPaysNothing()
     {
-        Generator(Player.USA).SendMessage("InitFirstMission");
+        MissionGenerator generator = Generator(Player.USA);
+        MUI_data.Set(eCheck.missionLevelHard, true);
+        generator.SendMessage("InitFirstMission");
         Fly();
         Destroy(h => h.party == eParty.enemy);
         Session.Frames(300);
         Assert.Contains("Silver: 200", Session.Texts());
+        Assert.Contains("Exp: 10", Session.Texts());
+        Assert.Contains("NoDamageExp: 10", Session.Texts());
         Assert.Contains("BonusSilver: 50", Session.Texts());
         Assert.Contains("BaseCost: -55", Session.Texts());
         Click("Claim");
@@ -39,7 +43,7 @@ public class MissionEndTests
         Assert.Equal(1, Player.finishedMissions);
         Assert.Equal(300 + 200 + 50 - 55, Player.GetSilver());
         Assert.Equal(600 - 174 + 250, Player.GetFuel());
-        Assert.Equal(10 + 5, Player.GetExp());
+        Assert.Equal(20 + 5, Player.GetExp());
         Assert.Equal(1, MissionGenerator.missionID[0]);
         Assert.Equal(1, Premium.GetAllTokensCount());
         Assert.Equal((2 / 200f + 2 / 100f + 1 / 100f + 2 / 10f) / 12, Achievements.GetTotalProgressF(), 5);
