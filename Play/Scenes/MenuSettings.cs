@@ -1,5 +1,5 @@
-// The menu's settings screen: the display, monitor and quality pickers, the sliders and the
-// low-resolution check that MUI_data keeps, the controls setup, purchase restore, newsletter and
+// The menu's settings screen: the display, monitor and quality pickers, the checks and sliders that
+// MUI_data keeps, the controls setup (where a pad can be set up), purchase restore, newsletter and
 // privacy buttons, the mission code and the tester tools (hidden). GraphicQuality and ButtonsAlpha,
 // which apply the low-resolution check and the buttons' alpha, run on the menu.
 using UnityEngine;
@@ -16,17 +16,7 @@ public static partial class SceneTable
         Button("Settings", menu.mainScreen, root, null, "tSettings", menu.mainScreen, s);
         Button("SettingsBack", s, root, "SaveSettings", "tBack", s, menu.mainScreen);
 
-        foreach (eSlider e in new[] { eSlider.music, eSlider.Sfx, eSlider.radioVolume, eSlider.HUDTransparency, eSlider.menuAlpha })
-        {
-            GameObject go = Obj(e + "Slider", s);
-            Add<BoxCollider>(go);
-            MUI_Slider slider = Add<MUI_Slider>(go);
-            slider.slider = e;
-            slider.knob = Obj("Knob", go).transform;
-        }
-        MUI_Checkbox lowRes = Add<MUI_Checkbox>(Obj("LowRes", s));
-        lowRes.check = eCheck.lowRes;
-        lowRes.checkMark = Obj("CheckMark", lowRes.gameObject);
+        SettingsControls(s);
 
         ws.checkboxFullScreen = Checkbox("Fullscreen", s, "OnSwitchFullscreen");
         Picker(s, "Resolution", out ws.resolutionLabel, out ws.resolutionValue, out ws.resolutionPrev, out ws.resolutionNext, out ws.resolutionPrev_off, out ws.resolutionNext_off);
@@ -34,7 +24,7 @@ public static partial class SceneTable
         Picker(s, "Quality", out ws.qualityLabel, out ws.qualityValue, out ws.qualityPrev, out ws.qualityNext, out ws.qualityPrev_off, out ws.qualityNext_off);
         ws.buttonApplyResolution = Button("ApplyResolution", s, s, "OnApplyResolutionChanges", "tApply");
 
-        Button("ControlsSetup", s, s, "OnShowControlsSetup", "tControlsSetup");
+        Condition(Button("ControlsSetup", s, s, "OnShowControlsSetup", "tControlsSetup"), s, "CanShowControllerSetupButton");
         ws.restorePurchasesButton = Button("RestorePurchases", s, s, "OnClickRestorePurchases", "tRestorePurchases");
         Button("Privacy", s, s, "OnManageUnityPrivacy", "tPrivacy");
         ws.newsletterCheckbox = Checkbox("Newsletter", s, "OnChangedSignToNewsletterCheckbox");
@@ -46,13 +36,59 @@ public static partial class SceneTable
         code.functionName = "OnClickMissionCode";
         ws.missionTestCode = Obj("MissionTestCode", s);
 
-        ws.buttonSkipTutorial = new[] { Obj("SkipTutorial", s) };
-        ws.buttonHideIfSkipTutorial = new[] { Obj("HideIfSkipTutorial", s) };
         ws.testButtons = new[] { Obj("TestButtons", s) };
         ws.testCheckboxForceNightMission = Add<CloudSave_Checkbox>(Obj("TestForceNightMission", s));
         ws.testInputSetMissionNum = Add<MUI_InputText>(Obj("TestMissionNum", s));
         ws.testButtonSetMissionNum = Obj("TestSetMissionNum", s);
         ws.testButtonSetFinishedMissions = Obj("TestSetFinishedMissions", s);
+    }
+
+    /// The settings' checkboxes and sliders (those MUI_data keeps), each with its label and a box that
+    /// the mouse clicks; the pad's helpers, its vibration and the touch steering are shown where the
+    /// settings window (WindowSettings, on s) says.
+    static void SettingsControls(GameObject s)
+    {
+        foreach (eCheck e in new[] { eCheck.subtitles, eCheck.voiceDE, eCheck.tVibration, eCheck.InGameHelpers, eCheck.InGameHelperSwap,
+            eCheck.HUDTemp, eCheck.lowRes, eCheck.autoShoot, eCheck.disableAim, eCheck.frontPitchControl, eCheck.useVirtualJoystick,
+            eCheck.easyTouchControl, eCheck.invertYinExterior, eCheck.missionLevelHard })
+        {
+            MUI_Checkbox box = Add<MUI_Checkbox>(Setting(s, e + "Check", e.ToString()));
+            box.check = e;
+            box.checkMark = Obj("CheckMark", box.gameObject);
+        }
+        foreach (eSlider e in System.Enum.GetValues<eSlider>())
+        {
+            MUI_Slider slider = Add<MUI_Slider>(Setting(s, e + "Slider", e.ToString()));
+            slider.slider = e;
+            slider.knob = Obj("Knob", slider.gameObject).transform;
+        }
+    }
+
+    /// A setting's object with its box and label, shown where its condition holds.
+    static GameObject Setting(GameObject s, string name, string setting)
+    {
+        GameObject go = Obj(name, s);
+        Add<BoxCollider>(go);
+        TextMesh label = Text(name + "Label", go);
+        label.text = "tSetting_" + setting;
+        Add<Translate>(label.gameObject);
+        string condition = setting switch
+        {
+            "tVibration" => "CanShowVibrationCheckbox",
+            "InGameHelpers" or "InGameHelperSwap" or "UiTransparency" => "CanShowControlsHelpersCheckbox",
+            "useVirtualJoystick" or "easyTouchControl" or "accSensitivity" or "touchJoystickSize" => "CanNotShowControllerSetupButton",
+            _ => null,
+        };
+        if (condition != null) Condition(go, s, condition);
+        return go;
+    }
+
+    /// Shows the object only where the settings window's Condition_ function says.
+    static void Condition(GameObject go, GameObject settings, string condition)
+    {
+        var when = Add<ShowWhenScriptConditionResult>(go);
+        when.target = settings;
+        when.function = "Condition_" + condition;
     }
 
     /// A picker of the settings window (Resolution, Monitor, Quality): its value (a text with a shadow),

@@ -55,12 +55,12 @@ public class SettingsTests
     {
         Run.New();
         OpenSettings();
-        Click("LowRes");
+        Click("lowResCheck");
         Session.Send("menuAlphaSlider", "SetVal", "0.5");
         Session.Frames(40);
         Assert.Equal(200, Shader.globalMaximumLOD);
         Assert.Equal(0.5f, Shader.GetGlobalFloat("_buttonAlpha"));
-        Click("LowRes");
+        Click("lowResCheck");
         Assert.Equal(300, Shader.globalMaximumLOD);
     }
 
@@ -81,5 +81,23 @@ public class SettingsTests
         }
         Click("MissionCode");
         Assert.NotNull(GameObject.Find("MissionTestCode"));
+    }
+
+    [Fact]
+    public void EachSettingIsOfferedWhereItAppliesTheVibrationWithAPadAndACheckClickedIsKept()
+    {
+        Run.New();
+        OpenSettings();
+        Assert.Contains("missileVolumeSliderLabel: Guns and missiles", Session.Texts());
+        Assert.Contains("InGameHelpersCheckLabel: Show the controls' buttons", Session.Texts());
+        Assert.DoesNotContain(Session.Texts(), t => t.StartsWith("tVibrationCheck") || t.StartsWith("touchJoystickSizeSlider"));
+        Click("missionLevelHardCheck");
+        Click("SettingsBack");
+        Session.Execute("joystick Controller (Xbox One For Windows)");
+        Click("Settings");
+        Assert.Contains("tVibrationCheckLabel: Vibration", Session.Texts());
+
+        Run.Again();
+        Assert.True(MUI_data.Get(eCheck.missionLevelHard));
     }
 }
