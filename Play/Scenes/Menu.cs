@@ -19,7 +19,9 @@ public static partial class SceneTable
     static void Menu()
     {
         GameConfig config = Add<GameConfig>(Obj("GameConfig"));
-        if (Servers.Url != null) config.serverUrl = Servers.Url;
+        if (Servers.Url != null)
+            config.serverUrl = config.serverUrl_iOS = config.serverUrl_OSX = config.serverUrl_WindowsStore
+                = config.serverUrl_Steam = config.serverUrl_Facebook = Servers.Url;
 
         Music(Obj("Music"), eMusic.menu);
 

@@ -65,6 +65,22 @@ public class MenuTests
     }
 
     [Fact]
+    public void OnAMacTheConfigComesFromTheServerToo()
+    {
+        Environment.SetEnvironmentVariable("GAME_PLATFORM", "OSXPlayer");
+        try
+        {
+            Run.New();
+            Start(FrenchServer());
+            Run.Again();
+            Start();
+            Click("Languages");
+            Assert.Contains("Label: Francais", Session.Texts());
+        }
+        finally { Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
+    }
+
+    [Fact]
     public void TheQuestionForANewSystemLanguageClosesOnNoAndOnYesWhichAppliesIt()
     {
         string server = FrenchServer();
