@@ -39,6 +39,24 @@ public class UINavigationTests
     }
 
     [Fact]
+    public void APadMovesThroughTheSettingsAndTheLanguagesAndItsBLeadsBack()
+    {
+        Start();
+        Type("joystick Controller (Xbox One For Windows)", "frames 2");
+        foreach (string key in new[] { "down", "down", "return" }) Type("key " + key + " down", "frames 1", "key " + key + " up", "frames 2");
+        Assert.Equal("SettingsBack", Selected());
+        Type("key down down", "frames 1", "key down up", "frames 1");
+        Assert.Equal("subtitlesCheck", Selected());
+        Type("key joystick button 1 down", "frames 1", "key joystick button 1 up", "frames 2");
+        Assert.Equal("Play", Selected());
+
+        foreach (string key in new[] { "down", "return" }) Type("key " + key + " down", "frames 1", "key " + key + " up", "frames 2");
+        Assert.Equal("en", Selected());
+        Type("key joystick button 1 down", "frames 1", "key joystick button 1 up", "frames 2");
+        Assert.Contains("PlayLabel: Play", Session.Texts());
+    }
+
+    [Fact]
     public void TheControlsSetupCallsItsOpenerBackOnceForEachTimeItCloses()
     {
         Start();
