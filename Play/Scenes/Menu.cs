@@ -1,5 +1,6 @@
-// The main menu scene: the game's config and music, the cloud save's game side, the ad manager (it
-// lives on through the run), and the menu with its screens, language buttons and message box.
+// The main menu scene: the game's config and music, the cloud save's game side, the ad manager with
+// its reward window (it lives on through the run), and the menu with its screens, language buttons
+// and message box.
 using UnityEngine;
 
 public static partial class SceneTable
@@ -18,12 +19,19 @@ public static partial class SceneTable
     static void Menu()
     {
         GameConfig config = Add<GameConfig>(Obj("GameConfig"));
-        if (Servers.Url != null) config.serverUrl = Servers.Url;
+        if (Servers.Url != null)
+            config.serverUrl = config.serverUrl_iOS = config.serverUrl_OSX = config.serverUrl_WindowsStore
+                = config.serverUrl_Steam = config.serverUrl_Facebook = Servers.Url;
 
         Music(Obj("Music"), eMusic.menu);
 
         Add<CloudSave_Game>(Obj("CloudSave"));
-        Add<AdsManager>(Obj("AdsManager"));
+        AdsManager ads = Add<AdsManager>(Obj("AdsManager"));
+        ads.rewardWindow = Obj("RewardWindow", ads.gameObject, false);
+        ads.rewardWindowText = Text("RewardWindowText", ads.rewardWindow);
+        ads.rewardWindowButtonYes = Button("RewardWindowYes", ads.rewardWindow, ads.gameObject, "OnRewardWindowYes", "tYes");
+        ads.rewardWindowButtonNo = Button("RewardWindowNo", ads.rewardWindow, ads.gameObject, "OnRewardWindowNo", "tNo");
+        ads.rewardWindowButtonClose = Button("RewardWindowClose", ads.rewardWindow, ads.gameObject, "OnRewardWindowClose", "tClose");
 
         GameObject root = Obj("MainMenu");
         MainMenu menu = Add<MainMenu>(root);
@@ -39,7 +47,9 @@ public static partial class SceneTable
         menu.specialVersionInfo = Text("SpecialVersionInfo", menu.mainScreen);
         menu.updateAvailableInfo = Text("UpdateAvailable", menu.mainScreen);
         menu.testBuildText = Obj("TestBuild", menu.mainScreen);
+        Add<MUI_click_OpenUrl>(menu.updateAvailableInfo.gameObject);
         menu.showTShirtObjects = new[] { Obj("TShirt", menu.mainScreen) };
+        Add<MUI_click_OpenUrl>(menu.showTShirtObjects[0]);
         menu.hideTShirtObjects = new[] { Obj("Community", menu.mainScreen) };
         Add<PlatformCondition>(Obj("SteamOnly", menu.mainScreen)).showIfWindowsOther = false;
 
@@ -50,6 +60,7 @@ public static partial class SceneTable
         Button("Credits", menu.mainScreen, root, "UpdateCreditsText", "tCredits", menu.mainScreen, credits);
         Button("CreditsBack", credits, root, null, "tBack", credits, menu.mainScreen);
         menu.communityScreen = Obj("CommunityScreen", root, false);
+        Button("CommunityBack", menu.communityScreen, root, null, "tBack", menu.communityScreen, menu.mainScreen);
 
         menu.langButtonArea = Obj("LangButtonArea", languages);
         Add<MeshRenderer>(menu.langButtonArea);
@@ -63,7 +74,8 @@ public static partial class SceneTable
 
         menu.newLanguageChangeScreen = Obj("NewLanguageScreen", root, false);
         menu.newLanguageChangeText = Text("NewLanguageQuestion", menu.newLanguageChangeScreen);
-        Button("NewLanguageYes", menu.newLanguageChangeScreen, root, "OnApplyNewLanguageChange", "tYes");
+        Button("NewLanguageYes", menu.newLanguageChangeScreen, root, "OnApplyNewLanguageChange", "tYes", menu.newLanguageChangeScreen, menu.mainScreen);
+        Button("NewLanguageNo", menu.newLanguageChangeScreen, root, null, "tNo", menu.newLanguageChangeScreen, menu.mainScreen);
 
         menu.creditsAnchor = Obj("CreditsAnchor", credits);
         menu.creditsAnchorTop = Obj("CreditsTop", menu.creditsAnchor);
