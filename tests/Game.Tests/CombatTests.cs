@@ -55,6 +55,26 @@ public class CombatTests
     }
 
     [Fact]
+    public void ATankLockedOnAndUnderTheGunsIsDestroyed()
+    {
+        MissionGenerator generator = Generator(Player.ENGLAND, 3);
+        generator.SetMissionType(1);
+        Session.Execute("mouse 640 360");
+        Fly();
+        PlaneBody plane = PlaneSteering.GetPlane();
+        Hull tank = Object.FindObjectsOfType<Hull>().First(h => h.name.StartsWith("Tank"));
+        Session.Execute("key mouse 1 down");
+        Session.Execute("key space down");
+        // The tank dead ahead, where the aim point, above its origin, is level with the guns.
+        for (int i = 0; i < 300 && tank.IsAlive(); i++)
+        {
+            tank.transform.position = plane.transform.position + plane.transform.forward * 250 - Vector3.up * 2.5f;
+            Session.Frames(1);
+        }
+        Assert.False(tank.IsAlive());
+    }
+
+    [Fact]
     public void AnEnemyFighterAlongsideTurnsInAndClosesOnThePlayer()
     {
         PlaneBody plane = FlyFirstMission(Generator(Player.USA));
