@@ -4,13 +4,14 @@ using UnityEngine;
 /// <summary>
 /// Breaks this object's text into lines of at most lineLength characters: between words, or
 /// anywhere in languages written without spaces (MUI_data.lineBreakCH). Calculate is called after
-/// the text changes.
+/// the text changes; on a text's background, which has no text of its own, it has nothing to break.
 /// </summary>
 public class MUI_setup_TextArea : MonoBehaviour {
 	public int lineLength = 40;
 
 	public void Calculate() {
 		TextMesh tm = GetComponent<TextMesh>();
+		if (tm == null) return;
 		StringBuilder sb = new StringBuilder();
 		foreach (string paragraph in tm.text.Replace("\r\n", "\n").Split('\n')) {
 			if (sb.Length > 0) sb.Append('\n');

@@ -13,6 +13,7 @@ public static partial class SceneTable
         Message message = Add<Message>(Obj("Message", mission.goalText.transform.parent.gameObject));
         message.text = Text("MessageText", message.gameObject);
         message.bkg = Obj("MessageBackground", message.gameObject);
+        Add<MUI_setup_TextArea>(message.bkg);
         Music(Obj("Music"), eMusic.battle);
         Add<GraphicQuality>(root);
 
