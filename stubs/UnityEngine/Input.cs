@@ -1,5 +1,6 @@
 // Stand-in for the engine (UnityEngine): Input. Idle until the start's commands set keys, axes,
-// the mouse or a joystick; a key set down reads as pressed in the next frame only.
+// the mouse, a joystick or touches; a key set down reads as pressed in the next frame only, and a
+// finger put down reads as a touch that began in the next frame, then as one that moves.
 using System;
 using System.Collections.Generic;
 
@@ -24,11 +25,14 @@ namespace UnityEngine
         static HashSet<string> released = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
         static readonly List<string> joysticks = new List<string>();
+        static readonly SortedDictionary<int, Vector2> fingers = new SortedDictionary<int, Vector2>();
+        static readonly HashSet<int> fingersDown = new HashSet<int>();
+        static Touch[] touchList = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
+        public static int touchCount { get { return touchList.Length; } }
 
         // ---- what the start sets ----
 
@@ -43,6 +47,14 @@ namespace UnityEngine
 
         public static void PlugJoystick(string name) { joysticks.Add(name); }
 
+        /// A finger on the screen at that position, in pixels from the bottom left; null lifts it.
+        public static void SetTouch(int finger, Vector2? position)
+        {
+            if (position == null) { fingers.Remove(finger); return; }
+            if (!fingers.ContainsKey(finger)) fingersDown.Add(finger);
+            fingers[finger] = position.Value;
+        }
+
         public static void UnplugJoysticks() { joysticks.Clear(); }
 
         internal static void BeginFrame()
@@ -51,6 +63,11 @@ namespace UnityEngine
             released = new HashSet<string>(releasedQueued, StringComparer.OrdinalIgnoreCase);
             pressedQueued.Clear();
             releasedQueued.Clear();
+            var list = new List<Touch>();
+            foreach (KeyValuePair<int, Vector2> f in fingers)
+                list.Add(new Touch { fingerId = f.Key, position = f.Value, phase = fingersDown.Contains(f.Key) ? TouchPhase.Began : TouchPhase.Moved });
+            touchList = list.ToArray();
+            fingersDown.Clear();
         }
 
         internal static void Reset()
@@ -62,6 +79,9 @@ namespace UnityEngine
             released.Clear();
             axes.Clear();
             joysticks.Clear();
+            fingers.Clear();
+            fingersDown.Clear();
+            touchList = new Touch[0];
             mousePosition = Vector3.zero;
         }
 
