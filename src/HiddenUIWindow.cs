@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A window shown over the mission while its in-game UI is hidden (e.g. the escape menu); while
-/// one is shown the mouse cursor stays visible.
+/// The window shown in the mission in place of its in-game UI while the player has hidden it; the
+/// mission flies on under it, and the mouse cursor stays hidden as over the in-game UI.
 /// </summary>
 public class HiddenUIWindow : MonoBehaviour {
 	static HiddenUIWindow visibleWindow;

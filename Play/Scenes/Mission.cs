@@ -71,8 +71,9 @@ public static partial class SceneTable
         steering.aimButton = Obj("Aim", ui);
         steering.accelerateButton1 = Obj("Accelerate", ui);
         steering.missileViewButton = Obj("MissileView", ui);
-        steering.missileViewOffButton = Obj("MissileViewOff", ui);
-        steering.planesListButton = Obj("PlanesList", ui);
+        steering.missileViewOffButton = Obj("MissileViewOff", ui, false);
+        steering.planesListButton = steering.planesText.transform.parent.gameObject;
+        Call(steering.planesListButton, steering.gameObject, "NextPlane", "true");
         steering.menuButton = Obj("Menu", ui);
         steering.inGameButtonsColliders = new Collider[0];
         steering.gunTemp = Add<MeshRenderer>(Obj("GunTemp", ui));
@@ -87,7 +88,58 @@ public static partial class SceneTable
         PlaneCamera planeCamera = Add<PlaneCamera>(cam);
         planeCamera.missileViewButton = steering.missileViewButton;
         planeCamera.missileViewOffButton = steering.missileViewOffButton;
+        // The missile view's buttons switch it on and off and each other in.
+        Call(ShowButton(steering.missileViewButton, steering.missileViewButton, steering.missileViewOffButton), cam, "MissileViewOnOff", null);
+        Call(ShowButton(steering.missileViewOffButton, steering.missileViewOffButton, null), cam, "MissileViewOnOff", null);
         Add<Crosshair>(Obj("Crosshair", root));
+        MissionMenu(root, ui, steering);
+
+        // The virtual joystick that a touch steers with, and the key hints of the in-game buttons.
+        VirtualJoystick stick = Add<VirtualJoystick>(Obj("VirtualJoystick", ui));
+        stick.pivot = Obj("Pivot", stick.gameObject).transform;
+        stick.bkg = Obj("Background", stick.pivot.gameObject).transform;
+        stick.stick = Obj("Stick", stick.pivot.gameObject).transform;
+        var hints = new[] { (steering.gunButton, ControllerInput.eAction.ShootPrimary), (steering.aimButton, ControllerInput.eAction.Aim),
+            (steering.accelerateButton1, ControllerInput.eAction.Accelerate), (steering.bombModeButton, ControllerInput.eAction.SwitchGunBomb),
+            (steering.backCannonsButton, ControllerInput.eAction.SwitchBackCannons), (steering.rocketText.gameObject, ControllerInput.eAction.LaunchRocket),
+            (steering.cannon20mmText.gameObject, ControllerInput.eAction.Shoot20mm), (steering.torpedoText.gameObject, ControllerInput.eAction.DropTorpedo),
+            (steering.missileViewButton, ControllerInput.eAction.MissileView), (steering.planesListButton, ControllerInput.eAction.PlanesList),
+            (steering.menuButton, ControllerInput.eAction.Menu) };
+        foreach ((GameObject button, ControllerInput.eAction action) in hints)
+            Add<ControllerShortcut>(Text(button.name + "Key", button).gameObject).action = action;
+    }
+
+    /// The in-game menu that the menu button (Escape, the pad's Start) opens in place of the HUD:
+    /// back to the mission, the tutorial's skip while it runs, the accelerometer's calibration and
+    /// the controls setup; and the window shown while the player has the HUD hidden.
+    static void MissionMenu(GameObject root, GameObject ui, PlaneSteering steering)
+    {
+        GameObject menu = Obj("InGameMenu", root, false);
+        WindowSettings ws = Add<WindowSettings>(menu);
+        Add<MUI_backButton>(ShowButton(steering.menuButton, ui, menu));
+        Button("Resume", menu, steering.gameObject, "UnPause", "tResume", menu, ui);
+        // Skipped once, the skip is gone.
+        GameObject skip = Button("SkipTutorial", menu, root, "OnSkipTutorial", "tSkipTutorial", menu, ui);
+        ws.buttonSkipTutorial = new[] { ShowButton(skip, skip, null) };
+        Button("Calibrate", menu, steering.gameObject, "CallibrateAccelerometer", "tCalibrate");
+        Button("ControlsSetup", menu, menu, "OnShowControlsSetup", "tControlsSetup");
+        // (the settings' checkboxes and sliders: SettingsControls(menu) once the menu's settings have it)
+
+        GameObject hidden = Obj("HiddenUIWindow", root, false);
+        Add<HiddenUIWindow>(hidden);
+        root.GetComponent<Mission>().hiddenUIWindow = hidden;
+        Button("HideUI", menu, null, null, "tHideUI", menu, hidden);
+        ShowButton(hidden, hidden, ui);
+    }
+
+    /// A click that calls the target's function, with the string where one is given.
+    static GameObject Call(GameObject button, GameObject target, string function, string param)
+    {
+        var click = Add<MUI_click_CallFunction_String>(button);
+        click.target = target;
+        click.functionName = function;
+        click.param = param;
+        return button;
     }
 
     /// The HUD: the speed streaks, the radar and its arrow to the nearest enemy, the aim mark, the
@@ -106,6 +158,7 @@ public static partial class SceneTable
         Message message = Add<Message>(Obj("Message", ui));
         message.text = Text("MessageText", message.gameObject);
         message.bkg = Obj("MessageBkg", message.gameObject);
+        Add<MUI_setup_TextArea>(message.bkg);
         Add<HintText>(Text("Hint", ui).gameObject);
         Add<DisplayAcceleration>(Text("Acceleration", ui).gameObject);
     }

@@ -27,6 +27,30 @@ public class TutorialTests
     }
 
     [Fact]
+    public void TheInGameMenuSkipsTheTutorialOnceAndTheProfileKeepsItFinished()
+    {
+        Generator(Player.USA).SendMessage("InitFirstMission");
+        Fly();
+        int gold = Player.GetGold();
+        Session.Execute("key Escape down");
+        Session.Frames(2);
+        Assert.Equal("SkipTutorialLabel: Skip tutorial", Shown("SkipTutorialLabel"));
+        Session.Send("SkipTutorial", "Click", null);
+        Session.Frames(10);
+        Assert.Null(Shown("MessageText"));
+        Assert.NotNull(Shown("Objectives"));
+        Session.Send("Menu", "Click", null);
+        Session.Frames(2);
+        Assert.Null(Shown("SkipTutorialLabel"));
+
+        Run.Again();
+        Player.SetNation(Player.USA);
+        Assert.True(Tutorial.IsFinished());
+        Assert.Equal(3, Player.finishedMissions);
+        Assert.Equal(gold + 100, Player.GetGold());
+    }
+
+    [Fact]
     public void TheRadioPlaysItsListInOrderAWaitingMessageOnceAndDropsARepeatWithinItsDelay()
     {
         Run.New();
