@@ -1,6 +1,6 @@
 // The mission scene: the mission with its objectives, and the windows its end opens: the fail window,
 // the complete window with the rewards, and the question of the bonus round; the steering of the
-// player's planes with its camera and the HUD. The location, the player's planes and the squadrons
+// player's planes with its camera, the HUD and the in-game menu. The location, the player's planes and the squadrons
 // come from what the mission generator made before the scene loads.
 using UnityEngine;
 
@@ -52,7 +52,8 @@ public static partial class SceneTable
     }
 
     /// The steering of the player's planes: the steered plane, its camera and crosshair, and the
-    /// in-game buttons (the keys and the mouse press them through ControllerInput), blank.
+    /// in-game buttons (the keys and the mouse press them through ControllerInput) with their key hints,
+    /// the in-game menu and the virtual joystick.
     static void MissionSteering(GameObject root, GameObject ui)
     {
         PlaneSteering steering = Add<PlaneSteering>(Obj("PlaneSteering", root));
