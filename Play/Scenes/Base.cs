@@ -265,11 +265,14 @@ public static partial class SceneTable
         brief.textTokens = BaseTokens("MissionTokenList", brief.windowShow, true).textTokens;
         Add<MUI_click_LoadScene_Fade>(Obj("StartMission", brief.windowShow)).sceneName = "mission";
 
-        // Controller: the buttons that page through the tabs and open the settings. They wake
-        // with the controller's input (INPUT/ControllerInput).
+        // Controller: the buttons that page through the tabs; they wake with the controller's input
+        // (INPUT/ControllerInput). The settings' tab, which the controller's start clicks too.
         menu.controllerButtonPrevWnd = Add<ControllerSelectable>(Obj("PrevWindow", tabs, false));
         menu.controllerButtonNextWnd = Add<ControllerSelectable>(Obj("NextWindow", tabs, false));
-        menu.controllerButtonSettings = Add<ControllerSelectable>(Obj("ButtonSettings", tabs, false));
+        GameObject settings = BaseWnd("SettingsWindow", root, windows);
+        Add<WindowSettings>(settings);
+        SettingsControls(settings);
+        menu.controllerButtonSettings = Add<ControllerSelectable>(BaseTab("ButtonSettings", tabs, settings, null, null));
 
         menu.allWIndowsHide = BaseShowHide("CloseWindow", root, null, null).GetComponent<MUI_click_ShowHideObjects>();
         // The tabs and the close button close every window.

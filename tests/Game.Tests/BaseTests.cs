@@ -153,4 +153,18 @@ public class BaseTests
         Assert.Equal("1500", InBase.Text("Cash_fuel"));
         Assert.Equal("29", InBase.Text("Cash_gold"));
     }
+
+    [Fact]
+    public void APadPluggedInTheBaseOpensTheSettingsWithStart()
+    {
+        Run.New();
+        InBase.NewProfile();
+        InBase.Start();
+        Session.Execute("joystick Controller (Xbox One For Windows)");
+        Session.Frames(2);
+        Session.Execute("key joystick button 7 down");
+        Session.Frames(2);
+        Assert.Equal("Subtitles", InBase.Text("subtitlesCheckLabel"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
