@@ -18,7 +18,7 @@ public static class Servers
         Stop();
         string dir = Environment.GetEnvironmentVariable("GAME_SERVER_DIR");
         if (string.IsNullOrEmpty(dir)) return;
-        Server = new GameServer(dir);
+        Server = new GameServer(dir, CloudSave_Config.aesKey, CloudSave_Config.aesIV);
         CloudSave_Config.URLtoServer = Server.CloudSaveUrl;
     }
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// What the cloud save asks of the game; the game's own component (CloudSave_Game) fills it in and
-/// is reached through instance once it is awake.
+/// is reached through instance once it is awake. Its waking makes the cloud save's own object,
+/// which runs from then on.
 /// </summary>
 public abstract class CloudSave_GameInterface : MonoBehaviour {
 	public enum SoundType { LoginSound }
@@ -13,6 +14,7 @@ public abstract class CloudSave_GameInterface : MonoBehaviour {
 
 	void Awake() {
 		instance = this;
+		CloudSave_Controller.Instance.enabled = true;
 	}
 
 	public abstract string GetTextsLanguageID();

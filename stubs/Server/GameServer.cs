@@ -1,12 +1,16 @@
 // Stand-in for the game's servers, on 127.0.0.1: the config server (GameConfig.serverUrl), which
 // serves the config and localization files from a folder, and the cloud save server
-// (CloudSave_Config.URLtoServer, at CloudSaveUrl), which answers the actions that ServerWWW posts
-// and keeps what each user set, by the form's Mail field that names the user.
+// (CloudSave_Config.URLtoServer, at CloudSaveUrl), which answers the actions that ServerWWW and the
+// cloud save's own object post, RESULT first, and keeps the run's accounts: each one's password,
+// save and settings, by the form's Mail field that names the user. The Mail and Password fields come
+// AES-encrypted with the key and IV that the game shares with it; the Password field with its own
+// IV before it.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 
@@ -17,11 +21,15 @@ namespace Server
         readonly HttpListener listener = new HttpListener();
         readonly string folder;
         readonly Thread thread;
+        readonly byte[] aesKey, aesIV;
 
-        /// Starts serving the folder's files at Url on a free port of this machine.
-        public GameServer(string folder)
+        /// Starts serving the folder's files at Url on a free port of this machine; the cloud save
+        /// server decrypts with the shared key and IV.
+        public GameServer(string folder, string aesKey, string aesIV)
         {
             this.folder = Path.GetFullPath(folder);
+            this.aesKey = Encoding.UTF8.GetBytes(aesKey);
+            this.aesIV = Encoding.UTF8.GetBytes(aesIV);
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -39,6 +47,7 @@ namespace Server
         public string CloudSaveUrl { get { return Url + "/cloudsave"; } }
 
         readonly Dictionary<(string, string), string> held = new Dictionary<(string, string), string>();
+        readonly Dictionary<string, string> sessions = new Dictionary<string, string>();
         int posts;
 
         /// The requests posted to the cloud save server so far.
@@ -47,7 +56,7 @@ namespace Server
         /// What a user (the Mail field as posted) last set of a field, e.g. "Newsletter"; null if nothing.
         public string Held(string mail, string field)
         {
-            lock (held) return held.TryGetValue((mail, field), out string v) ? v : null;
+            lock (held) return held.GetValueOrDefault((mail, field));
         }
 
         void Serve()
@@ -96,13 +105,52 @@ namespace Server
                 form[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "";
             }
             form.TryGetValue("Action", out string action);
-            if (action == "SetNewsletter" && form.TryGetValue("Mail", out string mail) && form.TryGetValue("Newsletter", out string agree))
+            form.TryGetValue("Mail", out string mail);
+            string answer;
+            lock (held) answer = Act(action, mail, form);
+            if (answer == null) Reply(c, 400, "error: no action " + action);
+            else Reply(c, 200, answer);
+        }
+
+        /// The reply to an action of the cloud save server: a RESULT tag, OK or what went wrong,
+        /// and the tags that the action gives; null for an action it doesn't know.
+        string Act(string action, string mail, Dictionary<string, string> form)
+        {
+            string password = held.GetValueOrDefault((mail, "Password"));
+            switch (action)
             {
-                lock (held) held[(mail, "Newsletter")] = agree;
-                Reply(c, 200, "<RESULT>OK</RESULT>");
-                return;
+                case "Register":
+                    if (password != null) return "<RESULT>MailUsed</RESULT>";
+                    held[(mail, "Password")] = Decrypt(form["Password"], true);
+                    return "<RESULT>OK</RESULT>";
+                case "Login":
+                    if (password == null) return "<RESULT>UnknownMail</RESULT>";
+                    if (password != Decrypt(form["Password"], true)) return "<RESULT>WrongPassword</RESULT>";
+                    string sid = Guid.NewGuid().ToString("N");
+                    sessions[sid] = mail;
+                    return "<RESULT>OK</RESULT><SID>" + sid + "</SID><NAME>" + Decrypt(mail, false).Split('@')[0] +
+                        "</NAME><NEWSLETTER>" + (held.GetValueOrDefault((mail, "Newsletter")) ?? "0") + "</NEWSLETTER>";
+                case "SetNewsletter":
+                    held[(mail, "Newsletter")] = form["Newsletter"];
+                    return "<RESULT>OK</RESULT>";
+                case "GetSave":
+                case "SetSave":
+                    if (!sessions.TryGetValue(form["SID"], out string user)) return "<RESULT>NotLoggedIn</RESULT>";
+                    string save = "Save " + form["SaveName"];
+                    if (action == "SetSave") held[(user, save)] = form["Save"];
+                    return "<RESULT>OK</RESULT><SAVE>" + held.GetValueOrDefault((user, save)) + "</SAVE>";
             }
-            Reply(c, 400, "error: no action " + action);
+            return null;
+        }
+
+        string Decrypt(string text, bool ivBefore)
+        {
+            byte[] data = Convert.FromBase64String(text);
+            using Aes aes = Aes.Create();
+            aes.Key = aesKey;
+            aes.IV = ivBefore ? data[..16] : aesIV;
+            int start = ivBefore ? 16 : 0;
+            return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, start, data.Length - start));
         }
 
         static void Reply(HttpListenerContext c, int status, string body)

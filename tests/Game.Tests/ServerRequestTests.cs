@@ -67,8 +67,8 @@ public class ServerRequestTests
     public void AFailedRequestIsResentOnceBeforeItsError()
     {
         Run.New();
-        LogIn();
         Start();
+        LogIn();
         var errors = new List<ServerWWWErrorCode>();
         ServerWWW.AddPlayerGift("friend@example.com", "gold", "for you", null, errors.Add);
         Session.Frames(3);
