@@ -2,20 +2,20 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Stand-in for the cloud save service's own object, made on first use and kept across scenes: its
 /// accounts (register, log in, log out) on the cloud save server, and the sync of the game's save
-/// after a login and whenever a scene loads while logged in. Its requests carry the form that
-/// ServerWWW sends; the server answers in tags, RESULT first. It fills the menu's status line.
+/// after a login and whenever a scene with the game's side of the cloud save loads while logged in.
+/// Its requests carry the form that ServerWWW sends; the server answers in tags, RESULT first. It
+/// fills the menu's status line.
 /// </summary>
 public class CloudSave_Controller : MonoBehaviour {
 	static CloudSave_Controller instance;
 
 	bool loggingIn;
 	bool syncing;
-	string lastScene = string.Empty;
+	CloudSave_GameInterface gameSeen;
 
 	/// <summary>
 	/// The sync's state as a text key: syncing, synced, saves differ, or the error it ended in.
@@ -53,14 +53,14 @@ public class CloudSave_Controller : MonoBehaviour {
 	}
 
 	void Update() {
-		if (lastScene != SceneManager.GetActiveScene().name) {
-			lastScene = SceneManager.GetActiveScene().name;
+		if (!CloudSave_GameInterface.instance)
+			return;
+		if (gameSeen != CloudSave_GameInterface.instance) {
+			gameSeen = CloudSave_GameInterface.instance;
 			if (CloudSave_UserSession.IsLoggedIn() && !syncing)
 				StartCoroutine(Sync());
 		}
-		if (!CloudSave_GameInterface.instance)
-			return;
-		GameObject line = CloudSave_GameInterface.instance.GetCloudStatusLineObject();
+		GameObject line = gameSeen.GetCloudStatusLineObject();
 		if (line)
 			line.GetComponent<TextMesh>().text = StatusLine();
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,6 +23,8 @@ public class CloudSaveTests
         Assert.True(Session.Send(button, "Click", null), button + " is not on the screen");
         Session.Frames(frames);
     }
+
+    static void Type(string field, string text) { Assert.True(Session.Send(field + "Keyboard", "OnKey", text)); }
 
     static string Planes() { return string.Join("\n", Player.GetPlanesArray().Select(p => p.GetSaveString())); }
 
@@ -100,5 +103,58 @@ public class CloudSaveTests
         Run.Again();
         Assert.Equal(0, Player.GetFinishedMessionsInAllNations());
         Assert.True(Player.HasRemovedAds());
+    }
+
+    [Fact]
+    public void APlayerRegistersLogsInSendsTheSaveTakesTheCloudsBackAfterPlayingOnAndSignsUpForTheNewsletter()
+    {
+        const string mail = "pilot@example.com";
+        Run.New();
+        Player.SetNation(Player.GERMANY);
+        Player.finishedMissions = 3;
+        Player.Save();
+        MenuTests.Start(Directory.CreateTempSubdirectory("game-server-").FullName);
+        Assert.Contains("Cloud_Status_Text: Cloud save: not logged in.", Session.Texts());
+        Click("Cloud", 15);
+        Type("Mail", mail);
+        Type("Password", "secret");
+        Click("Register", 4);
+        Assert.Contains("CloudMessage: Your account is made. Log in.", Session.Texts());
+        Assert.Equal(0, Player.GetFinishedMessionsInAllNations());
+        Type("Password", "x");
+        Click("Login", 4);
+        Assert.Contains("CloudMessage: Wrong password.", Session.Texts());
+        Assert.True(Session.Send("PasswordKeyboard", "OnBackspace", null));
+        Player.SetNation(Player.USA);
+        Player.finishedMissions = 1;
+        Click("Login", 10);
+        Assert.Contains("CloudStatus: Cloud save: logged in as pilot. The save is synced.", Session.Texts());
+        Assert.True(GameObject.Find("MUI Sound").GetComponent<AudioSource>().isPlaying);
+        string sent = Servers.Server.Held(CloudSave_Utils.AES_encrypt(mail), "Save gameplay");
+        Assert.Equal(CloudSave_GameInterface.instance.ExportGameSave(), sent);
+
+        Click("CloudBack", 5);
+        Player.finishedMissions = 2;
+        Session.Execute("scene menu");
+        Session.Frames(5);
+        Assert.Contains("Cloud_Status_Text: Cloud save: logged in as pilot. The saves differ: choose one in the cloud save.", Session.Texts());
+        Click("CloudConflictCloud", 20);
+        Assert.Contains("DeviceSavePreview: This device\\n2\\n0\\n0\\n0\\n0", Session.Texts());
+        Assert.Contains("CloudSavePreview: Cloud\\n1\\n0\\n0\\n0\\n0", Session.Texts());
+        Click("TakeCloudSave");
+        Click("CloudBack", 5);
+        Assert.Contains("Cloud_Status_Text: Cloud save: logged in as pilot. The save is synced.", Session.Texts());
+        Click("Settings");
+        Click("Newsletter");
+        Assert.Equal("1", Servers.Server.Held(CloudSave_Utils.AES_encrypt(mail), "Newsletter"));
+
+        Run.Again();
+        Assert.Equal(1, Player.GetFinishedMessionsInAllNations());
+        Start();
+        Click("Cloud", 15);
+        Type("Mail", mail);
+        Type("Password", "secret");
+        Click("Login", 4);
+        Assert.Contains("CloudMessage: Can't connect to the cloud save server.", Session.Texts());
     }
 }

@@ -19,29 +19,12 @@ public class ServerRequestTests
         Session.Frames(5);
     }
 
-    static void Click(string button)
-    {
-        Assert.True(Session.Send(button, "Click", null), button + " is not on the screen");
-        Session.Frames(2);
-    }
-
     /// The session as a login to the cloud save sets it.
     static void LogIn()
     {
         CloudSave_UserSession.session_id = "session1";
         CloudSave_UserSession.logged_email = Mail;
         CloudSave_UserSession.logged_password = "secret";
-    }
-
-    [Fact]
-    public void TheNewsletterSettingSentWhileLoggedInIsWhatTheServerHolds()
-    {
-        Run.New();
-        LogIn();
-        Start();
-        Click("Settings");
-        Click("Newsletter");
-        Assert.Equal("1", Servers.Server.Held(CloudSave_Utils.AES_encrypt(Mail), "Newsletter"));
     }
 
     [Fact]
