@@ -163,9 +163,13 @@ public class CloudSave_Controller : MonoBehaviour {
 		StartCoroutine(SendSave(CloudSave_GameInterface.instance.ExportGameSave()));
 	}
 
+	/// <summary>
+	/// The game may add to a save that it takes in (the nation in use), so the device's save as it
+	/// then stands goes to the cloud, and both hold the same.
+	/// </summary>
 	public void TakeCloudSave() {
 		CloudSave_GameInterface.instance.ImportGameSave(cloudSave);
-		syncState = "tCloudSynced";
+		StartCoroutine(SendSave(CloudSave_GameInterface.instance.ExportGameSave()));
 	}
 
 	IEnumerator SendSave(string save) {

@@ -125,8 +125,6 @@ public class CloudSaveTests
         Click("Login", 4);
         Assert.Contains("CloudMessage: Wrong password.", Session.Texts());
         Assert.True(Session.Send("PasswordKeyboard", "OnBackspace", null));
-        Player.SetNation(Player.USA);
-        Player.finishedMissions = 1;
         Click("Login", 10);
         Assert.Contains("CloudStatus: Cloud save: logged in as pilot. The save is synced.", Session.Texts());
         Assert.True(GameObject.Find("MUI Sound").GetComponent<AudioSource>().isPlaying);
@@ -134,14 +132,15 @@ public class CloudSaveTests
         Assert.Equal(CloudSave_GameInterface.instance.ExportGameSave(), sent);
 
         Click("CloudBack", 5);
+        Player.SetNation(Player.USA);
         Player.finishedMissions = 2;
         Session.Execute("scene menu");
         Session.Frames(5);
         Assert.Contains("Cloud_Status_Text: Cloud save: logged in as pilot. The saves differ: choose one in the cloud save.", Session.Texts());
         Click("CloudConflictCloud", 20);
         Assert.Contains("DeviceSavePreview: This device\\n2\\n0\\n0\\n0\\n0", Session.Texts());
-        Assert.Contains("CloudSavePreview: Cloud\\n1\\n0\\n0\\n0\\n0", Session.Texts());
-        Click("TakeCloudSave");
+        Assert.Contains("CloudSavePreview: Cloud\\n0\\n0\\n0\\n0\\n0", Session.Texts());
+        Click("TakeCloudSave", 4);
         Click("CloudBack", 5);
         Assert.Contains("Cloud_Status_Text: Cloud save: logged in as pilot. The save is synced.", Session.Texts());
         Click("Settings");
@@ -149,7 +148,7 @@ public class CloudSaveTests
         Assert.Equal("1", Servers.Server.Held(CloudSave_Utils.AES_encrypt(mail), "Newsletter"));
 
         Run.Again();
-        Assert.Equal(1, Player.GetFinishedMessionsInAllNations());
+        Assert.Equal(0, Player.GetFinishedMessionsInAllNations());
         Start();
         Click("Cloud", 15);
         Type("Mail", mail);
