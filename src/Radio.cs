@@ -57,10 +57,10 @@ public class Radio : MonoBehaviour {
         }
 
 		string lc = Trl.GetCurrentLanguageCode();
-        // The UI language is used only if some nation maps to it; otherwise it falls back to EN.
+        // The UI language's voice folder, where some nation maps to it; otherwise it falls back to EN.
         foreach(var lcCode in localizedVO)
 			if (string.Equals(lcCode.Value, lc, System.StringComparison.OrdinalIgnoreCase))
-                return lc;
+                return lcCode.Value;
 
         return defaultVO;
     }

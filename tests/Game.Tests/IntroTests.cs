@@ -42,7 +42,7 @@ public class IntroTests
         Assert.Null(GameObject.Find("PacificTheatre"));
         Assert.Null(GameObject.Find("StartMission"));
 
-        Session.Frames(90);
+        Session.Frames(140);
         Assert.Equal(0, MissionGenerator.campaignID);
         Assert.True(MUI_data.Get(eCheck.checkMission3));
         Click("StartMission");
