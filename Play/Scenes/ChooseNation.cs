@@ -1,5 +1,7 @@
 // The nation choice: a button for each nation sets the player's nation and shows the start screen,
 // which names the nation chosen; its start button goes on to the intro (a new player) or the base.
+// A new player on a tilt device first sees the joystick screen: tilt or the virtual joystick, then
+// on to the intro.
 using UnityEngine;
 
 public static partial class SceneTable
@@ -27,6 +29,14 @@ public static partial class SceneTable
         }
         Button("StartGame", start, root, "OnStartGame", "tPlay");
         Button("NationBack", start, root, null, "tBack", start, menu.mainScreen);
+
+        MUI_Checkbox joystick = Add<MUI_Checkbox>(Obj("UseVirtualJoystick", menu.joysticScreen));
+        joystick.check = eCheck.useVirtualJoystick;
+        joystick.checkMark = Obj("CheckMark", joystick.gameObject);
+        Translated("UseVirtualJoystickLabel", joystick.gameObject, "tUseVirtualJoystick");
+        var go = Add<MUI_click_LoadScene_Fade>(Obj("JoystickGo", menu.joysticScreen));
+        go.sceneName = "Intro";
+        Translated("JoystickGoLabel", go.gameObject, "tPlay");
     }
 
     /// A text that shows the translation of its key.

@@ -43,4 +43,27 @@ public class NationChoiceTests
         Session.Frames(40);
         Assert.Equal("base", SceneManager.GetActiveScene().name);
     }
+
+    [Fact]
+    public void ANewPlayerOnATiltDeviceChoosesTheVirtualJoystickAndGoesOnToTheIntrosRadioCall()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
+        try
+        {
+            Run.New();
+            Start();
+            Click("Play");
+            Click("NationGER");
+            Click("StartGame");
+            Assert.Contains("UseVirtualJoystickLabel: Steer with the on-screen joystick instead of tilting the device", Session.Texts());
+            Click("UseVirtualJoystick");
+            Click("JoystickGo");
+            Session.Frames(90);
+
+            Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+            Assert.Contains("Subtitle: Command to squadron: enemy planes at the border. Scramble!", Session.Texts());
+            Assert.True(MUI_data.Get(eCheck.useVirtualJoystick));
+        }
+        finally { System.Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
+    }
 }
