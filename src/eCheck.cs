@@ -16,7 +16,6 @@ public enum eCheck {
 	easyTouchControl,
 	frontPitchControl,
 	useVirtualJoystick,
-	virtualJoystick,
 	invertYinExterior,
 	missionLevelHard,
 	checkMission1,
