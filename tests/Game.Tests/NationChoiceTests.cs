@@ -45,6 +45,22 @@ public class NationChoiceTests
     }
 
     [Fact]
+    public void APadPicksANationAndGoesBack()
+    {
+        Run.New();
+        Start();
+        Click("Play");
+        foreach (string line in new[] { "joystick Controller (Xbox One For Windows)", "frames 2", "key down down", "frames 1", "key down up", "frames 1",
+            "key down down", "frames 1", "key down up", "frames 1", "key return down", "frames 2", "key return up", "frames 2" })
+            Session.Execute(line);
+        Assert.Contains("ChosenNationRUS: Russia", Session.Texts());
+        Assert.Equal("StartGame", UINavigationTests.Selected());
+
+        foreach (string line in new[] { "key backspace down", "frames 2", "key backspace up", "frames 2" }) Session.Execute(line);
+        Assert.Contains("NationUSLabel: USA", Session.Texts());
+    }
+
+    [Fact]
     public void ANewPlayerOnATiltDeviceChoosesTheVirtualJoystickAndGoesOnToTheIntrosRadioCall()
     {
         System.Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
