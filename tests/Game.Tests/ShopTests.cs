@@ -53,6 +53,20 @@ public class ShopTests
     }
 
     [Fact]
+    public void APlaneThePlayerCantPayForIsRefusedWithItsNameAndPrice()
+    {
+        Run.New();
+        InBase.NewProfile(Player.GERMANY);
+        UnityEngine.PlayerPrefs.SetString(GameConfig.languagePlayerProfileKey, "de");
+        InBase.Start(Player.GERMANY);
+        InBase.Click("ButtonPlanes");
+        InBase.Click("PlaneShop");
+        InBase.Click("BuyPlane");
+        Assert.Equal("Nicht genug Gold: Die Bf 109 E kostet 1000 Gold.", InBase.Text("MessageBox"));
+        Assert.Equal(20, Player.GetGold());
+    }
+
+    [Fact]
     public void ADeliveredPurchaseGivesWhatItsSkuHoldsOnce()
     {
         Run.New();

@@ -29,7 +29,7 @@ public class TokensTests
         InBase.Click("MissionType_0");
         InBase.Click("MessageBoxYes");
         InBase.Click("Token_42");
-        Assert.Equal("tToken_42_US  -  active", InBase.Text("TokenName"));
+        Assert.Equal("Fighter support  -  active", InBase.Text("TokenName"));
         // A second call for the same mission is refused: the token is kept.
         InBase.Click("Token_42");
         Assert.Equal(1, Premium.GetTokenCount(eToken.callFighters));
