@@ -15,7 +15,6 @@ public enum eCheck {
 	easyTouchControl,
 	frontPitchControl,
 	useVirtualJoystick,
-	virtualJoystick,
 	invertYinExterior,
 	missionLevelHard,
 	/// <summary>

@@ -43,4 +43,43 @@ public class NationChoiceTests
         Session.Frames(40);
         Assert.Equal("base", SceneManager.GetActiveScene().name);
     }
+
+    [Fact]
+    public void APadPicksANationAndGoesBack()
+    {
+        Run.New();
+        Start();
+        Click("Play");
+        foreach (string line in new[] { "joystick Controller (Xbox One For Windows)", "frames 2", "key down down", "frames 1", "key down up", "frames 1",
+            "key down down", "frames 1", "key down up", "frames 1", "key return down", "frames 2", "key return up", "frames 2" })
+            Session.Execute(line);
+        Assert.Contains("ChosenNationRUS: Russia", Session.Texts());
+        Assert.Equal("StartGame", UINavigationTests.Selected());
+
+        foreach (string line in new[] { "key backspace down", "frames 2", "key backspace up", "frames 2" }) Session.Execute(line);
+        Assert.Contains("NationUSLabel: USA", Session.Texts());
+    }
+
+    [Fact]
+    public void ANewPlayerOnATiltDeviceChoosesTheVirtualJoystickAndGoesOnToTheIntrosRadioCall()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
+        try
+        {
+            Run.New();
+            Start();
+            Click("Play");
+            Click("NationGER");
+            Click("StartGame");
+            Assert.Contains("UseVirtualJoystickLabel: Virtual joystick instead of tilting", Session.Texts());
+            Click("UseVirtualJoystick");
+            Click("JoystickGo");
+            Session.Frames(90);
+
+            Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+            Assert.Contains("Subtitle: Command to squadron: enemy planes at the border. Scramble!", Session.Texts());
+            Assert.True(MUI_data.Get(eCheck.useVirtualJoystick));
+        }
+        finally { System.Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
+    }
 }
