@@ -14,7 +14,7 @@ public class Crosshair : MonoBehaviour
 	/// <summary>
 	/// Place in the plane's space, by eCrosshairType: forward, bomb, dive, back.
 	/// </summary>
-	public Vector3[] offsets = { new Vector3(0, 0, 150), new Vector3(0, -30, 20), new Vector3(0, -60, 100), new Vector3(0, 0, -150) };
+	static readonly Vector3[] offsets = { new Vector3(0, 0, 150), new Vector3(0, -30, 20), new Vector3(0, -60, 100), new Vector3(0, 0, -150) };
 
 	private Transform plane;
 

@@ -6,8 +6,8 @@ using UnityEngine;
 public class DistantClouds : MonoBehaviour
 {
 	public GameObject prefab;
-	public float distance = 8000;
-	public float height = 300;
+	const float distance = 8000;
+	const float height = 300;
 	private static DistantClouds instance;
 
 	public void Awake()
@@ -21,8 +21,8 @@ public class DistantClouds : MonoBehaviour
 		for (int i = 0; i < num; i++)
 		{
 			float angle = (360f * i / num + Random.Range(0f, 360f / num)) * Mathf.Deg2Rad;
-			Vector3 pos = new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * instance.distance;
-			pos.y = instance.height;
+			Vector3 pos = new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * distance;
+			pos.y = height;
 			GameObject c = Instantiate(instance.prefab, pos, Quaternion.LookRotation(-new Vector3(pos.x, 0, pos.z)));
 			c.transform.parent = instance.transform;
 		}

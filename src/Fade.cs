@@ -10,7 +10,7 @@ public class Fade : MonoBehaviour {
 
 	static Fade instance;
 
-	public float fadeInTime = 1;
+	const float fadeInTime = 1;
 
 	float val;			// 0 clear, 1 black
 	float from, to;

@@ -5,8 +5,8 @@ using UnityEngine;
 /// sends "TextChanged" so the shadow follows.
 /// </summary>
 public class MUI_CreateTextShadow : MonoBehaviour {
-	public Vector3 offset = new Vector3(0.03f, -0.03f, 0.01f);
-	public Color   color = new Color(0, 0, 0, 0.6f);
+	static readonly Vector3 offset = new Vector3(0.03f, -0.03f, 0.01f);
+	static readonly Color   color = new Color(0, 0, 0, 0.6f);
 
 	TextMesh shadow;
 

@@ -17,7 +17,7 @@ public class MUI_Input : MonoBehaviour {
 	/// <summary>
 	/// Pixels the mouse may move while pressed and still click.
 	/// </summary>
-	public float dragThreshold = 10;
+	const float dragThreshold = 10;
 
 	bool       pressed;
 	Vector3    pressPos;

@@ -1,16 +1,11 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The pressed look of a button: a click shrinks it for a moment. A disabled button is drawn
-/// faded, shows no press and cannot be selected with a controller.
+/// A button's enabled state: a disabled button is drawn faded and cannot be selected with a
+/// controller.
 /// </summary>
 public class MUI_click_Effect : MonoBehaviour {
-	public float pressScale = 0.9f;
-	public float pressTime = 0.1f;
-
 	bool isEnabled = true;
-	bool pressed;
 
 	public bool IsEnabled() {
 		return isEnabled;
@@ -24,18 +19,5 @@ public class MUI_click_Effect : MonoBehaviour {
 			c.a = enable ? 1 : 0.5f;
 			r.material.color = c;
 		}
-	}
-
-	public void Click() {
-		if (isEnabled && !pressed) StartCoroutine(Press());
-	}
-
-	IEnumerator Press() {
-		pressed = true;
-		Vector3 s = transform.localScale;
-		transform.localScale = s * pressScale;
-		yield return new WaitForSecondsRealtime(pressTime);
-		transform.localScale = s;
-		pressed = false;
 	}
 }
