@@ -4,13 +4,15 @@ using UnityEngine;
 /// A checkbox of the cloud save's look; isChecked is its state. A click turns it over and tells
 /// the target's function the new state.
 /// </summary>
-public class CloudSave_Checkbox : MonoBehaviour {
-	public bool       isChecked;
-	public GameObject target;
-	public string     function = "";
+public class CloudSave_Checkbox : MonoBehaviour
+{
+    public bool       isChecked;
+    public GameObject target;
+    public string     function = "";
 
-	public void Click() {
-		isChecked = !isChecked;
-		target.SendMessage(function, isChecked);
-	}
+    public void Click()
+    {
+        isChecked = !isChecked;
+        target.SendMessage(function, isChecked);
+    }
 }

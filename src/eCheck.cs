@@ -2,27 +2,28 @@
 /// The yes/no settings that MUI_data keeps between runs. They are stored by name, so the order
 /// may change.
 /// </summary>
-public enum eCheck {
-	subtitles,
-	voiceDE,
-	tVibration,
-	InGameHelpers,
-	InGameHelperSwap,
-	HUDTemp,
-	lowRes,
-	autoShoot,
-	disableAim,
-	easyTouchControl,
-	frontPitchControl,
-	useVirtualJoystick,
-	invertYinExterior,
-	missionLevelHard,
-	/// <summary>
-	/// The hard mission level, by the name the mission's reward list reads it: the 10 exp it adds
-	/// shown on a line of their own.
-	/// </summary>
-	noDamage = missionLevelHard,
-	checkMission1,
-	checkMission2,
-	checkMission3,
+public enum eCheck : int
+{
+    subtitles = 0,
+    voiceDE = 1,
+    tVibration = 2,
+    InGameHelpers = 3,
+    InGameHelperSwap = 4,
+    HUDTemp = 5,
+    lowRes = 6,
+    autoShoot = 7,
+    disableAim = 8,
+    easyTouchControl = 9,
+    frontPitchControl = 10,
+    useVirtualJoystick = 11,
+    invertYinExterior = 12,
+    missionLevelHard = 13,
+    /// <summary>
+    /// The hard mission level, by the name the mission's reward list reads it: the 10 exp it adds
+    /// shown on a line of their own.
+    /// </summary>
+    noDamage = missionLevelHard,
+    checkMission1 = 14,
+    checkMission2 = 15,
+    checkMission3 = 16
 }
