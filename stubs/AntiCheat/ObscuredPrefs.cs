@@ -7,7 +7,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
     public static class ObscuredPrefs
     {
-        public enum DeviceLockLevel { None, Soft, Strict }
+        public enum DeviceLockLevel { None }
 
         internal static string cryptoKey;
 
@@ -21,7 +21,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
         public static int GetInt(string key) { return PlayerPrefs.GetInt(key); }
-        public static int GetInt(string key, int defaultValue) { return PlayerPrefs.GetInt(key, defaultValue); }
         public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
         public static string GetString(string key) { return PlayerPrefs.GetString(key); }
         public static string GetString(string key, string defaultValue) { return PlayerPrefs.GetString(key, defaultValue); }

@@ -28,14 +28,6 @@ namespace Rewired.UI.ControlMapper
         }
     }
 
-    /// The screen's texts, in private fields as the game's translation of them expects.
-    public class LanguageData : ScriptableObject
-    {
-#pragma warning disable CS0414
-        string _title = "Controls";
-        string _restoreDefaults = "Restore Defaults";
-        string _done = "Done";
-        string _cancel = "Cancel";
-#pragma warning restore CS0414
-    }
+    /// The screen's texts; the screen shows none, so it holds none for the game's translation to set.
+    public class LanguageData : ScriptableObject { }
 }

@@ -19,7 +19,6 @@ namespace Rewired
         }
 
         public string name { get { return _name; } }
-        public string descriptiveName { get { return _descriptiveName; } }
         public string positiveDescriptiveName { get { return _positiveDescriptiveName; } }
         public string negativeDescriptiveName { get { return _negativeDescriptiveName; } }
     }

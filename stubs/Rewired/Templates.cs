@@ -25,7 +25,5 @@ namespace Rewired
     public struct ControllerTemplateElementTarget
     {
         public IControllerTemplateElement element { get; }
-
-        public ControllerTemplateElementTarget(IControllerTemplateElement element) { this.element = element; }
     }
 }

@@ -83,7 +83,7 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+    public enum CursorLockMode { None = 0, Confined = 2 }
 
     public static class Cursor
     {
@@ -100,7 +100,6 @@ namespace UnityEngine
         public static string[] names { get; } = { "Low", "Medium", "High" };
         public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
 
         /// A run starts at the level last saved, as the engine keeps it.
         internal static void Reset() { SetQualityLevel(PlayerPrefs.GetInt("UnityGraphicsQuality", names.Length - 1)); }

@@ -37,7 +37,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { properties[name] = value; }
         public Texture GetTexture(string name) { return properties.TryGetValue(name, out object v) ? (Texture)v : null; }
         public void SetFloat(string name, float value) { properties[name] = value; }
-        public float GetFloat(string name) { return properties.TryGetValue(name, out object v) ? (float)v : 0f; }
     }
 
     public class Texture : Object

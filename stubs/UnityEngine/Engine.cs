@@ -1,6 +1,6 @@
 // Stand-in for the engine (UnityEngine): the engine's own loop, which no game file sees.
 // It keeps the objects of the loaded scenes, runs the scripts' lifecycle (Awake, OnEnable, Start,
-// FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy), coroutines, Invoke, messages, Destroy
+// FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy), coroutines, messages, Destroy
 // at the end of the frame and scene loads through the scene table that the start fills.
 using System;
 using System.Collections;
@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Routine> routines = new List<Routine>();
-        static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly List<(Object obj, float time)> pendingDestroy = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
         static string pendingScene;
@@ -40,7 +39,6 @@ namespace UnityEngine
             }
             objects.Clear();
             routines.Clear();
-            invocations.Clear();
             pendingDestroy.Clear();
             pendingScene = null;
             loading = 0;
@@ -78,7 +76,6 @@ namespace UnityEngine
             }
 
             foreach (MonoBehaviour mb in Running()) CallLifecycle(mb, "Update");
-            RunInvokes();
             RunRoutines(false);
             foreach (MonoBehaviour mb in Running()) CallLifecycle(mb, "LateUpdate");
             RunRoutines(true);
@@ -296,7 +293,6 @@ namespace UnityEngine
             {
                 if (mb.awoken) CallLifecycle(mb, "OnDestroy");
                 routines.RemoveAll(r => r.owner == mb);
-                invocations.RemoveAll(i => i.owner == mb);
             }
             c.destroyed = true;
         }
@@ -407,13 +403,11 @@ namespace UnityEngine
             public object wait;
             public float until;
             public Coroutine handle;
-            public string method;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e)
         {
             var r = new Routine { owner = owner, handle = new Coroutine() };
-            r.method = e.GetType().Name;
             r.stack.Push(e);
             routines.Add(r);
             Step(r);
@@ -488,50 +482,6 @@ namespace UnityEngine
                     continue;
                 }
                 if (Ready(r, endOfFrame)) Step(r);
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator e, string method)
-        {
-            routines.RemoveAll(r => r.owner == owner && (handle != null ? r.handle == handle
-                : e != null ? r.stack.Contains(e) : r.method.Contains("<" + method + ">")));
-        }
-
-        internal static void StopAllCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == owner); }
-
-        // ---- Invoke ----
-
-        class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float time, repeat;
-        }
-
-        internal static void Invoke(MonoBehaviour owner, string method, float delay, float repeat)
-        {
-            invocations.Add(new Invocation { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invocations.Any(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation i in invocations.OrderBy(x => x.time).ToArray())
-            {
-                if (!invocations.Contains(i) || i.time > Time.time) continue;
-                if (i.owner == null) { invocations.Remove(i); continue; }
-                if (i.repeat > 0f) i.time += i.repeat;
-                else invocations.Remove(i);
-                if (i.owner.isActiveAndEnabled || i.repeat <= 0f) Call(i.owner, i.method, null, out _);
             }
         }
     }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -15,23 +14,16 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         /// A prefab loaded from Resources: an asset, outside every scene, that runs no scripts.
         internal bool isAsset;
-        internal string sceneName;
         string tagValue = "Untagged";
 
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool asset)
         {
             objectName = name;
             isAsset = asset;
-            sceneName = SceneManager.GetActiveScene().name;
             var t = new Transform();
             t.gameObject = this;
             components.Add(t);
@@ -41,8 +33,6 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
-        public Scene scene { get { return new Scene(sceneName); } }
 
         public string tag
         {
@@ -92,7 +82,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return Live().FirstOrDefault(type.IsInstanceOfType); }
         public Component GetComponent(string type) { return Live().FirstOrDefault(c => c.GetType().Name == type); }
         public T[] GetComponents<T>() { return Live().OfType<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return Live().Where(type.IsInstanceOfType).ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -123,13 +112,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
         // ---- messages ----
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -155,32 +137,12 @@ namespace UnityEngine
                 Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
         }
 
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Transform t in GetComponentsInChildren<Transform>())
-                received |= Engine.Message(t.gameObject, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
         // ---- finding ----
 
         /// An active object of that name.
         public static GameObject Find(string name)
         {
             return Engine.SceneObjects().FirstOrDefault(go => go.activeInHierarchy && go.objectName == name);
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tagValue == tag).ToArray();
         }
     }
 }

@@ -47,12 +47,6 @@ namespace UnityEngine
 
         public float SqrDistance(Vector3 p) { return (ClosestPoint(p) - p).sqrMagnitude; }
 
-        public bool Intersects(Bounds b)
-        {
-            Vector3 mn = min, mx = max, bmn = b.min, bmx = b.max;
-            return mn.x <= bmx.x && mx.x >= bmn.x && mn.y <= bmx.y && mx.y >= bmn.y && mn.z <= bmx.z && mx.z >= bmn.z;
-        }
-
         /// Distance along the ray to the box, or false where the ray misses it (slab test).
         public bool IntersectRay(Ray ray, out float distance)
         {

@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         static int nextId;
@@ -20,10 +18,6 @@ namespace UnityEngine
             get { return this is Component c && c.gameObject is not null ? c.gameObject.objectName : objectName; }
             set { if (this is Component c && c.gameObject is not null) c.gameObject.objectName = value; else objectName = value; }
         }
-
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return instanceId; }
 
         public static implicit operator bool(Object o) { return o is not null && !o.destroyed; }
 
@@ -42,24 +36,15 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Clone(original, parent, worldPositionStays, null);
-        }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Clone(original, null, true, (position, rotation));
+            return (T)Clone(original, (position, rotation));
         }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, true, (position, rotation));
-        }
-        public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, (position, rotation)); }
+        public static Object Instantiate(Object original) { return Clone(original, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, (position, rotation)); }
 
-        static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3, Quaternion)? pose)
+        static Object Clone(Object original, (Vector3, Quaternion)? pose)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -81,7 +66,6 @@ namespace UnityEngine
                 t.localPosition = pose.Value.Item1;
                 t.localRotation = pose.Value.Item2;
             }
-            if (parent != null) t.SetParent(parent, worldPositionStays || pose.HasValue);
             Engine.Register(clone);
             return original is GameObject ? clone : (Object)map[original];
         }
@@ -94,12 +78,6 @@ namespace UnityEngine
         {
             if (obj == null) return;
             Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj == null) return;
-            Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         /// One monitor.
         public static Display[] displays { get; } = { new Display() };
-        public static Display main { get { return displays[0]; } }
 
         public int systemWidth { get { return 1920; } }
         public int systemHeight { get { return 1080; } }

@@ -8,9 +8,7 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return mats; } set { mats = value; } }
-        public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
 
         /// The world box of the object's mesh, or of a unit box where it has none.
         public Bounds bounds
@@ -66,9 +64,9 @@ namespace UnityEngine
         }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { }
 
-    public enum TextAlignment { Left, Center, Right }
+    public enum TextAlignment { }
 
     /// A 3D text; what the screen shows is its text.
     public class TextMesh : Component
@@ -83,13 +81,9 @@ namespace UnityEngine
         public TextAlignment alignment { get; set; }
     }
 
-    public enum LightType { Spot, Directional, Point }
-
     public class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-        public LightType type { get; set; } = LightType.Directional;
     }
 
     public class AudioSource : Behaviour
@@ -106,8 +100,6 @@ namespace UnityEngine
 
         public void Play() { playing = clip != null; playStart = Time.unscaledTime; }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class ParticleSystem : Component
@@ -134,12 +126,10 @@ namespace UnityEngine
         public struct EmissionModule
         {
             internal ParticleSystem system;
-            public bool enabled { get { return system.emitting; } set { system.emitting = value; } }
             public MinMaxCurve rateOverTime { get { return system.rateOverTime; } set { system.rateOverTime = value; } }
         }
 
         int maxParticles = 1000;
-        bool emitting = true;
         MinMaxCurve startRotation, rateOverTime = 10f;
         float startSpeedMultiplier = 1f;
         Particle[] particles = new Particle[0];
@@ -152,8 +142,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Clear() { particles = new Particle[0]; }
 
         public int GetParticles(Particle[] buffer)
         {

@@ -1,8 +1,6 @@
 // Stand-in for the engine (UnityEngine.SceneManagement): scenes are loaded through the start's scene table.
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
-
     public struct Scene
     {
         internal Scene(string name) { this.name = name; }
@@ -17,12 +15,5 @@ namespace UnityEngine.SceneManagement
 
         /// The scene changes at the end of this frame, as the engine's does.
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName); }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            Engine.RequestScene(sceneName);
-            return new AsyncOperation();
-        }
     }
 }

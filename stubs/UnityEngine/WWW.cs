@@ -1,8 +1,7 @@
-// Stand-in for the engine (UnityEngine): WWW and WWWForm, real HTTP through HttpClient, and file:// reads.
+// Stand-in for the engine (UnityEngine): WWW and WWWForm, real HTTP through HttpClient.
 // A coroutine that yields a WWW goes on when the reply is in; the frame waits for it, up to a timeout.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -13,7 +12,6 @@ namespace UnityEngine
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -35,11 +33,6 @@ namespace UnityEngine
         {
             try
             {
-                if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-                {
-                    string path = new Uri(url).LocalPath;
-                    return File.Exists(path) ? (File.ReadAllText(path), null) : ("", "Couldn't open file " + path);
-                }
                 using HttpResponseMessage r = form == null
                     ? await client.GetAsync(url).ConfigureAwait(false)
                     : await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
