@@ -44,6 +44,26 @@ public class TokensTests
     }
 
     [Fact]
+    public void AnAcesPlaneTokenUsedInTheBriefingFliesInTheMissionAndThePlayerCanSwitchToIt()
+    {
+        Run.New();
+        InBase.NewProfile(Player.ENGLAND);
+        Premium.AddToken(eToken.usePlane1);
+        Player.Save();
+        InBase.Start(Player.ENGLAND);
+        InBase.Click("ButtonBriefing");
+        InBase.Click("MissionType_0");
+        InBase.Click("MessageBoxYes");
+        InBase.Click("Token_43");
+        MissionGenerationTests.Fly();
+        Assert.Equal("PlanesText: 2", Session.Texts().Find(t => t.StartsWith("PlanesText")));
+        Session.Execute("key tab down");
+        Session.Frames(2);
+        Assert.Equal("Spitfire IX", PlaneSteering.GetPlane().myName);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void TheMechanicBoosterShowsItsTimeLeftAndHalvesTheUpgradesAndCutsTheRepairsToAFifth()
     {
         Run.New();
