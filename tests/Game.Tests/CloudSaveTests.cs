@@ -29,13 +29,14 @@ public class CloudSaveTests
     static string Planes() { return string.Join("\n", Player.GetPlanesArray().Select(p => p.GetSaveString())); }
 
     [Fact]
-    public void AProfileExportedAndImportedOnANewMachineHasTheSameNationGoldAndPlanes()
+    public void AProfileExportedAndImportedOnANewMachineHasTheSameNationGoldPlanesAndPurchases()
     {
         Run.New();
         Player.SetNation(Player.GERMANY);
         Player.finishedMissions = 2;
         Player.AddGold(50);
         Player.GetPlayerPlane(1).AddUpgrade((int)eUpgrade.armor);
+        Player.AddInAppPurchase(IAPSku.sku_warplanes_remove_ads);
         string planes = Planes();
         Player.Save();
         Start();
@@ -59,6 +60,7 @@ public class CloudSaveTests
         Assert.Equal(2, Player.finishedMissions);
         Assert.Equal(70, Player.GetGold());
         Assert.Equal(planes, Planes());
+        Assert.True(Player.HasRemovedAds());
     }
 
     [Fact]
