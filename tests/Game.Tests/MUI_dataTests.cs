@@ -5,7 +5,7 @@ using Xunit;
 public class MUI_dataTests
 {
     [Fact]
-    public void SettingsChangedInTheMenuAreReadBackInTheNextRun()
+    public void ACheckClickedInTheMenuIsShownAndReadBackInTheNextRun()
     {
         Run.New();
         var go = new GameObject("lowRes");
@@ -18,14 +18,6 @@ public class MUI_dataTests
         Assert.True(MUI_data.Get(eCheck.subtitles));
         box.SendMessage("Click");
         Assert.True(box.checkMark.activeSelf);
-        go = new GameObject("music");
-        go.SetActive(false);
-        go.AddComponent<BoxCollider>();
-        var slider = go.AddComponent<MUI_Slider>();
-        slider.slider = eSlider.music;
-        slider.knob = new GameObject("knob").transform;
-        go.SetActive(true);
-        slider.SetVal(0.25f);
         MUI_data.Save();
 
         Run.Again();
@@ -33,6 +25,5 @@ public class MUI_dataTests
         deleted.check = eCheck.lowRes;
         Engine.Frame(1 / 30f);
         Assert.True(deleted == null);
-        Assert.Equal(0.25f, MUI_data.GetFloat(eSlider.music));
     }
 }

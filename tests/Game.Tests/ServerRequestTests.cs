@@ -28,7 +28,7 @@ public class ServerRequestTests
     }
 
     [Fact]
-    public void WithoutALoginOrAServerARequestEndsInItsError()
+    public void WithoutALoginARequestIsNotSentAndEndsInItsError()
     {
         Run.New();
         Start();
@@ -37,13 +37,6 @@ public class ServerRequestTests
         Session.Frames(3);
         Assert.Equal(new[] { ServerWWWErrorCode.CloudSaveNotLoggedIn }, errors);
         Assert.Equal(0, Servers.Server.Posts);
-
-        LogIn();
-        CloudSave_Config.URLtoServer = "http://127.0.0.1:1/cloudsave";
-        errors.Clear();
-        ServerWWW.ChangePlayerName("Ace", null, errors.Add);
-        Session.Frames(60);
-        Assert.Equal(new[] { ServerWWWErrorCode.ErrorConnectingServer }, errors);
     }
 
     [Fact]

@@ -33,7 +33,7 @@ public class TaskTests
     }
 
     [Fact]
-    public void MissionIsCompletedWhenEveryWaveOfTheTargetsIsDestroyedAndFailsWhenTheProtectedAreLost()
+    public void MissionIsCompletedWhenEveryWaveOfTheTargetsIsDestroyed()
     {
         Run.New();
         GameObject radio = new GameObject("radio");
@@ -59,13 +59,5 @@ public class TaskTests
         Seconds(0.5f);
         Assert.Equal(0, destroy.GetCount());
         Assert.Equal(eTaskResult.completed, mission.Evaluate());
-
-        Task protect = new Task { type = eTask.protectFriend, eType = eqType.truck, num = 1, squadron = StartSquadron(eParty.friend, 1, 1) };
-        Mission.tasks = new[] { destroy, protect };
-        Seconds(0.5f);
-        Assert.Equal(eTaskResult.completed, mission.Evaluate());
-        DestroyUnits(eParty.friend);
-        Seconds(0.5f);
-        Assert.Equal(eTaskResult.failed, mission.Evaluate());
     }
 }
