@@ -36,11 +36,13 @@ public class MUI_InputTests
         Engine.Frame(1 / 30f);
         float yaw = follow.transform.eulerAngles.y;
 
+        // A drag that ends back on the button does not click it.
         Mouse(640, true);
         Mouse(700, true);
-        Mouse(700, false);
-        Assert.True(window.activeSelf);
         Assert.NotEqual(yaw, follow.transform.eulerAngles.y);
+        Mouse(640, true);
+        Mouse(640, false);
+        Assert.True(window.activeSelf);
 
         Mouse(640, true);
         Mouse(640, false);

@@ -57,14 +57,16 @@ public class UINavigationTests
     }
 
     [Fact]
-    public void TheControlsSetupCallsItsOpenerBackOnceForEachTimeItCloses()
+    public void TheControlsSetupOpenedFromTheSettingsLeadsBackToThemEachTimeItCloses()
     {
         Start();
-        int closed = 0;
-        Assert.True(ControllerInput.OpenControlsSetup(() => closed++));
-        Session.Frames(2);
-        Assert.True(ControllerInput.OpenControlsSetup(() => closed++));
-        Session.Frames(2);
-        Assert.Equal(2, closed);
+        MenuTests.Click("Settings");
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(Session.Send("ControlsSetup", "Click", null));
+            Assert.Null(GameObject.Find("SettingsBack"));
+            Session.Frames(2);
+            Assert.NotNull(GameObject.Find("SettingsBack"));
+        }
     }
 }
