@@ -18,7 +18,7 @@ public class CombatTests
     static PlaneBody Enemy() { return Object.FindObjectsOfType<PlaneBody>().First(p => p.GetComponent<Hull>().party == eParty.enemy); }
 
     [Fact]
-    public void AFighterUnderTheGunsIsDestroyedAndCountedInItsTaskAndABombDroppedOverAHouseDestroysIt()
+    public void AFighterUnderTheGunsIsDestroyedAndCountedInItsTask()
     {
         PlaneBody plane = FlyFirstMission(Generator(Player.USA));
         PlaneBody enemy = Enemy();
@@ -33,15 +33,18 @@ public class CombatTests
         Assert.False(hull.IsAlive());
         Session.Frames(60);
         Assert.Contains(Session.Texts(), t => t.StartsWith("Objectives:      Destroy fighters: 1\\n"));
+    }
 
-        // The town mission, flown in the bomber.
+    [Fact]
+    public void ABombDroppedOverAHouseInTheTownMissionDestroysIt()
+    {
         MissionGenerator generator = Generator(Player.USA, 3);
         MissionGenerator.missionID[3] = 1;
         generator.SetMissionType(1);
         Player.GetPlayerPlane(1).state = 1;
         Fly();
         Press("n");
-        plane = PlaneSteering.GetPlane();
+        PlaneBody plane = PlaneSteering.GetPlane();
         Assert.Equal("Ub__SBD(Clone)", plane.name);
         Press("b");
         Hull house = Object.FindObjectsOfType<Hull>().First(h => h.name == "House");

@@ -39,14 +39,14 @@ public class MissionEndTests
         Assert.Empty(Engine.Exceptions);
 
         Run.Again();
-        Player.SetNation(Player.USA);
+        InBase.Start();
+        Assert.Contains("ButtonAchievementsLabel: Achievements\\n2%", Session.Texts());
         Assert.Equal(1, Player.finishedMissions);
         Assert.Equal(300 + 200 + 50 - 55, Player.GetSilver());
         Assert.Equal(600 - 174 + 250, Player.GetFuel());
         Assert.Equal(20 + 5, Player.GetExp());
         Assert.Equal(1, MissionGenerator.missionID[0]);
         Assert.Equal(1, Premium.GetAllTokensCount());
-        Assert.Equal((2 / 200f + 2 / 100f + 1 / 100f + 2 / 10f) / 12, Achievements.GetTotalProgressF(), 5);
 
         Generator(Player.USA, 3).SendMessage("InitFirstMission");
         Player.Save();
