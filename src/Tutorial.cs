@@ -139,7 +139,7 @@ public class Tutorial : MonoBehaviour
 				} else {
 					Message.Show( Trl.Get( "tTutorial_PC_1" ) );
 				}
-			} else if( MUI_data.Get( eCheck.useVirtualJoystick ) ) {
+			} else if( MUI_data.Get( eCheck.virtualJoystick ) ) {
 				Message.Show( Trl.Get( "tTutorial_vj_1" ) );
 			} else {
 				Message.Show( Trl.Get( "tTutorial_1" ) );

@@ -16,6 +16,10 @@ public enum eCheck : int
     easyTouchControl = 9,
     frontPitchControl = 10,
     useVirtualJoystick = 11,
+    /// <summary>
+    /// The virtual joystick's steering, by the name the first mission's hint reads it.
+    /// </summary>
+    virtualJoystick = useVirtualJoystick,
     invertYinExterior = 12,
     missionLevelHard = 13,
     /// <summary>
