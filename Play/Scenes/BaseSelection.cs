@@ -1,6 +1,6 @@
 // The base's controller selection: the previous and next buttons, which move through the menu buttons
-// on the prev and next actions, the settings button on the fourth context action (start), and the
-// buttons of the selection windows made selectable.
+// on the prev and next actions, the settings button on the fourth context action (start), and every
+// window's buttons made selectable.
 using UnityEngine;
 
 public static partial class SceneTable
@@ -14,7 +14,7 @@ public static partial class SceneTable
         Call(menu.controllerButtonNextWnd.gameObject, menu.gameObject, "OnMenuButtonSelectionNext");
 
         // The UI camera, which places the action icons; the tabs in a row that the prev and next
-        // actions walk, those two buttons answering only their actions; the windows that take the
+        // actions walk, those two buttons answering only their actions; every window taking the
         // pad in front of the tabs, so that an open one has the focus.
         GameObject camera = Obj("UICamera");
         camera.transform.position = new Vector3(0, 0, -10);
@@ -24,9 +24,13 @@ public static partial class SceneTable
         foreach (Transform tab in menu.controllerWindowMenuButtons.transform)
             tab.localPosition = new Vector3(x++, 0, 0);
         menu.controllerButtonPrevWnd.disableSelection = menu.controllerButtonNextWnd.disableSelection = true;
-        menu.controllerWindowHangar.transform.position = menu.controllerWindowInterior.transform.position = new Vector3(0, 0, -1);
+        foreach (BaseWindow w in root.GetComponentsInChildren<BaseWindow>(true))
+        {
+            if (w.GetComponent<ControllerSelectionWindow>() == null) Add<ControllerSelectionWindow>(w.gameObject);
+            w.transform.position = new Vector3(0, 0, -1);
+        }
 
-        foreach (ControllerSelectionWindow window in new[] { menu.controllerWindowMenuButtons, menu.controllerWindowInterior, menu.controllerWindowHangar })
+        foreach (ControllerSelectionWindow window in root.GetComponentsInChildren<ControllerSelectionWindow>(true))
             foreach (MonoBehaviour click in window.GetComponentsInChildren<MonoBehaviour>(true))
                 if ((click is MUI_click_CallFunction_String || click is MUI_click_ShowHideObjects || click is ShowMessageBox)
                     && click.GetComponent<ControllerSelectable>() == null && click.GetComponent<MUI_click_Effect>() == null)

@@ -1,6 +1,7 @@
 // The menu's controller selection: a selection window over the main screen with its buttons in a
 // column, Play first, each one selectable and a box that the mouse clicks; Exit answers the cancel
-// action. The other screens' windows, where the back button answers it. The UI camera takes the mouse clicks and places the action icons.
+// action. The other screens' windows, where their back button answers it. The UI camera takes the
+// mouse clicks and places the action icons.
 using UnityEngine;
 
 public static partial class SceneTable

@@ -155,16 +155,22 @@ public class BaseTests
     }
 
     [Fact]
-    public void APadPluggedInTheBaseOpensTheSettingsWithStart()
+    public void APadPluggedInTheBaseOpensTheSettingsWithStartAndClicksInThem()
     {
         Run.New();
         InBase.NewProfile();
         InBase.Start();
         Session.Execute("joystick Controller (Xbox One For Windows)");
         Session.Frames(2);
-        Session.Execute("key joystick button 7 down");
-        Session.Frames(2);
+        foreach (string button in new[] { "7", "11", "0" })
+        {
+            Session.Execute("key joystick button " + button + " down");
+            Session.Frames(1);
+            Session.Execute("key joystick button " + button + " up");
+            Session.Frames(2);
+        }
         Assert.Equal("Subtitles", InBase.Text("subtitlesCheckLabel"));
+        Assert.True(MUI_data.Get(eCheck.voiceDE));
         Assert.Empty(Engine.Exceptions);
     }
 }
