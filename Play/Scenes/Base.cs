@@ -310,12 +310,12 @@ public static partial class SceneTable
         return System.Array.ConvertAll(prefabs, n => Resources.Load<GameObject>("PLANES/" + n));
     }
 
-    /// A base window, closed: it counts as open while shown (BaseWindow).
-    static GameObject BaseWnd(string name, GameObject parent, List<GameObject> windows)
+    /// A base window, closed: it counts as open while shown (BaseWindow); one of the windows given.
+    static GameObject BaseWnd(string name, GameObject parent, List<GameObject> windows = null)
     {
         GameObject w = Obj(name, parent, false);
         Add<BaseWindow>(w);
-        windows.Add(w);
+        windows?.Add(w);
         return w;
     }
 

@@ -9,8 +9,7 @@ public static partial class SceneTable
 {
     static partial void BasePilots(GameObject root, BaseMenu menu)
     {
-        GameObject wnd = Obj("PilotsWindow", root, false);
-        Add<BaseWindow>(wnd);
+        GameObject wnd = BaseWnd("PilotsWindow", root);
         PilotsWindow pilots = Add<PilotsWindow>(wnd);
         pilots.face = Add<MeshRenderer>(wnd);
         pilots.tmName = Text("PilotName", wnd);

@@ -10,8 +10,7 @@ public static partial class SceneTable
 {
     static partial void BaseShop(GameObject root, BaseMenu menu)
     {
-        GameObject shopWnd = Obj("ShopWindow", root, false);
-        Add<BaseWindow>(shopWnd);
+        GameObject shopWnd = BaseWnd("ShopWindow", root);
         IAPShopWindow shop = Add<IAPShopWindow>(shopWnd);
         shop.itemTemplate = ShopRow("ShopItem", shopWnd, true).gameObject;
         IAP_click_Purchase multi = ShopRow("ShopItemMulti", shopWnd, true);
