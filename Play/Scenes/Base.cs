@@ -36,7 +36,7 @@ public static partial class SceneTable
         foreach (eCash cash in new[] { eCash.gold, eCash.silver, eCash.fuel, eCash.exp })
             Add<CashCounter>(Text("Cash_" + cash, root).gameObject).type = cash;
         Add<BaseCostCounter>(Text("BaseCost", root).gameObject);
-        BaseShowWhen(BaseCall("DeleteNationSave", root, root, "OnDeleteSave"), root, "Condition_IsTutorialFinished");
+        Condition(BaseCall("DeleteNationSave", root, root, "OnDeleteSave"), root, "IsTutorialFinished");
 
         PlayerPlanes planes = Add<PlayerPlanes>(Obj("PlaneStand"));
         planes.hangarPos = Obj("HangarStand", planes.gameObject).transform;
@@ -169,7 +169,7 @@ public static partial class SceneTable
             b.SetTextureName(d > 0 ? "Decal_" : "Plane_");
             b.SetDecal(d);
         }
-        BaseShowWhen(Translated("EditorUnlocked", paint, "tColorEditorUnlocked").gameObject, root, "Condition_CanShowButtonEditorUnlocked");
+        Condition(Translated("EditorUnlocked", paint, "tColorEditorUnlocked").gameObject, root, "CanShowButtonEditorUnlocked");
 
         // Skills: a button for each skill opens its buy window.
         GameObject skills = BaseWnd("SkillsWindow", root, windows);
@@ -295,14 +295,6 @@ public static partial class SceneTable
     {
         Add<MUI_CreateTextShadow>(text.gameObject);
         return text;
-    }
-
-    /// Shown only while the target's condition function answers true.
-    static void BaseShowWhen(GameObject shown, GameObject target, string condition)
-    {
-        var when = Add<ShowWhenScriptConditionResult>(shown);
-        when.target = target;
-        when.function = condition;
     }
 
     static GameObject[] BaseShopPlanes(params string[] prefabs)

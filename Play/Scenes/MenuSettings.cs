@@ -83,11 +83,12 @@ public static partial class SceneTable
         return go;
     }
 
-    /// Shows the object only where the settings window's Condition_ function says.
-    static void Condition(GameObject go, GameObject settings, string condition)
+    /// Shows the object only where the target's Condition_ function says (the settings window's, the
+    /// base menu's).
+    static void Condition(GameObject go, GameObject target, string condition)
     {
         var when = Add<ShowWhenScriptConditionResult>(go);
-        when.target = settings;
+        when.target = target;
         when.function = "Condition_" + condition;
     }
 
