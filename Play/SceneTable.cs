@@ -36,4 +36,13 @@ public static partial class SceneTable
         Add<MeshRenderer>(go);
         return Add<TextMesh>(go);
     }
+
+    /// A text that shows the translation of its key.
+    static TextMesh Label(string name, GameObject parent, string key)
+    {
+        TextMesh text = Text(name, parent);
+        text.text = key;
+        Add<Translate>(text.gameObject);
+        return text;
+    }
 }

@@ -169,7 +169,7 @@ public static partial class SceneTable
             b.SetTextureName(d > 0 ? "Decal_" : "Plane_");
             b.SetDecal(d);
         }
-        Condition(Translated("EditorUnlocked", paint, "tColorEditorUnlocked").gameObject, root, "CanShowButtonEditorUnlocked");
+        Condition(Label("EditorUnlocked", paint, "tColorEditorUnlocked").gameObject, root, "CanShowButtonEditorUnlocked");
 
         // Skills: a button for each skill opens its buy window.
         GameObject skills = BaseWnd("SkillsWindow", root, windows);
@@ -218,7 +218,7 @@ public static partial class SceneTable
         GameObject bank = BaseWnd("BankWindow", root, windows);
         BankWindow bankWnd = Add<BankWindow>(bank);
         bankWnd.premiumBankDescription = Text("BankDescription", bank);
-        bankWnd.infoNotEnoughGold = Translated("BankNotEnoughGold", bank, "tBank_NotEnoughGold").gameObject;
+        bankWnd.infoNotEnoughGold = Label("BankNotEnoughGold", bank, "tBank_NotEnoughGold").gameObject;
         bankWnd.withdrawPurchase = Add<IAP_click_Purchase>(Obj("BankWithdraw", bank));
         bankWnd.withdrawPurchase.sku = IAPSku.sku_warplanes_bank_withdraw;
         bankWnd.withdrawPurchase.purchasedMessage = "OnPurchasedBankWithdraw";

@@ -21,7 +21,7 @@ public static partial class SceneTable
         pack.textDescription = Text("ShopPackItemDescription", pack.gameObject);
         pack.icon = Add<MeshRenderer>(pack.gameObject);
         shop.boosterTokenTemplate = pack.gameObject;
-        shop.noMorePlanesInfo = Translated("ShopNoMorePlanes", shopWnd, "tIAPNoMorePlanes").gameObject;
+        shop.noMorePlanesInfo = Label("ShopNoMorePlanes", shopWnd, "tIAPNoMorePlanes").gameObject;
         shop.categoryButtons = new GameObject[5];
         for (int c = 1; c < 5; c++)
             shop.categoryButtons[c] = BaseCall("ShopCategory_" + (IAPShopWindow.eCategory)c, shopWnd, shopWnd, "OnSelectCategory", c.ToString());

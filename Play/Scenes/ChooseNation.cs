@@ -32,8 +32,8 @@ public static partial class SceneTable
             var showHide = Add<MUI_click_ShowHideObjects>(button);
             showHide.objectToHide = new[] { menu.mainScreen };
             showHide.objectToShow = new[] { start };
-            Translated("Nation" + id + "Label", button, "tNationName_" + n);
-            Add<ShowWhenNation>(Translated("ChosenNation" + id, start, "tNationName_" + n).gameObject).nations = new[] { (eNation)n };
+            Label("Nation" + id + "Label", button, "tNationName_" + n);
+            Add<ShowWhenNation>(Label("ChosenNation" + id, start, "tNationName_" + n).gameObject).nations = new[] { (eNation)n };
         }
         GameObject startGame = Button("StartGame", start, root, "OnStartGame", "tPlay");
         GameObject back = Button("NationBack", start, root, null, "tBack", start, menu.mainScreen);
@@ -47,18 +47,9 @@ public static partial class SceneTable
         MUI_Checkbox joystick = Add<MUI_Checkbox>(Obj("UseVirtualJoystick", menu.joysticScreen));
         joystick.check = eCheck.useVirtualJoystick;
         joystick.checkMark = Obj("CheckMark", joystick.gameObject);
-        Translated("UseVirtualJoystickLabel", joystick.gameObject, "tSetting_useVirtualJoystick");
+        Label("UseVirtualJoystickLabel", joystick.gameObject, "tSetting_useVirtualJoystick");
         var go = Add<MUI_click_LoadScene_Fade>(Obj("JoystickGo", menu.joysticScreen));
         go.sceneName = "Intro";
-        Translated("JoystickGoLabel", go.gameObject, "tPlay");
-    }
-
-    /// A text that shows the translation of its key.
-    static TextMesh Translated(string name, GameObject parent, string key)
-    {
-        TextMesh text = Text(name, parent);
-        text.text = key;
-        Add<Translate>(text.gameObject);
-        return text;
+        Label("JoystickGoLabel", go.gameObject, "tPlay");
     }
 }

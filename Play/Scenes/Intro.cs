@@ -15,7 +15,7 @@ public static partial class SceneTable
         loader.startButton = Button("StartMission", go, go, "StartNow", "tPlay");
 
         for (int n = 0; n < (int)eNation.num; n++)
-            Add<DeleteIfNotNation>(Translated("IntroNation" + ((eNation)n).ToString().ToUpper(), null, "tNationName_" + n).gameObject).nation = (eNation)n;
+            Add<DeleteIfNotNation>(Label("IntroNation" + ((eNation)n).ToString().ToUpper(), null, "tNationName_" + n).gameObject).nation = (eNation)n;
         Add<DeleteIfNotNations>(Obj("PacificTheatre")).nations = new[] { eNation.us, eNation.jap };
         Add<DeleteIfNotNations>(Obj("EuropeTheatre")).nations = new[] { eNation.en, eNation.rus, eNation.ger };
     }

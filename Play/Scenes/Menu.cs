@@ -114,9 +114,7 @@ public static partial class SceneTable
             click.target = target;
             click.functionName = handler;
         }
-        TextMesh text = Text(name + "Label", button);
-        text.text = label;
-        Add<Translate>(text.gameObject);
+        Label(name + "Label", button, label);
         return button;
     }
 }

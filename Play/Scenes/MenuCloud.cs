@@ -10,9 +10,7 @@ public static partial class SceneTable
         GameObject mui = Obj("MUI_Camera");
         Text("Cloud_Status_Text", Obj("Anchor lower left", Obj("MENU", mui)));
         GameObject conflict = Obj("CloudConflictMessage", mui, false);
-        TextMesh text = Text("CloudConflictText", conflict);
-        text.text = "tCloudSavesConflict";
-        Add<Translate>(text.gameObject);
+        Label("CloudConflictText", conflict, "tCloudSavesConflict");
         Button("CloudConflictCloud", conflict, root, "OnCloud", "tCloud");
     }
 }

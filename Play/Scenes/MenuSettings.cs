@@ -69,9 +69,7 @@ public static partial class SceneTable
     {
         GameObject go = Obj(name, s);
         Add<BoxCollider>(go);
-        TextMesh label = Text(name + "Label", go);
-        label.text = "tSetting_" + setting;
-        Add<Translate>(label.gameObject);
+        Label(name + "Label", go, "tSetting_" + setting);
         string condition = setting switch
         {
             "tVibration" => "CanShowVibrationCheckbox",

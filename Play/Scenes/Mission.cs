@@ -74,7 +74,7 @@ public static partial class SceneTable
         steering.missileViewButton = Obj("MissileView", ui);
         steering.missileViewOffButton = Obj("MissileViewOff", ui, false);
         steering.planesListButton = steering.planesText.transform.parent.gameObject;
-        Call(steering.planesListButton, steering.gameObject, "NextPlane", "true");
+        BaseCall(null, steering.planesListButton, steering.gameObject, "NextPlane", "true");
         steering.menuButton = Obj("Menu", ui);
         steering.inGameButtonsColliders = new Collider[0];
         steering.gunTemp = Add<MeshRenderer>(Obj("GunTemp", ui));
@@ -90,8 +90,8 @@ public static partial class SceneTable
         planeCamera.missileViewButton = steering.missileViewButton;
         planeCamera.missileViewOffButton = steering.missileViewOffButton;
         // The missile view's buttons switch it on and off and each other in.
-        Call(ShowButton(steering.missileViewButton, steering.missileViewButton, steering.missileViewOffButton), cam, "MissileViewOnOff", null);
-        Call(ShowButton(steering.missileViewOffButton, steering.missileViewOffButton, null), cam, "MissileViewOnOff", null);
+        BaseCall(null, ShowButton(steering.missileViewButton, steering.missileViewButton, steering.missileViewOffButton), cam, "MissileViewOnOff");
+        BaseCall(null, ShowButton(steering.missileViewOffButton, steering.missileViewOffButton, null), cam, "MissileViewOnOff");
         Add<Crosshair>(Obj("Crosshair", root));
         MissionMenu(root, ui, steering);
 
@@ -133,16 +133,6 @@ public static partial class SceneTable
         ShowButton(hidden, hidden, ui);
     }
 
-    /// A click that calls the target's function, with the string where one is given.
-    static GameObject Call(GameObject button, GameObject target, string function, string param)
-    {
-        var click = Add<MUI_click_CallFunction_String>(button);
-        click.target = target;
-        click.functionName = function;
-        click.param = param;
-        return button;
-    }
-
     /// The HUD: the speed streaks, the radar and its arrow to the nearest enemy, the aim mark, the
     /// message line, the hint and the accelerometer's readout.
     static void MissionHud(GameObject root, GameObject ui)
@@ -162,15 +152,6 @@ public static partial class SceneTable
         Add<MUI_setup_TextArea>(message.bkg);
         Add<HintText>(Text("Hint", ui).gameObject);
         Add<DisplayAcceleration>(Text("Acceleration", ui).gameObject);
-    }
-
-    /// A translated text.
-    static TextMesh Label(string name, GameObject parent, string key)
-    {
-        TextMesh text = Text(name, parent);
-        text.text = key;
-        Add<Translate>(text.gameObject);
-        return text;
     }
 
     /// A button that the mission clicks: it hides one window and shows another.
