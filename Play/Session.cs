@@ -89,6 +89,10 @@ public static class Session
                 if (w.Length < 3 || (w[2] != "up" && w.Length < 4)) break;
                 Input.SetTouch(int.Parse(w[1]), w[2] == "up" ? null : new Vector2(float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture)));
                 return new string[0];
+            case "tilt":
+                if (w.Length < 4) break;
+                Input.acceleration = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture));
+                return new string[0];
             case "joystick":
                 if (w.Length < 2) break;
                 Input.PlugJoystick(string.Join(" ", w.Skip(1)));

@@ -446,7 +446,7 @@ public class PlaneBody : MonoBehaviour {
 				}else if( hit.transform.gameObject.layer == 8 ){
 					// Tree
 					if( !dead && controlledByPlayer )
-						gameObject.SendMessage("Hit", 100000 );
+						gameObject.SendMessage("Hit", 100000f );
 				}else{
 					Bum();
 				} 

@@ -13,13 +13,16 @@ public enum eCheck : int
     lowRes = 6,
     autoShoot = 7,
     disableAim = 8,
-    easyTouchControl = 9,
     frontPitchControl = 10,
     useVirtualJoystick = 11,
     /// <summary>
     /// The virtual joystick's steering, by the name the first mission's hint reads it.
     /// </summary>
     virtualJoystick = useVirtualJoystick,
+    /// <summary>
+    /// The virtual joystick, by the name the stick itself reads it: shown when the steering reads it.
+    /// </summary>
+    easyTouchControl = useVirtualJoystick,
     invertYinExterior = 12,
     missionLevelHard = 13,
     /// <summary>

@@ -50,7 +50,7 @@ public static partial class SceneTable
     {
         foreach (eCheck e in new[] { eCheck.subtitles, eCheck.voiceDE, eCheck.tVibration, eCheck.InGameHelpers, eCheck.InGameHelperSwap,
             eCheck.HUDTemp, eCheck.lowRes, eCheck.autoShoot, eCheck.disableAim, eCheck.frontPitchControl, eCheck.useVirtualJoystick,
-            eCheck.easyTouchControl, eCheck.invertYinExterior, eCheck.missionLevelHard })
+            eCheck.invertYinExterior, eCheck.missionLevelHard })
         {
             MUI_Checkbox box = Add<MUI_Checkbox>(Setting(s, e + "Check", e.ToString()));
             box.check = e;
@@ -74,7 +74,7 @@ public static partial class SceneTable
         {
             "tVibration" => "CanShowVibrationCheckbox",
             "InGameHelpers" or "InGameHelperSwap" or "UiTransparency" => "CanShowControlsHelpersCheckbox",
-            "useVirtualJoystick" or "easyTouchControl" or "accSensitivity" or "touchJoystickSize" => "CanNotShowControllerSetupButton",
+            "useVirtualJoystick" or "accSensitivity" or "touchJoystickSize" => "CanNotShowControllerSetupButton",
             _ => null,
         };
         if (condition != null) Condition(go, s, condition);

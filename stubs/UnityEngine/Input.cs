@@ -1,5 +1,5 @@
 // Stand-in for the engine (UnityEngine): Input. Idle until the start's commands set keys, axes,
-// the mouse, a joystick or touches; a key set down reads as pressed in the next frame only, and a
+// the mouse, a joystick, touches or the device's tilt; a key set down reads as pressed in the next frame only, and a
 // finger put down reads as a touch that began in the next frame, then as one that moves.
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,7 @@ namespace UnityEngine
         static Touch[] touchList = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
+        public static Vector3 acceleration { get; set; }
         public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
         public static int touchCount { get { return touchList.Length; } }
 
@@ -82,6 +82,7 @@ namespace UnityEngine
             fingersDown.Clear();
             touchList = new Touch[0];
             mousePosition = Vector3.zero;
+            acceleration = Vector3.zero;
         }
 
         // ---- what the game reads ----

@@ -92,6 +92,19 @@ public class CombatTests
     }
 
     [Fact]
+    public void ThePlayersPlaneFlownIntoATreeIsDestroyed()
+    {
+        PlaneBody plane = FlyFirstMission(Generator(Player.USA));
+        GameObject tree = new GameObject("Tree");
+        tree.layer = 8;
+        tree.AddComponent<BoxCollider>();
+        tree.transform.position = plane.transform.position + plane.transform.forward * 3;
+        Session.Frames(1);
+        Assert.False(plane.IsAlive());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ArmourTakesItsShareOfEachHitButEveryHitDealsOneAndAFriendBadlyHitFliesHomeOutOfHarm()
     {
         MissionGenerator generator = Generator(Player.USA);

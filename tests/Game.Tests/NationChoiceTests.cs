@@ -61,7 +61,7 @@ public class NationChoiceTests
     }
 
     [Fact]
-    public void ANewPlayerOnATiltDeviceChoosesTheVirtualJoystickAndGoesOnToTheIntrosRadioCall()
+    public void ANewPlayerOnATiltDeviceChoosesTheVirtualJoystickAndTurnsWithItInTheFirstMission()
     {
         System.Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
         try
@@ -79,6 +79,13 @@ public class NationChoiceTests
             Assert.Equal("Intro", SceneManager.GetActiveScene().name);
             Assert.Contains("Subtitle: Command to squadron: enemy planes at the border. Scramble!", Session.Texts());
             Assert.True(MUI_data.Get(eCheck.useVirtualJoystick));
+
+            Session.Frames(900);
+            Click("StartMission");
+            Session.Frames(200);
+            Assert.Contains("MessageText: Move the stick left or right to turn the plane.", Session.Texts());
+            foreach (string line in new[] { "touch 0 200 150", "frames 2", "touch 0 300 150", "frames 300" }) Session.Execute(line);
+            Assert.Contains("MessageText: Fly towards the enemy fighters. The arrows at the edge of the screen point to them.", Session.Texts());
         }
         finally { System.Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
     }
