@@ -41,11 +41,11 @@ public static partial class SceneTable
         PlayerPlanes planes = Add<PlayerPlanes>(Obj("PlaneStand"));
         planes.hangarPos = Obj("HangarStand", planes.gameObject).transform;
         Add<PlaneStand>(planes.hangarPos.gameObject);
-        planes.planeUS = BaseShopPlanes("Uf__P40", "Ub__SBD");
-        planes.planeEN = BaseShopPlanes("Ef__Hurricane", "Eb__Blenheim");
-        planes.planeRUS = BaseShopPlanes("Rf__I16", "Rb__SB2");
-        planes.planeGER = BaseShopPlanes("Gf__Bf109E", "Gb__Ju87");
-        planes.planeJAP = BaseShopPlanes("Jf__A6M2", "Jb__B5N");
+        planes.planeUS = BaseShopPlanes("Uf__P40", "Ub__SBD", "Uf__F4F");
+        planes.planeEN = BaseShopPlanes("Ef__Hurricane", "Eb__Blenheim", "Ef__Spitfire_IX", "Eb__Wellington", "Eb__Lancaster");
+        planes.planeRUS = BaseShopPlanes("Rf__I16", "Rb__SB2", "Rs__Lagg3", "Rb__PE2", "Rs__IL2M");
+        planes.planeGER = BaseShopPlanes("Gf__Bf109E", "Gb__Ju87", "Gs__BF110", "Gb__He111", "Gs__Do335");
+        planes.planeJAP = BaseShopPlanes("Jf__A6M2", "Jb__B5N", "Jf__Ki61");
         GameObject p = planes.gameObject;
 
         var windows = new List<GameObject>();
