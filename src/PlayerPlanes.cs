@@ -337,7 +337,8 @@ public class PlayerPlanes : MonoBehaviour
 		{
 			if(plane[i]==p) sIndex = i;
 		}
-		LoadShopPlane();
+		if(Player.GetPlayerPlane(plane[sIndex])==null) LoadShopPlane();
+		else { tmP.text = ""; ShowNextShopPlane(); }
 	}
 
 	public void EndPlaneShop()
@@ -431,7 +432,7 @@ public class PlayerPlanes : MonoBehaviour
 
 	public void TryPurchasePlane()
 	{
-		if(planeBody == null) return; // player has no any planes
+		if(planeBody == null || Player.GetPlayerPlane(plane[sIndex])!=null) return; // player has no any planes, or the shop has none to sell
 
 		string withCurrency = string.Empty;
 

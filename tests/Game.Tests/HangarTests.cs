@@ -124,7 +124,6 @@ public class HangarTests
         InBase.Start();
         InBase.Click("ButtonPlanes");
         InBase.Click("PlaneShop");
-        InBase.Click("NextPlane");
         Assert.Equal("SBD Dauntless", InBase.Text("PlaneName"));
         InBase.Click("BuyPlane");
         Assert.Empty(UnityEngine.Engine.Exceptions);

@@ -73,6 +73,8 @@ public class PilotsTests
         InBase.Start(Player.GERMANY);
         InBase.Click("ButtonPlanes");
         InBase.Click("PlaneShop");
+        InBase.Click("NextPlane");
+        InBase.Click("NextPlane");
         InBase.Click("BuyPlane");
         InBase.Click("MessageBoxYes");
         Assert.Equal("No crew", InBase.Text("PlaneState"));
@@ -93,7 +95,7 @@ public class PilotsTests
         Assert.Equal("Not enough silver.", InBase.Text("MessageBox"));
         Assert.Equal("Fighter pilot: 3", InBase.Text("PilotSkill_fighterPilot"));
         InBase.Click("MessageBoxYes");
-        Assert.Equal("Seat in Bf 109 E", InBase.Text("SeatPilotLabel"));
+        Assert.Equal("Seat in Do 335", InBase.Text("SeatPilotLabel"));
         InBase.Click("SeatPilot");
         Assert.Equal("In a plane", InBase.Text("PilotState"));
         InBase.Click("ButtonPlanes");

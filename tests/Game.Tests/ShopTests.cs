@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// The shop in the base: the shop window, the bank's withdrawal and the premium plane at the stand.
+/// The shop in the base: the shop window, the bank's withdrawal and the plane shop at the stand.
 /// The store stand-in answers unpaid; only a test's own approval delivers a purchase.
 public class ShopTests
 {
@@ -62,7 +62,31 @@ public class ShopTests
         InBase.Click("ButtonPlanes");
         InBase.Click("PlaneShop");
         InBase.Click("BuyPlane");
-        Assert.Equal("Nicht genug Gold: Die Bf 109 E kostet 1000 Gold.", InBase.Text("MessageBox"));
+        Assert.Equal("Nicht genug Gold: Die Bf 110 kostet 100 Gold.", InBase.Text("MessageBox"));
+        Assert.Equal(20, Player.GetGold());
+    }
+
+    [Fact]
+    public void ThePlaneShopOpensOnAPlaneNotOwnedWhichTheTutorialGivesFree()
+    {
+        Run.New();
+        InBase.NewProfile();
+        Tutorial.SetStep(eTutorial.startMission5);
+        Player.Save();
+        InBase.Start();
+        Session.Frames(45);
+        Assert.Equal("Buy a new plane.", InBase.Text("MessageBox"));
+        InBase.Click("MessageBoxYes");
+        InBase.Click("ButtonPlanes");
+        InBase.Click("PlaneShop");
+        Assert.Equal("F4F Wildcat", InBase.Text("PlaneName"));
+        Assert.Equal("Free", InBase.Text("PlanePrice"));
+        InBase.Click("BuyPlane");
+        Assert.Equal("The F4F Wildcat joins your squadron.", InBase.Text("MessageBox"));
+        InBase.Click("MessageBoxYes");
+        Session.Frames(45);
+        Assert.Equal("Recruit a new pilot.", InBase.Text("MessageBox"));
+        Assert.Equal(3, Player.GetPlanesCount());
         Assert.Equal(20, Player.GetGold());
     }
 
