@@ -1,17 +1,20 @@
 // Stand-in for the game's servers, on 127.0.0.1: the config server (GameConfig.serverUrl), which
 // serves the config and localization files from a folder, and the cloud save server
 // (CloudSave_Config.URLtoServer, at CloudSaveUrl), which answers the actions that ServerWWW and the
-// cloud save's own object post, RESULT first, and keeps the run's accounts: each one's password,
-// save and settings, by the form's Mail field that names the user. The Mail and Password fields come
+// cloud save's own object post, RESULT first, and keeps its accounts: each one's password, save and
+// settings, by the form's Mail field that names the user, in the folder's cloudsave.json (a list of
+// [mail, field, value]), read again when it starts. The Mail and Password fields come
 // AES-encrypted with the key and IV that the game shares with it; the Password field with its own
 // IV before it.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 
 namespace Server
@@ -19,7 +22,7 @@ namespace Server
     public class GameServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
-        readonly string folder;
+        readonly string folder, file;
         readonly Thread thread;
         readonly byte[] aesKey, aesIV;
 
@@ -30,6 +33,9 @@ namespace Server
             this.folder = Path.GetFullPath(folder);
             this.aesKey = Encoding.UTF8.GetBytes(aesKey);
             this.aesIV = Encoding.UTF8.GetBytes(aesIV);
+            file = Path.Combine(this.folder, "cloudsave.json");
+            if (File.Exists(file))
+                foreach (string[] h in JsonSerializer.Deserialize<string[][]>(File.ReadAllText(file))) held[(h[0], h[1])] = h[2];
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -107,7 +113,11 @@ namespace Server
             form.TryGetValue("Action", out string action);
             form.TryGetValue("Mail", out string mail);
             string answer;
-            lock (held) answer = Act(action, mail, form);
+            lock (held)
+            {
+                answer = Act(action, mail, form);
+                File.WriteAllText(file, JsonSerializer.Serialize(held.Select(h => new[] { h.Key.Item1, h.Key.Item2, h.Value })));
+            }
             if (answer == null) Reply(c, 400, "error: no action " + action);
             else Reply(c, 200, answer);
         }
