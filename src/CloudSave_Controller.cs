@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 /// <summary>
 /// Stand-in for the cloud save service's own object, made on first use and kept across scenes: its
-/// accounts (register, log in, log out) on the cloud save server, and the sync of the game's save
+/// accounts (register, log in, log out) on the cloud save server, the account last logged in on this
+/// device kept until logout and logged in with again when it starts, and the sync of the game's save
 /// after a login and whenever a scene with the game's side of the cloud save loads while logged in.
 /// Its requests carry the form that ServerWWW sends; the server answers in tags, RESULT first. It
 /// fills the menu's status line.
@@ -56,6 +58,12 @@ public class CloudSave_Controller : MonoBehaviour
     public bool HasConflict()
     {
         return syncState == "tCloudSavesDiffer";
+    }
+
+    void Start()
+    {
+        if (ObscuredPrefs.HasKey("CloudSaveMail"))
+            Login(ObscuredPrefs.GetString("CloudSaveMail"), ObscuredPrefs.GetString("CloudSavePassword"));
     }
 
     void Update()
@@ -128,6 +136,9 @@ public class CloudSave_Controller : MonoBehaviour
         CloudSave_UserSession.newsletter_agree = newsletter == "1";
         CloudSave_UserSession.logged_email = mail;
         CloudSave_UserSession.logged_password = password;
+        ObscuredPrefs.SetString("CloudSaveMail", mail);
+        ObscuredPrefs.SetString("CloudSavePassword", password);
+        ObscuredPrefs.Save();
         message = string.Empty;
         CloudSave_GameInterface.instance.PlaySound(CloudSave_GameInterface.SoundType.LoginSound);
         if (!syncing)
@@ -140,12 +151,16 @@ public class CloudSave_Controller : MonoBehaviour
         CloudSave_UserSession.logged_email = string.Empty;
         CloudSave_UserSession.logged_password = string.Empty;
         CloudSave_UserSession.logged_player_name = string.Empty;
+        ObscuredPrefs.DeleteKey("CloudSaveMail");
+        ObscuredPrefs.DeleteKey("CloudSavePassword");
+        ObscuredPrefs.Save();
         syncState = string.Empty;
         message = string.Empty;
     }
 
     /// <summary>
-    /// Fetches the account's save: none yet, this device's is sent; the same, nothing is done;
+    /// Fetches the account's save: none yet or with no progress that this device's lacks
+    /// (CompareSave's SavesAreFullyCompatible), this device's is sent; the same, nothing is done;
     /// otherwise the player chooses (KeepLocalSave or TakeCloudSave), and the game's conflict box
     /// shows where the game has one.
     /// </summary>
@@ -166,11 +181,12 @@ public class CloudSave_Controller : MonoBehaviour
         if (cloud == null)
             yield break;
         string local = game.ExportGameSave();
-        if (cloud.Trim().Length == 0)
+        CloudSave_GameInterface.CompareSaveResult compared = game.CompareSave(local, cloud);
+        if (compared == CloudSave_GameInterface.CompareSaveResult.SavesAreFullyCompatible)
         {
             yield return StartCoroutine(SendSave(local));
         }
-        else if (game.CompareSave(local, cloud) == CloudSave_GameInterface.CompareSaveResult.SavesAreSame)
+        else if (compared == CloudSave_GameInterface.CompareSaveResult.SavesAreSame)
         {
             syncState = "tCloudSynced";
         }

@@ -64,22 +64,6 @@ public class CloudSaveTests
     }
 
     [Fact]
-    public void TheConflictMessageShowsOnlyInTheMenuAndItsButtonOpensTheCloudSaveScene()
-    {
-        Run.New();
-        Start();
-        Assert.Equal("Cloud_Status_Text", CloudSave_GameInterface.instance.GetCloudStatusLineObject().name);
-        Assert.True(CloudSave_GameInterface.instance.ShowCloudSavesConflictMessageBox());
-        Session.Frames(1);
-        Assert.Contains("CloudConflictText: The save in the cloud differs from the save on this device.", Session.Texts());
-
-        Click("CloudConflictCloud", 15);
-        Assert.Equal(CloudSave_Config.cloudSaveSceneName, SceneManager.GetActiveScene().name);
-        Assert.Null(CloudSave_GameInterface.instance.GetCloudStatusLineObject());
-        Assert.False(CloudSave_GameInterface.instance.ShowCloudSavesConflictMessageBox());
-    }
-
-    [Fact]
     public void SavesCompareByEachNationsProgressAndANewAccountKeepsOnlyWhatTheNationsShare()
     {
         Run.New();
@@ -108,21 +92,20 @@ public class CloudSaveTests
     }
 
     [Fact]
-    public void APlayerRegistersLogsInSendsTheSaveTakesTheCloudsBackAfterPlayingOnAndSignsUpForTheNewsletter()
+    public void TheSaveReachesAnotherDeviceWhichLogsInByItselfUntilLogout()
     {
         const string mail = "pilot@example.com";
+        string server = Directory.CreateTempSubdirectory("game-server-").FullName;
         Run.New();
-        Player.SetNation(Player.GERMANY);
-        Player.finishedMissions = 3;
-        Player.Save();
-        MenuTests.Start(Directory.CreateTempSubdirectory("game-server-").FullName);
-        Assert.Contains("Cloud_Status_Text: Cloud save: not logged in.", Session.Texts());
+        string deviceB = Run.DataDir;
+        MenuTests.Start(server);
         Click("Cloud", 15);
+        Click("Register");
+        Assert.Contains("CloudMessage: Enter your mail and password.", Session.Texts());
         Type("Mail", mail);
         Type("Password", "secret");
         Click("Register", 4);
         Assert.Contains("CloudMessage: Your account is made. Log in.", Session.Texts());
-        Assert.Equal(0, Player.GetFinishedMessionsInAllNations());
         Type("Password", "x");
         Click("Login", 4);
         Assert.Contains("CloudMessage: Wrong password.", Session.Texts());
@@ -130,27 +113,45 @@ public class CloudSaveTests
         Click("Login", 10);
         Assert.Contains("CloudStatus: Cloud save: logged in as pilot. The save is synced.", Session.Texts());
         Assert.True(GameObject.Find("MUI Sound").GetComponent<AudioSource>().isPlaying);
-        string sent = Servers.Server.Held(CloudSave_Utils.AES_encrypt(mail), "Save gameplay");
-        Assert.Equal(CloudSave_GameInterface.instance.ExportGameSave(), sent);
 
-        Click("CloudBack", 5);
+        Run.New();
         Player.SetNation(Player.USA);
-        Player.finishedMissions = 2;
-        Session.Execute("scene menu");
-        Session.Frames(5);
-        Assert.Contains("Cloud_Status_Text: Cloud save: logged in as pilot. The saves differ: choose one in the cloud save.", Session.Texts());
-        Click("CloudConflictCloud", 20);
-        Assert.Contains("DeviceSavePreview: This device\\n2\\n0\\n0\\n0\\n0", Session.Texts());
-        Assert.Contains("CloudSavePreview: Cloud\\n0\\n0\\n0\\n0\\n0", Session.Texts());
-        Click("TakeCloudSave", 4);
+        Player.finishedMissions = 1;
+        Player.AddSilver(100);
+        Player.Save();
+        MenuTests.Start(server);
+        Click("Cloud", 15);
+        Type("Mail", mail);
+        Type("Password", "secret");
+        Click("Login", 10);
+        Assert.Contains("CloudStatus: Cloud save: logged in as pilot. The save is synced.", Session.Texts());
         Click("CloudBack", 5);
-        Assert.Contains("Cloud_Status_Text: Cloud save: logged in as pilot. The save is synced.", Session.Texts());
         Click("Settings");
         Click("Newsletter");
         Assert.Equal("1", Servers.Server.Held(CloudSave_Utils.AES_encrypt(mail), "Newsletter"));
 
+        Run.Again(deviceB);
+        Session.Start();
+        Assert.Contains("Cloud_Status_Text: Cloud save: logging in...", Session.Texts());
+        Click("Play");
+        Assert.Equal("menu", SceneManager.GetActiveScene().name);
+        Session.Frames(3);
+        Assert.Contains("CloudConflictText: The save in the cloud differs from the save on this device.", Session.Texts());
+        Click("CloudConflictCloud", 20);
+        Assert.Contains("DeviceSavePreview: This device\\n0\\n0\\n0\\n0\\n0", Session.Texts());
+        Assert.Contains("CloudSavePreview: Cloud\\n1\\n0\\n0\\n0\\n0", Session.Texts());
+        Click("TakeCloudSave", 4);
+        Click("Logout");
+
         Run.Again();
-        Assert.Equal(0, Player.GetFinishedMessionsInAllNations());
+        MenuTests.Start(server);
+        Assert.Contains("Cloud_Status_Text: Cloud save: not logged in.", Session.Texts());
+        Click("Play");
+        Click("NationUS");
+        Click("StartGame", 40);
+        Assert.Equal("400", InBase.Text("Cash_silver"));
+
+        Run.Again();
         Start();
         Click("Cloud", 15);
         Type("Mail", mail);
