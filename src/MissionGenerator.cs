@@ -126,7 +126,7 @@ public class MissionGenerator : MonoBehaviour
 		}
 	}
 
-	void InitCurrentMission()
+	void InitCurrentMission(int tries = 0)
 	{
 		GameObject campaiginObj = (GameObject)Resources.Load("MISSIONS/CAMPAIGNS/Campaign_" + campName[campaignID]);
 		if (campaiginObj != null) campaignT = campaiginObj.GetComponent<CampaignTemplate>();
@@ -138,6 +138,9 @@ public class MissionGenerator : MonoBehaviour
 
 		nationCampaign = regions[Player.GetNation()];
 
+		// After a lap of the campaign with no mission fitting, the kept country is given up, so
+		// InitCountry picks the country again.
+		if (tries >= campaignT.MissionsNum()) countryID = -1;
 		RestoreCountry();
 		InitCountry();
 
@@ -148,11 +151,10 @@ public class MissionGenerator : MonoBehaviour
 		if (missingEquipment)
 		{
 			Debug.Log("Missing equipment for mission! Generating other mission");
-			// Skips to the next mission in the same campaign and regenerates from scratch; this
-			// recursion has no depth limit, so a campaign where every mission lacks equipment
-			// never returns.
+			// Skips to the next mission in the same campaign and regenerates from scratch; after a
+			// lap without a fitting mission the country is picked again.
 			missionID[campaignID]++;
-			InitCurrentMission();
+			InitCurrentMission(tries + 1);
 			return;
 		}
 
@@ -177,7 +179,7 @@ public class MissionGenerator : MonoBehaviour
 			// Same recursive retry as for missing equipment; LoadRandomLocationPrefab sets
 			// location to null when no location prefab fits the country and campaign.
 			missionID[campaignID]++;
-			InitCurrentMission();
+			InitCurrentMission(tries + 1);
 			return;
 		}
 

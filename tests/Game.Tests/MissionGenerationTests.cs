@@ -108,4 +108,16 @@ public class MissionGenerationTests
         Assert.Equal("Mission objectives:\n- Destroy boats: 3\n", MissionGenerator.GetTasksText());
         Assert.Equal(1, MissionGenerator.missionID[4]);
     }
+
+    [Fact]
+    public void WhereNoMissionOfTheCampaignFitsTheKeptCountryAnotherCountryIsPicked()
+    {
+        MissionGenerator generator = Generator(Player.ENGLAND, 3);
+        Country england = generator.regions[Player.ENGLAND].ourCountry;
+        england.sea = england.river = false;
+        MissionGenerator.countryID = england.countryID;
+        generator.SetMissionType(2);
+        Assert.Equal("Mission objectives:\n- Destroy boats: 3\n", MissionGenerator.GetTasksText());
+        Assert.Equal("France", MissionGenerator.country.countryName);
+    }
 }
