@@ -30,14 +30,16 @@ public class BaseVehicle : MonoBehaviour
 		{
 			GameObject go = UnityEngine.Object.Instantiate<GameObject>(prefab, base.transform.position, base.transform.rotation);
 			go.SendMessage("SetParty", party);
-			// Factory vehicles are briefly set as objectives, then every vehicle is reset to
-			// non-objective.
+			// Factory vehicles are objectives; every other vehicle is non-objective.
 			if (this.addFactory)
 			{
 				go.SendMessage("SetObjective", true);
 				go.AddComponent<Factory>();
 			}
-			go.SendMessage("SetObjective", false);
+			else
+			{
+				go.SendMessage("SetObjective", false);
+			}
 			go.SendMessage("DestroyRoadVechicle", SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("RestorePositionOnMission", SendMessageOptions.DontRequireReceiver);
 			if (this.track != null)

@@ -60,4 +60,20 @@ public class TaskTests
         Assert.Equal(0, destroy.GetCount());
         Assert.Equal(eTaskResult.completed, mission.Evaluate());
     }
+
+    [Fact]
+    public void AFactoryVehicleOfTheBaseIsAnObjective()
+    {
+        Run.New();
+        Player.SetNation(Player.USA);
+        GameObject place = new GameObject("Vehicle");
+        place.AddComponent<MeshRenderer>();
+        BaseVehicle vehicle = place.AddComponent<BaseVehicle>();
+        vehicle.type = eqType.tank;
+        vehicle.addFactory = true;
+        Seconds(0.5f);
+        Hull tank = Assert.Single(place.GetComponentsInChildren<Hull>());
+        Assert.NotNull(tank.GetComponent<Factory>());
+        Assert.True(tank.isObjective);
+    }
 }
