@@ -36,7 +36,9 @@ public class CloudArea : MonoBehaviour
         }
 
 
-        // At least 5 segments are always built. Zero or fewer hides the area instead.
+        // At least 5 segments are always built, shown again if an earlier call hid them. Zero or
+        // fewer hides the area instead.
+        instance.gameObject.SetActive(true);
         instance.CreateInt(Mathf.Max(5, num));
     }
 

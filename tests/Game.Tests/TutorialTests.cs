@@ -105,4 +105,20 @@ public class TutorialTests
         Assert.Equal(fog, Shader.GetGlobalColor("_ColorFog"));
         Assert.Equal(fog, Shader.GetGlobalColor("_ColorFogSun"));
     }
+
+    [Fact]
+    public void CloudsHiddenByAWeatherWithoutThemShowAgainWhenMade()
+    {
+        Run.New();
+        PlaneCamera.t = new GameObject("camera").transform;
+        GameObject clouds = new GameObject("Clouds");
+        clouds.AddComponent<MeshFilter>();
+        clouds.AddComponent<CloudArea>();
+        CloudArea.Create(0);
+        Assert.False(clouds.activeSelf);
+        CloudArea.Create(20);
+        Engine.Frame(0.1f);
+        Assert.True(clouds.activeSelf);
+        Assert.Equal(80, clouds.GetComponent<MeshFilter>().mesh.vertices.Length);
+    }
 }
