@@ -19,6 +19,8 @@ public class RoadManager : MonoBehaviour {
 
 	public static void MapOnOff () {
 		
+		if (roads == null)
+			return;
 		foreach (Road road in roads) {
 			if (road != null)
 				road.SwitchMaterial ();

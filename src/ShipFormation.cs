@@ -125,9 +125,9 @@ public class ShipFormation : MonoBehaviour
 
 			Vector3 toPrev = (prev - pos).normalized;
 			Vector3 toNext = (next - pos).normalized;
-			// Each node is pushed along the bisector of its two edges, so a wider or narrower loop
-			// keeps its shape.
-			Vector3 toCenter = (toPrev + toNext).normalized;
+			// Each node is pushed square to the mean direction of its two edges, to the ship's side,
+			// so a wider or narrower loop keeps its shape, straight sections too.
+			Vector3 toCenter = Vector3.Cross(Vector3.up, toNext - toPrev).normalized;
 
 			p[i] = pos + toCenter * distance;
 		}
