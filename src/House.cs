@@ -112,7 +112,7 @@ public class House : MonoBehaviour
 
 		// 18 indices (six triangles) per row pair; the row that starts each bridge emits none, so
 		// 18 are dropped per bridge.
-		trianglesCount = (vert - 4) * 18 - bridgeNum * 18;
+		trianglesCount = (vert - 4) / 4 * 18 - bridgeNum * 18;
 		triangles = new int[trianglesCount];
 		bridge = new bool[vert];
 

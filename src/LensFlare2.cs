@@ -65,8 +65,8 @@ public class LensFlare2 : MonoBehaviour
         float x =  Vector3.Dot(PlaneCamera.t.right, Weather.sun.forward);
         float y =  Vector3.Dot(PlaneCamera.t.up, Weather.sun.forward);
         // z is 1 when the camera looks straight into the sun; squared it drops off fast when
-        // looking away.
-        float z = -Vector3.Dot(PlaneCamera.t.forward, Weather.sun.forward);
+        // looking away, and it is 0 with the sun behind the camera.
+        float z = Mathf.Max(0, -Vector3.Dot(PlaneCamera.t.forward, Weather.sun.forward));
 
         Shader.SetGlobalVector("_FlareDir", (Vector3.right * x + Vector3.up * y));
         Shader.SetGlobalFloat("_FlareMul", z*z);

@@ -571,10 +571,12 @@ public class MissionGenerator : MonoBehaviour
 	{
 		eCondition areaTypeSettup = areaType;
 		// Each call creates a new instance of the materials holder just to read its renderer's
-		// materials; GetRoadMaterial calls this again.
+		// materials, and destroys it again; GetRoadMaterial calls this again.
 		GameObject obj = MonoBehaviour.Instantiate(Resources.Load("MISSIONS/" + missionMat[(int)areaTypeSettup]) as GameObject) as GameObject;
 
-		return obj.GetComponent<Renderer>().materials;
+		Material[] mats = obj.GetComponent<Renderer>().materials;
+		MonoBehaviour.Destroy(obj);
+		return mats;
 	}
 
 	public static Material GetRoadMaterial()

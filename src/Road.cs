@@ -103,7 +103,7 @@ public class Road : MonoBehaviour {
 		uv = new Vector2[ vert ];
 		colors = new Color[ vert ];
 
-		trianglesCount = (vert - 4) * 18;
+		trianglesCount = (vert - 4) / 4 * 18;
 		trianglesCount -= bridgeSectorsNum * 18; // - bridges
 		triangles = new int[ trianglesCount ];
 		bridge = new bool[vert];

@@ -34,6 +34,8 @@ public class SpawnArea : MonoBehaviour
 	{
 		int num = 0;
 		
+		if(areas == null)
+			return null;
 		foreach(SpawnArea a in areas)
 		if(a != null && a.type == type)
 		{

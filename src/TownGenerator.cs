@@ -138,10 +138,6 @@ public class TownGenerator : MonoBehaviour {
 		eParty party = MissionGenerator.GetTownParty();
 		int bNum = Random.Range(0, 10);
 
-		// Computed before size is adjusted, so the grid is centred on the size given to SetSize
-		// and not on the enlarged one.
-		Vector3 pos = transform.position - new Vector3(size.x - 1, 0, size.y - 1) * blockSize * 0.5f;
-		
 		if (size.x == 1 && size.y == 2) {
 			size.x = 2;
 			size.y = 1;
@@ -153,6 +149,9 @@ public class TownGenerator : MonoBehaviour {
 			size.x = Mathf.Max(size.x, 3);
 			size.y = Mathf.Max(size.y, 3);
 		}
+
+		// Computed after size is adjusted, so the grid is centred on the size it is built with.
+		Vector3 pos = transform.position - new Vector3(size.x - 1, 0, size.y - 1) * blockSize * 0.5f;
 
 		parts = new Transform[(int)(size.x * size.y)];
 		rotation = new int[(int)(size.x * size.y)];
