@@ -30,9 +30,9 @@ public class AdjustIconToText : MonoBehaviour {
 			Vector3 pos = gameObject.transform.position;
 
 			if(toLeft){
-				pos.x = txtObject.transform.position.x - txtObject.GetComponent<Renderer>().bounds.size.x / 2 - margin * MUI_data.scale;
+				pos.x = txtObject.transform.position.x - txtObject.GetComponent<Renderer>().bounds.size.x / 2 - gameObject.GetComponent<Renderer>().bounds.size.x / 2 - margin * MUI_data.scale;
 			} else {
-				pos.x = txtObject.GetComponent<Renderer>().bounds.max.x +  gameObject.GetComponent<Renderer>().bounds.size.x + margin * MUI_data.scale;
+				pos.x = txtObject.GetComponent<Renderer>().bounds.max.x +  gameObject.GetComponent<Renderer>().bounds.size.x / 2 + margin * MUI_data.scale;
 			}
 
 			gameObject.transform.position = pos;

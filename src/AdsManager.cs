@@ -486,10 +486,10 @@ internal class AdsManager : MonoBehaviour
     void OnAdinCubeRewardFetched() { Log("Ads: OnAdinCubeRewardFetched"); }
     void OnAdinCubeRewardShown() { Log("Ads: OnAdinCubeRewardShown"); OnShowInterstitial(true); }
 	/// <summary>
-	/// On error the next try moves to now plus a third of the delay; this still sits two thirds of
-	/// a delay inside the cool-down, so the next video waits 200 s with the 600 s default.
+	/// On error the last show moves to two thirds of the delay ago, so the next video waits a third
+	/// of it, 200 s with the 600 s default.
 	/// </summary>
-	void OnAdinCubeRewardError(string errorCode) { Log("Ads: OnAdinCubeRewardError: " + errorCode); rewardedVideoRequested = false; lastShowRewardTime = DateTime.Now.AddSeconds(showRewardDelaySec / 3f); }
+	void OnAdinCubeRewardError(string errorCode) { Log("Ads: OnAdinCubeRewardError: " + errorCode); rewardedVideoRequested = false; lastShowRewardTime = DateTime.Now.AddSeconds(-showRewardDelaySec * 2 / 3f); }
     void OnAdinCubeRewardClicked() { Log("Ads: OnAdinCubeRewardClicked");  OnShowInterstitial(false); }
 	/// <summary>
 	/// Hidden without Completed counts as an abandoned video; a closed flag that is already set

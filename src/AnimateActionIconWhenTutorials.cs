@@ -46,6 +46,9 @@ public class AnimateActionIconWhenTutorials : MonoBehaviour {
 
     public void Update() {
         if (Tutorial.IsFinished()) {
+            if (animating && icon) {
+                Reset();
+            }
             enabled = false;
             return;
         }

@@ -257,7 +257,7 @@ public class CloudSave_Controller : MonoBehaviour
             foreach (KeyValuePair<string, string> entry in parameters)
                 form.AddField(entry.Key, entry.Value);
         }
-        WWW w = new WWW(CloudSave_Utils.GetUrlWithSecureProtocol(CloudSave_Config.URLtoServer), form);
+        using WWW w = new WWW(CloudSave_Utils.GetUrlWithSecureProtocol(CloudSave_Config.URLtoServer), form);
         yield return w;
         string result;
         if (w.error != null)

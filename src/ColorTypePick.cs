@@ -43,7 +43,10 @@ public class ColorTypePick : MonoBehaviour
 
     public static void SetColor(Color c)
     {
-        // Throws if no slot was ever clicked, because instance is set only in Click.
-        instance.color.material.color = c;
+        // Until a slot is clicked instance is unset (it is set only in Click), and no slot's
+        // preview is tinted.
+        if (instance) {
+            instance.color.material.color = c;
+        }
     }
 }

@@ -453,7 +453,7 @@ public class GameConfig : MonoBehaviour {
 				continue;
 			}
 			// cut off comments
-			int j = IndexOf(line, "//"[0]);
+			int j = line.IndexOf("//", StringComparison.Ordinal);
 			if (j >= 0) {
 				// http://  https://  ftp://
 				if ((j >= 5 && string.Equals(line.Substring(j - 5, 5), "http:", StringComparison.OrdinalIgnoreCase)) 
@@ -506,7 +506,7 @@ public class GameConfig : MonoBehaviour {
 	protected IEnumerator DownloadConfigFromServer() {
 		string address = GetServerUrl() + "/" + configFile + ".txt";
 		Debug.Log ("GameConfig: Downloading GameConfig from: " + CloudSave_Utils.GetUrlWithSecureProtocol(address));
-		WWW www = new WWW(CloudSave_Utils.GetWebGLUrlProxy(CloudSave_Utils.GetUrlWithSecureProtocol(address)));
+		using WWW www = new WWW(CloudSave_Utils.GetWebGLUrlProxy(CloudSave_Utils.GetUrlWithSecureProtocol(address)));
 		yield return www;
 		if (string.IsNullOrEmpty(www.error)) {
             {
@@ -615,7 +615,7 @@ public class GameConfig : MonoBehaviour {
 		string locName = languageFilePrefix + locCode;
 		string address = GetServerUrl() + "/" + locName + ".txt";
 		Debug.Log ("GameConfig: Downloading localization file from: " + CloudSave_Utils.GetUrlWithSecureProtocol(address));
-		WWW www = new WWW(CloudSave_Utils.GetWebGLUrlProxy(CloudSave_Utils.GetUrlWithSecureProtocol(address)));
+		using WWW www = new WWW(CloudSave_Utils.GetWebGLUrlProxy(CloudSave_Utils.GetUrlWithSecureProtocol(address)));
 		yield return www;
 		if (string.IsNullOrEmpty(www.error) == false) {
 			Debug.Log ("GameConfig: Download localization file failed with error: " + www.error);			

@@ -299,7 +299,7 @@ public class MainMenu : MonoBehaviour {
             showTShirts = PlayerPrefs.GetInt("ShowTShirts");
             PlayerPrefs.SetInt("ShowTShirts", showTShirts > 0 ? 0 : 1);
 
-            if (hideTShirtObjects == null && hideTShirtObjects.Length == 0)
+            if (hideTShirtObjects == null || hideTShirtObjects.Length == 0)
                 showTShirts = 1;
 
             // Without a configured link the promo never shows, whatever the stored toggle says.
@@ -675,8 +675,10 @@ public class MainMenu : MonoBehaviour {
 	void OnMessageBoxYes() {
 		// A pending callback from ShowMessageBox takes priority over the delete flow.
 		if(messageBoxCallback != null) {
+			System.Action<bool> callback = messageBoxCallback;
+			messageBoxCallback = null;
 			messageBoxWindow.SetActive(false);
-			messageBoxCallback(true);
+			callback(true);
 			return;
 		}
 
@@ -695,8 +697,10 @@ public class MainMenu : MonoBehaviour {
 
 	void OnMessageBoxNo() {
 		if(messageBoxCallback != null) {
+			System.Action<bool> callback = messageBoxCallback;
+			messageBoxCallback = null;
 			messageBoxWindow.SetActive(false);
-			messageBoxCallback(false);
+			callback(false);
 			return;
 		}
 

@@ -142,9 +142,9 @@ public class Pilot {
 		}
 		planeBeforeHurtIdx = pilotBeforeHurtIdx = -1;
 		// Older saves may end after the skills, leaving both indices at -1.
-		if(i>=p.Length)	return;
+		if(i>=p.Length || p[i].Length==0)	return;
 		int.TryParse(p[i++], out planeBeforeHurtIdx);
-		if(i>=p.Length)	return;
+		if(i>=p.Length || p[i].Length==0)	return;
 		int.TryParse(p[i++], out pilotBeforeHurtIdx);
 	}
 	public void RemoveFromPlane() {

@@ -335,7 +335,7 @@ public class PlayerPlanes : MonoBehaviour
 		int i = plane.Length;
 		while(i-->0)
 		{
-			if(plane[i]==p) sIndex = i;
+			if(plane[i]==p && p!=null) sIndex = i;
 		}
 		if(Player.GetPlayerPlane(plane[sIndex])==null) LoadShopPlane();
 		else { tmP.text = ""; ShowNextShopPlane(); }
@@ -368,10 +368,10 @@ public class PlayerPlanes : MonoBehaviour
 		int s = sIndex;
 		sIndex = (sIndex+1)%plane.Length;
 		int t=0;
-		// This skips shop planes the player already owns. The limit of 25 steps stops the loop
-		// when every plane is owned and would otherwise circle for ever. The list is assumed to be
-		// shorter than 25, or some planes would be skipped.
-		while (Player.GetPlayerPlane(plane[sIndex])!=null && t<25)
+		// This skips shop planes the player already owns and empty slots. The limit of 25 steps
+		// stops the loop when every plane is owned and would otherwise circle for ever. The list is
+		// assumed to be shorter than 25, or some planes would be skipped.
+		while ((plane[sIndex]==null || Player.GetPlayerPlane(plane[sIndex])!=null) && t<25)
 		{
 			sIndex=(sIndex+1)%plane.Length;
 			t++;
@@ -382,8 +382,8 @@ public class PlayerPlanes : MonoBehaviour
 			sIndex=s;
 			return ;
 		}
-		// An empty slot in the nation array is skipped by stepping again from here. If every slot
-		// that is not owned is empty, this recursion does not stop.
+		// The loop above passes the empty slots of the nation array too, so the slot reached here
+		// holds a plane.
 		if(plane[sIndex]!=null)
 			LoadShopPlane();
 		else 
@@ -401,7 +401,7 @@ public class PlayerPlanes : MonoBehaviour
 		if(sIndex>0) sIndex--;
 		else sIndex = plane.Length-1;
 		int t = 0;
-		while (Player.GetPlayerPlane(plane[sIndex])!=null && t<25)
+		while ((plane[sIndex]==null || Player.GetPlayerPlane(plane[sIndex])!=null) && t<25)
 		{
 			if(sIndex>0) sIndex--;
 			else sIndex = plane.Length-1;

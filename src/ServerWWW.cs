@@ -102,7 +102,7 @@ public class ServerWWW : MonoBehaviour
 		{
 			form.AddField(entry.Key, entry.Value);
 		}
-		WWW w = new WWW(CloudSave_Utils.GetUrlWithSecureProtocol(CloudSave_Config.URLtoServer), form);
+		using WWW w = new WWW(CloudSave_Utils.GetUrlWithSecureProtocol(CloudSave_Config.URLtoServer), form);
 		yield return w;
 		// A cancelled request discards the reply and calls no callback.
 		if (this.cancelRequest)

@@ -113,11 +113,13 @@ public class UpgradeBuyWindow : MonoBehaviour {
 			case eUpgrade.cannonAmmp20mm:
 				// The ammo step is 30% of base ammo, truncated, e.g. ammo 100 at level 2 gives
 				// "160 + 30".
+				if(canon20mm == null) break;
 				aaa2 = (int) (canon20mm.ammo * 0.3f);
 				aaa = canon20mm.ammo + aaa2 * lvl;
 				tmD.text += ""+aaa + " + " + aaa2+"";
 				break;
 			case eUpgrade.cannonCooling:
+				if(planeBody.cannon == null) break;
 				aaa = (int) (planeBody.cannon.shotsInSeries * planeBody.cannon.shootDelay + lvl);
 				aaa2 = 1;
 				tmD.text += aaa+"s + "+aaa2+"s";

@@ -44,6 +44,22 @@ public class AdsTests : IDisposable
     }
 
     [Fact]
+    public void AVideoThatFailsHoldsTheNextOneBackAThirdOfItsDelay()
+    {
+        Run.New();
+        ShopTests.Config("RewardedVideoDelaySec = 3\n");
+        InBase.NewProfile();
+        InBase.Start();
+        Assert.NotNull(InBase.Text("VideoRewardName"));
+        AdinCubeRewardedEventManager.OnError("no fill");
+        Session.Frames(16);
+        Assert.Null(InBase.Text("VideoRewardName"));
+        Thread.Sleep(1500);
+        Session.Frames(16);
+        Assert.NotNull(InBase.Text("VideoRewardName"));
+    }
+
+    [Fact]
     public void AFullScreenAdPlaysOnTheWayToTheBaseButNotForAPlayerWhoRemovedAds()
     {
         foreach (bool removedAds in new[] { false, true })

@@ -61,6 +61,31 @@ public class HangarTests
     }
 
     [Fact]
+    public void ACannonUpgradeOpenForAPlaneWithoutThatCannonShowsItsTextWithoutFigures()
+    {
+        Run.New();
+        InBase.NewProfile(Player.GERMANY);
+        InBase.Start(Player.GERMANY);
+        InBase.Click("ButtonHangar");
+        InBase.Click("Upgrade_cannonAmmp20mm");
+        // Back at the hangar with the Ju 87, which has no 20 mm cannon, the window is still open.
+        InBase.Click("ButtonPlanes");
+        InBase.Click("NextPlane");
+        InBase.Click("ButtonHangar");
+        string ammo = InBase.Text("UpgradeDescription");
+
+        InBase.Click("UpgradeBack");
+        InBase.Click("Upgrade_cannonCooling");
+        // And a plane without guns.
+        PlayerPlanes.planeBody.cannon = null;
+        InBase.Click("ButtonPlanes");
+        InBase.Click("ButtonHangar");
+        Assert.Empty(UnityEngine.Engine.Exceptions);
+        Assert.EndsWith("\\n", ammo);
+        Assert.EndsWith("\\n", InBase.Text("UpgradeDescription"));
+    }
+
+    [Fact]
     public void WithEveryPlaneDamagedOneIsRepairedFreeAndARepairTakesItsSilver()
     {
         Run.New();

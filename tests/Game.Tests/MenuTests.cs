@@ -169,6 +169,34 @@ public class MenuTests
     }
 
     [Fact]
+    public void AConfigValueKeepsItsSlashesAndLosesOnlyItsComment()
+    {
+        Run.New();
+        ObscuredPrefs.SetString(GameConfig.configFile, "ConfigVersion = 1.0.1.0\nTShirtLink = shop.example/t/1 // the shirt\n");
+        Run.Again();
+        Assert.Equal("shop.example/t/1", GameConfig.GetConfigValue("TShirtLink"));
+    }
+
+    [Fact]
+    public void AMessageBoxAnsweredLeavesTheDeleteSaveItsOwnYes()
+    {
+        Run.New();
+        Player.SetNation(Player.USA);
+        Player.finishedMissions = 3;
+        Player.Save();
+        Start();
+        var answers = new System.Collections.Generic.List<bool>();
+        MainMenu.ShowMessageBox("Restart now?", answers.Add);
+        Click("MenuMessageNo");
+
+        Click("DeleteSave");
+        Click("MenuMessageYes");
+        Session.Frames(35);
+        Assert.Contains("MenuMessageText: Are you sure? This cannot be undone.", Session.Texts());
+        Assert.Equal(new[] { false }, answers);
+    }
+
+    [Fact]
     public void VersionNumbersAndTheStoredConfigOnlyWhenStrictlyNewer()
     {
         Assert.Equal(1020304, GameConfig.GetVersionNumber("1.2.3.4"));

@@ -57,4 +57,18 @@ public class PlaneColorSetupTests
         Assert.Equal(3, loaded.colorSetup.decals[(int)eColorSetup.decal2_tail - 6]);
         Assert.Equal(pp.GetSaveString(), loaded.GetSaveString());
     }
+
+    [Fact]
+    public void ASwatchClickedBeforeAnySlotPaintsThePlaneWithoutASlotPreview()
+    {
+        Run.New();
+        PlayerPlane pp = new PlayerPlane { prefabID = "PaintTestPlane", colorID = 20, state = 0, HP = 100 };
+        PlayerPlanes.playerPlane = pp;
+        PlayerPlanes.currentPlane = new GameObject("plane");
+        PlayerPlanes.currentPlane.AddComponent<ChangeMaterial>().renderers = new Renderer[] { PlayerPlanes.currentPlane.AddComponent<MeshRenderer>() };
+        ColorButton red = Button(new GameObject("list").AddComponent<PaintDecalList>().transform);
+        red.SetPaintColor(new Color(1f, 0f, 0f, 1f));
+        red.Click();
+        Assert.Equal(-1, pp.colorID);
+    }
 }

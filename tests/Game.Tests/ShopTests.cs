@@ -1,3 +1,4 @@
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -88,6 +89,37 @@ public class ShopTests
         Assert.Equal("Recruit a new pilot.", InBase.Text("MessageBox"));
         Assert.Equal(3, Player.GetPlanesCount());
         Assert.Equal(20, Player.GetGold());
+    }
+
+    [Fact]
+    public void WithEveryPlaneOwnedTheShopStaysOnThePlaneShownPastAnEmptySlot()
+    {
+        Run.New();
+        InBase.NewProfile(Player.JAPAN);
+        PlayerPlane ki61 = new PlayerPlane { prefabID = "Jf__Ki61" };
+        ki61.InitPilots();
+        ki61.InitUpgrades();
+        ki61.InitHP();
+        Player.AddPlayerPlane(ki61);
+        Player.Save();
+        Session.Start();
+        Player.SetNation(Player.JAPAN);
+        Session.Execute("scene base");
+        Session.Frames(1);
+        // The nation's planes with an empty slot after them, as an inspector list may hold.
+        PlayerPlanes planes = UnityEngine.Object.FindObjectOfType<PlayerPlanes>();
+        planes.planeJAP = planes.planeJAP.Append(null).ToArray();
+        Session.Frames(5);
+        InBase.Click("ButtonPlanes");
+        string shown = InBase.Text("PlaneName");
+        InBase.Click("PlaneShop");
+        InBase.Click("NextPlane");
+        InBase.Click("PrevPlane");
+        Assert.Equal(shown, InBase.Text("PlaneName"));
+        Player.AddGold(1000);
+        InBase.Click("BuyPlane");
+        Assert.Equal(3, Player.GetPlanesCount());
+        Assert.Empty(UnityEngine.Engine.Exceptions);
     }
 
     [Fact]

@@ -51,6 +51,34 @@ public class TutorialTests
     }
 
     [Fact]
+    public void ABlinkingActionIconGetsItsColourAndSizeBackWhenTheTutorialEnds()
+    {
+        Run.New();
+        Tutorial.SetStep(eTutorial.upgradePlanes);
+        GameObject button = new GameObject("button");
+        button.SetActive(false);
+        var blink = button.AddComponent<AnimateActionIconWhenTutorials>();
+        GameObject selectable = new GameObject("selectable");
+        selectable.SetActive(false);
+        blink.controllerSelectable = selectable.AddComponent<ControllerSelectable>();
+        blink.steps = new[] { eTutorial.upgradePlanes };
+        blink.stopIfObjectActive = new GameObject[0];
+        blink.blinkColor = new Color(1f, 0f, 0f, 1f);
+        blink.blinkScale = new Vector3(2, 2, 2);
+        button.SetActive(true);
+        TextMesh icon = new GameObject("icon").AddComponent<TextMesh>();
+        blink.SendMessage("OnActionIconCreated", icon.gameObject);
+
+        Engine.Frame(0.25f);
+        Engine.Frame(0.25f);
+        Assert.NotEqual(Color.white, icon.color);
+        Tutorial.SetStep(eTutorial.endTutorialBase);
+        Engine.Frame(0.25f);
+        Assert.Equal(Color.white, icon.color);
+        Assert.Equal(Vector3.one, icon.transform.localScale);
+    }
+
+    [Fact]
     public void TheRadioPlaysItsListInOrderAWaitingMessageOnceAndDropsARepeatWithinItsDelay()
     {
         Run.New();
