@@ -47,14 +47,14 @@ public class AdsTests : IDisposable
     public void AVideoThatFailsHoldsTheNextOneBackAThirdOfItsDelay()
     {
         Run.New();
-        ShopTests.Config("RewardedVideoDelaySec = 3\n");
+        ShopTests.Config("RewardedVideoDelaySec = 6\n");
         InBase.NewProfile();
         InBase.Start();
         Assert.NotNull(InBase.Text("VideoRewardName"));
         AdinCubeRewardedEventManager.OnError("no fill");
         Session.Frames(16);
         Assert.Null(InBase.Text("VideoRewardName"));
-        Thread.Sleep(1500);
+        Thread.Sleep(2200);
         Session.Frames(16);
         Assert.NotNull(InBase.Text("VideoRewardName"));
     }
