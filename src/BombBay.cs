@@ -56,7 +56,7 @@ public class BombBay : MonoBehaviour
 
 		// Only the chosen loadout's hook object stays visible.
 		for(int i=0; i < loadout.Length; i++){
-			if (loadout[i].hookObject != null){
+			if (loadout[i] != null && loadout[i].hookObject != null){
 				loadout[i].hookObject.SetActive (false);
 			}
 		}

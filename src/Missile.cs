@@ -299,7 +299,8 @@ public class Missile : MonoBehaviour
             vSpeed.y -= Time.deltaTime * 98;
             if (transform.position.y < gh)
             {
-                smoke.SetActive(true);
+                if (smoke != null)
+                    smoke.SetActive(true);
                 pos = transform.position;
                 // On entering the water the torpedo is snapped to sea level and levelled, then
                 // given 90 s of run time.

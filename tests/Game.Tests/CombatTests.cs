@@ -122,4 +122,28 @@ public class CombatTests
         Assert.True(bomber.aiPilot.flyHome);
         Assert.Equal(800 - 605, bomber.hull.GetHP());
     }
+
+    [Fact]
+    public void ALoadoutBesideAnEmptyEntryLoadsItsBombs()
+    {
+        Run.New();
+        BombBay bay = new GameObject("Plane").AddComponent<BombBay>();
+        bay.loadout = new Loadout[] { null, new Loadout { bombs = 3, bombType = eMissile.bombSmall } };
+        bay.LoadBombs(1);
+        Assert.Equal((eMissile.bombSmall, 3), (bay.bombType, bay.bombs));
+    }
+
+    [Fact]
+    public void ATorpedoWithoutAWakeEntersTheWaterAndRuns()
+    {
+        Run.New();
+        Missile torpedo = new GameObject("Torpedo").AddComponent<Missile>();
+        torpedo.torpedo = true;
+        torpedo.speed = 60;
+        torpedo.SetupTorpedo(new Vector3(0, 5, 0), Quaternion.identity, Vector3.forward * 60, eParty.friend, null);
+        for (int i = 0; i < 60; i++) Engine.Frame(1 / 30f);
+        Assert.Equal(0, torpedo.transform.position.y);
+        Assert.True(torpedo.transform.position.z > 100, "at " + torpedo.transform.position);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
