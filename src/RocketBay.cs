@@ -106,7 +106,7 @@ public class RocketBay : MonoBehaviour
 			// last dummy still mounted. Once the count passes the dummies, slots are reused modulo
 			// their length, falling back to the plane's own transform.
 			if (dummies != null && rockets<dummies.Length && dummies[rockets] != null) {
-				t=slots[rockets];
+				t=dummies[rockets].transform.parent;
 				Destroy(dummies[rockets]);
 			} else if (slots != null && slots.Length > 0 && slots[rockets % slots.Length] != null){ 
 				t=slots[rockets % slots.Length];

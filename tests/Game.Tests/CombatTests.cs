@@ -146,4 +146,30 @@ public class CombatTests
         Assert.True(torpedo.transform.position.z > 100, "at " + torpedo.transform.position);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void RocketsBehindAnEmptySlotLeaveFromTheSlotsTheyHangOn()
+    {
+        Run.New();
+        GameObject plane = new GameObject("Plane");
+        plane.SetActive(false);
+        plane.AddComponent<Hull>();
+        plane.AddComponent<PlaneBody>();
+        RocketBay bay = plane.AddComponent<RocketBay>();
+        Transform a = new GameObject("A").transform, b = new GameObject("B").transform;
+        a.position = -Vector3.right;
+        b.position = Vector3.right;
+        bay.slots = new Transform[] { null, a, b };
+        bay.rockets = 2;
+        MissileManager.Get(eMissile.rocket).dummy = new GameObject("RocketDummy");
+        bay.FillRockets();
+        foreach (Transform slot in new[] { b, a })
+        {
+            Missile rocket = MissileManager.Get(eMissile.rocket);
+            Assert.True(bay.LaunchRocket(new Vector3(0, -100, 0)));
+            Assert.Equal(slot.position, rocket.transform.position);
+            Engine.Frame(0.3f);
+            Assert.Equal(0, slot.childCount);
+        }
+    }
 }
