@@ -33,9 +33,8 @@ public class VirtualJoystick : MonoBehaviour {
 			return;
 		}
 
-		// The finger index is compared with the touch count, so a tracked finger with a high id is
-		// dropped.
-		if (fingerID >= 0 && fingerID < Input.touchCount) {
+		// A tracked finger steers while it is down, whatever its id; once it lifts the stick hides.
+		if (fingerID >= 0) {
 			foreach (Touch current in Input.touches) {
 				if (current.fingerId == fingerID) {
 					axis = Delta(current.position);

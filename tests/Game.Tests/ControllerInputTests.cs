@@ -84,4 +84,26 @@ public class ControllerInputTests
         ControllerInput.OnPlaneHit();
         Assert.Equal(0f, pad.GetVibration(0));
     }
+
+    [Fact]
+    public void TheVirtualJoystickKeepsSteeringWithItsFingerAfterAnEarlierFingerLifts()
+    {
+        Run.New();
+        Platform.haveTouch = true;
+        Platform.editor = false;
+        MUI_data.Set(eCheck.easyTouchControl, true);
+        VirtualJoystick stick = new GameObject("VirtualJoystick").AddComponent<VirtualJoystick>();
+        stick.pivot = new GameObject("Pivot").transform;
+        stick.bkg = new GameObject("Bkg").transform;
+        stick.stick = new GameObject("Stick").transform;
+        Input.SetTouch(0, new Vector2(50, 50));
+        Engine.Frame(1 / 30f);
+        Input.SetTouch(1, new Vector2(400, 300));
+        Engine.Frame(1 / 30f);
+        Input.SetTouch(0, null);
+        Input.SetTouch(1, new Vector2(450, 300));
+        Engine.Frame(1 / 30f);
+        Assert.True(VirtualJoystick.axis.x > 0, "axis " + VirtualJoystick.axis);
+        Assert.True(stick.pivot.gameObject.activeSelf);
+    }
 }
