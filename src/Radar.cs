@@ -45,13 +45,13 @@ public class Radar  : MonoBehaviour
         GameObject r = (GameObject) Instantiate(prefab, t.position, Quaternion.identity);
         r.transform.parent = t;
 
-    	// Player colour is sent first, then overwritten by the party colour below.
-    	if (PlaneSteering.IsPlayer(t.GetComponent<Hull>())) r.SendMessage("SetColor", c[0]);
-		
 		int colorindex = (int) party;
 		// Objective colours sit four entries after the matching party colours.
 		if (isObjective) colorindex += 4;
         r.SendMessage("SetColor", c[colorindex]);
+		
+    	// The player's own plane then takes the player colour over its party colour.
+    	if (PlaneSteering.IsPlayer(t.GetComponent<Hull>())) r.SendMessage("SetColor", c[0]);
         r.SendMessage("SetType", type);
         r.SendMessage("SetObjective", isObjective);
     }

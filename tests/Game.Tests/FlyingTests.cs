@@ -51,4 +51,13 @@ public class FlyingTests
         Session.Frames(240);
         Assert.InRange(-plane.pitch, 36f, 36.6f);
     }
+
+    [Fact]
+    public void ThePlayersPlaneIsMarkedOnTheRadarInThePlayerColour()
+    {
+        PlaneBody plane = FlyFirstMission(Generator(Player.USA));
+        // The stand-in's marks share one material, so a mark's colour is read as it is made.
+        plane.hull.AddToRadar();
+        Assert.Equal(Radar.c[0], plane.GetComponentInChildren<RadarSymbol>().GetComponent<Renderer>().material.color);
+    }
 }
