@@ -181,6 +181,7 @@ public class AIPilot : MonoBehaviour
 	{
 		pilotLevel=0;
 		bombardierLevel = 0;
+		gunnerLevel=0;
 
 		if (pp == null)
 			return;

@@ -133,7 +133,7 @@ public class Cannon : MonoBehaviour
         }
 
         //can shoot
-        if(shots >= shotsInSeries)
+        if(shots + 1 >= shotsInSeries)
         {
             temperature = 1;
             time = Time.time + shootDelay * 8;
@@ -151,7 +151,7 @@ public class Cannon : MonoBehaviour
         }
 
         //shoot
-        shots++;
+        shots = Mathf.Min(shots + 1, shotsInSeries);
         StartCoroutine(SingleShoot(vTarget));
         // The homing target is used once; SingleShoot reads it first, since a coroutine runs up to
         // its first yield at once.

@@ -33,7 +33,7 @@ public class Cannon20mm : MonoBehaviour
 		} else Debug.LogError("no barrelin 20mm cannon");
 
 		time=Time.time+shootDelay;
-		barrel.gameObject.AddComponent<BarrelFireRotator>();
+		if(barrel!=null) barrel.gameObject.AddComponent<BarrelFireRotator>();
 		if(Player.finishedMissions<1){
 			ammo=0;
 		}

@@ -138,7 +138,7 @@ public class PlaneBody : MonoBehaviour {
 	
 	public float GetZoome(){
 		// Zoom only grows above throttle 1; at the 2 maximum it doubles.
-		return zoom * Mathf.Max(1,trottle-1);
+		return zoom * Mathf.Max(1,trottle);
 	}
 	
 	public string GetPlaneName(){
@@ -331,12 +331,12 @@ public class PlaneBody : MonoBehaviour {
 		Vector3 orig = Vector3.zero;
 		float my =0;
 		if( steer != null ){
+			// Rudder angle eases toward stick deflection, saturating at 43 degrees from
+			// about 0.65 stick.
+			shAngle = Mathf.Lerp( shAngle, Mathf.Clamp( joystick.x*66, -43, 43 ), Time.deltaTime*3);
 			foreach( Transform trans in steer ){
 				if( trans != null ){
 					orig = trans.localEulerAngles;
-					// Rudder angle eases toward stick deflection, saturating at 43 degrees from
-					// about 0.65 stick.
-					shAngle = Mathf.Lerp( shAngle, Mathf.Clamp( joystick.x*66, -43, 43 ), Time.deltaTime*3);
 					orig.y = shAngle;
 					trans.localEulerAngles = orig;
 				}

@@ -957,7 +957,7 @@ public class PlaneSteering : MonoBehaviour
 			return;
 		}
 
-		if(plane.cannon != null)
+		if(plane != null && plane.cannon != null)
 			PlaneCamera.Shake(3);
 
 		hideRadar = true;

@@ -57,6 +57,7 @@ public class TorpedoBay : MonoBehaviour
 		int i=0;
 		foreach(Transform t in slots){
 			if (t != null && i<torpedos){
+				t.gameObject.SetActive(true);
 				// Dummies hang 0.5 units below the slot in world space.
 				dummies[i] = GameObject.Instantiate(d, t.position-new Vector3(0,0.5f,0), t.rotation) as GameObject;
 					dummies[i].transform.parent = t;
@@ -85,8 +86,8 @@ public class TorpedoBay : MonoBehaviour
 			
 			torpedos--;
 			Transform t= null;
-			// Dropping disables the whole slot object, which also hides its dummy child; nothing
-			// here re-enables it, even on Reload.
+			// Dropping disables the whole slot object, which also hides its dummy child; Fill
+			// enables it again for the torpedo it hangs there.
 			if (slots != null && torpedos<slots.Length && slots[torpedos] != null) {
 				t=slots[torpedos];
 				slots[torpedos].gameObject.SetActive(false);
