@@ -122,4 +122,54 @@ public class CombatTests
         Assert.True(bomber.aiPilot.flyHome);
         Assert.Equal(800 - 605, bomber.hull.GetHP());
     }
+
+    [Fact]
+    public void ALoadoutBesideAnEmptyEntryLoadsItsBombs()
+    {
+        Run.New();
+        BombBay bay = new GameObject("Plane").AddComponent<BombBay>();
+        bay.loadout = new Loadout[] { null, new Loadout { bombs = 3, bombType = eMissile.bombSmall } };
+        bay.LoadBombs(1);
+        Assert.Equal((eMissile.bombSmall, 3), (bay.bombType, bay.bombs));
+    }
+
+    [Fact]
+    public void ATorpedoWithoutAWakeEntersTheWaterAndRuns()
+    {
+        Run.New();
+        Missile torpedo = new GameObject("Torpedo").AddComponent<Missile>();
+        torpedo.torpedo = true;
+        torpedo.speed = 60;
+        torpedo.SetupTorpedo(new Vector3(0, 5, 0), Quaternion.identity, Vector3.forward * 60, eParty.friend, null);
+        for (int i = 0; i < 60; i++) Engine.Frame(1 / 30f);
+        Assert.Equal(0, torpedo.transform.position.y);
+        Assert.True(torpedo.transform.position.z > 100, "at " + torpedo.transform.position);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RocketsBehindAnEmptySlotLeaveFromTheSlotsTheyHangOn()
+    {
+        Run.New();
+        GameObject plane = new GameObject("Plane");
+        plane.SetActive(false);
+        plane.AddComponent<Hull>();
+        plane.AddComponent<PlaneBody>();
+        RocketBay bay = plane.AddComponent<RocketBay>();
+        Transform a = new GameObject("A").transform, b = new GameObject("B").transform;
+        a.position = -Vector3.right;
+        b.position = Vector3.right;
+        bay.slots = new Transform[] { null, a, b };
+        bay.rockets = 2;
+        MissileManager.Get(eMissile.rocket).dummy = new GameObject("RocketDummy");
+        bay.FillRockets();
+        foreach (Transform slot in new[] { b, a })
+        {
+            Missile rocket = MissileManager.Get(eMissile.rocket);
+            Assert.True(bay.LaunchRocket(new Vector3(0, -100, 0)));
+            Assert.Equal(slot.position, rocket.transform.position);
+            Engine.Frame(0.3f);
+            Assert.Equal(0, slot.childCount);
+        }
+    }
 }
