@@ -81,22 +81,22 @@ public class PlaneBody : MonoBehaviour {
 
 		// Upgrade slots 0–5 map to motor, flaps, ACR, armor, ammo and RPM in that order. Calling
 		// this twice stacks every bonus again.
-		int val = playerPlane.GetUpgrade(0);	// Motor
+		int val = playerPlane.GetUpgrade(ePU.climb);	// Motor
 		if( val > 0 ){
 			climbAngle += val * 3;
 		}
-		val = playerPlane.GetUpgrade(1);	// Flaps
+		val = playerPlane.GetUpgrade(ePU.overdrive);	// Flaps
 		// Example: overdrive 4 with flaps level 2 gives (int)(4*1.5)=6; integer cast truncates.
 		overdrive = (int) (overdrive *( 1 + (val*0.25f)));
 
-		turnSpeed += playerPlane.GetUpgrade(2);	// ACR
+		turnSpeed += playerPlane.GetUpgrade((int)eUpgrade.handling);	// ACR
 		
-		val = playerPlane.GetUpgrade(3);	// Armor
+		val = playerPlane.GetUpgrade(ePU.armor);	// Armor
 		if( val > 0 ){
 			hull.armor+= val;
 		}
 
-		val = playerPlane.GetUpgrade(4);	// Ammo
+		val = playerPlane.GetUpgrade(ePU.rounds);	// Ammo
 		if( val > 0 ){
 			Cannon20mm c = GetComponent<Cannon20mm>();
 			if( c != null ){
@@ -105,7 +105,7 @@ public class PlaneBody : MonoBehaviour {
 		}
 
 		if( cannon != null ){	// RPM
-			cannon.shotsInSeries += 3 * playerPlane.GetUpgrade(5);
+			cannon.shotsInSeries += 3 * playerPlane.GetUpgrade((int)eUpgrade.cannonCooling);
 		}
 
 		BombBay b = GetComponent<BombBay>();
@@ -489,7 +489,7 @@ public class PlaneBody : MonoBehaviour {
 		// Speed relaxes toward a terminal value where thrust equals drag. Level flight with
 		// trottle 1 and maxSpeed 100 settles at 100; diving (forward.y<0) raises the target,
 		// climbing lowers it. Divides by maxSpeed*trottle, so both must stay above zero.
-		speed += ( (1-transform.forward.y*1) * maxSpeed * trottle - (speed*speed)/(maxSpeed*trottle) ) *Time.deltaTime;
+		speed += ( (1-transform.forward.y) * maxSpeed * trottle - (speed*speed)/(maxSpeed*trottle) ) *Time.deltaTime;
 		// Floor of 20 keeps the plane moving and the drag term finite even in a steep climb at low
 		// throttle.
 		speed = Mathf.Max( speed, 20);
