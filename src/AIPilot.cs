@@ -70,8 +70,8 @@ public class AIPilot : MonoBehaviour
 		Missile m = MissileManager.Get(eMissile.invisibleBomb);
 		if (m != null)
 		{
-			Vector3 pp = target.transform.position;
-			pp.y = transform.position.y;
+			Vector3 pos = target.transform.position;
+			pos.y = transform.position.y;
 
 			m.SetupBomb(target.transform.position,transform.rotation, Vector3.zero, hull.party, gameObject, false);
 		}
@@ -197,15 +197,15 @@ public class AIPilot : MonoBehaviour
 
 			if (type == eAI.fighter)
 			{
-				pilotLevel = Mathf.Max(pilotLevel, p.skills[0]);
+				pilotLevel = Mathf.Max(pilotLevel, p.skills[(int)ePilotSkill.fighterPilot]);
 			}
 			else
 			{
-				pilotLevel = Mathf.Max(pilotLevel, p.skills[1]);
+				pilotLevel = Mathf.Max(pilotLevel, p.skills[(int)ePilotSkill.bomberPilot]);
 			}
 
-			bombardierLevel = Mathf.Max(bombardierLevel, p.skills[3]);
-			gunnerLevel = Mathf.Max(gunnerLevel, p.skills[2]);
+			bombardierLevel = Mathf.Max(bombardierLevel, p.skills[(int)ePilotSkill.bombardier]);
+			gunnerLevel = Mathf.Max(gunnerLevel, p.skills[(int)ePilotSkill.gunner]);
 		}
 
 		if (type != eAI.fighter)
@@ -493,7 +493,7 @@ public class AIPilot : MonoBehaviour
 			evasiveTime+= Random.Range (3,5);
 			// Integer cast truncates ±0.5 to 0, so bombers fly straight while evading, only for
 			// longer.
-			evasiveDir = (int)((float)evasiveDir*0.5f);
+			evasiveDir = (int)(evasiveDir*0.5f);
 		}
 		else
 		{
@@ -864,9 +864,9 @@ public class AIPilot : MonoBehaviour
 			dir/=d;
 		}
 
-		float pp = Vector3.Dot(dir,transform.forward);
+		float dot = Vector3.Dot(dir,transform.forward);
 		
-		if (pp>0.92f && d<600)
+		if (dot>0.92f && d<600)
 		{
 			if (target.IsBuilding() || target.IsShip())
 			{
@@ -882,12 +882,12 @@ public class AIPilot : MonoBehaviour
 			Shoot (p);
 		}
 		else
-		if (pp<0.7f)
+		if (dot<0.7f)
 		{
 			plane.SetTrottle(0.7f);
 		}
 		else
-		if(pp>0.8f && d>400)
+		if(dot>0.8f && d>400)
 		{
 			plane.SetTrottle(1.6f);
 		}
