@@ -8,9 +8,9 @@ public class FX_Manager : MonoBehaviour {
 
 	void InitPrefabs () {
 		if (prefab == null) {
-			prefab = new GameObject[43];
+			prefab = new GameObject[(int)eFX.num];
 			// Index 0 stays empty because types start at 1.
-			for (int i = 1; i < 43; i++) {
+			for (int i = 1; i < (int)eFX.num; i++) {
 				prefab [i] = (GameObject)Resources.Load ("FX/FX_" + i);
 			}
 		}

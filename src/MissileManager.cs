@@ -51,8 +51,8 @@ public class MissileManager : MonoBehaviour
         {
             // Loads prefabs Missile_1..Missile_26 from Resources. The index equals the eMissile
             // value, so the enum must keep 26 entries in that order.
-            prefab = new Missile[26];
-            for (int i = 0; i < 26; i++)
+            prefab = new Missile[(int)eMissile.num];
+            for (int i = 0; i < (int)eMissile.num; i++)
             {
                 prefab[i] = ((GameObject)Resources.Load("MISSILES/Missile_" + (i + 1))).GetComponent<Missile>();
                 prefab[i].type = (eMissile)i;
