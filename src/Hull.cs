@@ -74,7 +74,7 @@ public class Hull : MonoBehaviour
 		{
 			Debug.LogError("Wrong party: " + party + " on model" + gameObject);
 		}
-		if (radarType > 0 && Mission.on)
+		if (radarType > eRadarType.none && Mission.on)
 		{
 			// Waits five frames before radar registration, presumably so the mission sets
 			// objective flags first.
@@ -191,7 +191,7 @@ public class Hull : MonoBehaviour
 		// scene for a while after death.
 		HullManager.Remove(this);
 		if (destroyCallbackGO != null) destroyCallbackGO.SendMessage("Destroyed");
-		if (expl != 0) FX_Manager.Get(expl, transform.position, plane != null ? plane.speed * plane.transform.forward : Vector3.zero);
+		if (expl != eFX.none) FX_Manager.Get(expl, transform.position, plane != null ? plane.speed * plane.transform.forward : Vector3.zero);
 		//-------
 		if (destroyedObject != null)
 		{
@@ -250,7 +250,7 @@ public class Hull : MonoBehaviour
 		if (party == eParty.enemy)
 		{
 			Gizmos.color = Color.yellow;
-			Gizmos.DrawLine(transform.position + new Vector3(0, 0, 0), transform.position + new Vector3(0, 0, 0) + Vector3.up * 50);
+			Gizmos.DrawLine(transform.position, transform.position + Vector3.up * 50);
 		}
 	}
 }
