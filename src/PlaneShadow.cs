@@ -30,7 +30,7 @@ public class PlaneShadow : MonoBehaviour {
 		RaycastHit hit = new RaycastHit();
 
 		// Casts down up to 100 units. Higher above the ground the shadow is hidden.
-		if (Physics.Raycast(pos, -Vector3.up, out hit, 100, (int)(AIPilot.groundLayerMask))) {
+		if (Physics.Raycast(pos, -Vector3.up, out hit, 100, AIPilot.groundLayerMask)) {
 			transform.position = hit.point;
 			transform.LookAt(hit.point + hit.normal);
 			// Lifts the shadow one unit to avoid clipping into the ground.

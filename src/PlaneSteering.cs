@@ -729,7 +729,7 @@ public class PlaneSteering : MonoBehaviour
 		
 		// Boost heat grows at 1/overdrive per second and, in LateUpdate, falls at 0.3/overdrive
 		// per second, so with overdrive 1 it fills in 1 s and drains in about 3.3 s.
-		accTime += Time.deltaTime * 1 / plane.overdrive;
+		accTime += Time.deltaTime / plane.overdrive;
 		if(accTime > 1)
 			accTime = 1;
 
