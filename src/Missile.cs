@@ -174,14 +174,14 @@ public class Missile : MonoBehaviour
     {
         if (hull != null && expl != eFX.none)
         {
-            PlaneBody hp = hull.GetComponent<PlaneBody>();
+            PlaneBody hitPlane = hull.GetComponent<PlaneBody>();
             FX_Effect effect = FX_Manager.Get(expl, transform.position);
-            if (hp != null && effect != null)
+            if (hitPlane != null && effect != null)
             {
                 // Offsets the effect behind the plane body with up to ±2 units of random scatter,
                 // so repeated hits do not stack on one point.
-                effect.transform.position = hp.transform.position - transform.forward * 2.5f + transform.right * Random.Range(-2f, 2f) + transform.up * Random.Range(-2f, 2f);
-                effect.transform.rotation = hp.transform.rotation;
+                effect.transform.position = hitPlane.transform.position - transform.forward * 2.5f + transform.right * Random.Range(-2f, 2f) + transform.up * Random.Range(-2f, 2f);
+                effect.transform.rotation = hitPlane.transform.rotation;
                 effect.Follow(t);
             }
         }

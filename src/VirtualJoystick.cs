@@ -86,7 +86,7 @@ public class VirtualJoystick : MonoBehaviour {
 	}
 
 	public Vector3 Delta(Vector2 pos) {
-		Vector3 vector = Vector3.zero;
+		Vector3 deflection = Vector3.zero;
 		// A drag of one tenth of the screen height, scaled, gives full deflection. Longer drags
 		// are clamped to length 1.
 		Vector2 normalized = 10 * (pos - startPos) / Screen.height;
@@ -96,10 +96,10 @@ public class VirtualJoystick : MonoBehaviour {
 			normalized = normalized.normalized;
 		}
 
-		vector.x = normalized.x;
-		vector.y = normalized.y;
-		vector.z = 0.1f;
-		return vector;
+		deflection.x = normalized.x;
+		deflection.y = normalized.y;
+		deflection.z = 0.1f;
+		return deflection;
 	}
 
 	public Vector3 Screen2MUI(Vector2 pos) {
