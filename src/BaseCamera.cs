@@ -133,14 +133,14 @@ public class BaseCamera : MonoBehaviour
 	{
 		// Exponential easing: each frame moves 2*deltaTime of the remaining way, e.g. at 60 fps
 		// about 3.3% per frame.
-		float num = Time.deltaTime * 2f;
-		base.transform.position = Vector3.Lerp(base.transform.position, newPos, num);
+		float blend = Time.deltaTime * 2f;
+		base.transform.position = Vector3.Lerp(base.transform.position, newPos, blend);
 		Vector3 localPosition = Vector3.zero;
 		// A positive newZoom means an animated zoom is in progress; -1 marks it finished and hands
 		// control back to player input.
 		if (newZoom > 0f)
 		{
-			BaseCamera.zoom = BaseCamera.zoom * (1f - num) + newZoom * num;
+			BaseCamera.zoom = BaseCamera.zoom * (1f - blend) + newZoom * blend;
 			localPosition = this.cam.localPosition;
 			localPosition.z = -BaseCamera.zoom;
 			this.cam.localPosition = localPosition;
@@ -188,11 +188,11 @@ public class BaseCamera : MonoBehaviour
 				}
 				else if (this.inside.activeSelf)
 				{
-					BaseCamera.zoom = Mathf.Clamp(BaseCamera.zoom - 0.2f * MUI_Input.zoomVal * BaseCamera.zoom, (float)BaseCamera.zoomHMin, (float)BaseCamera.zoomHMax);
+					BaseCamera.zoom = Mathf.Clamp(BaseCamera.zoom - 0.2f * MUI_Input.zoomVal * BaseCamera.zoom, BaseCamera.zoomHMin, BaseCamera.zoomHMax);
 				}
 				else
 				{
-					BaseCamera.zoom = Mathf.Clamp(BaseCamera.zoom - 0.2f * MUI_Input.zoomVal * BaseCamera.zoom, (float)BaseCamera.zoomMin, (float)BaseCamera.zoomMax);
+					BaseCamera.zoom = Mathf.Clamp(BaseCamera.zoom - 0.2f * MUI_Input.zoomVal * BaseCamera.zoom, BaseCamera.zoomMin, BaseCamera.zoomMax);
 				}
 				localPosition = this.cam.localPosition;
 				localPosition.z = -BaseCamera.zoom;
@@ -213,19 +213,19 @@ public class BaseCamera : MonoBehaviour
 					{
 						BaseCamera.viewV = Mathf.Clamp(BaseCamera.viewV - uIBaseCameraVector.y * Time.unscaledDeltaTime * 90f * (MUI_data.Get(eCheck.invertYinExterior) ? -1f : 1f), 0f, 25f);
 					}
-					Vector3 localEulerAngles2 = base.transform.localEulerAngles;
-					localEulerAngles2.x = BaseCamera.viewV;
-					base.transform.localEulerAngles = localEulerAngles2;
+					Vector3 localEulerAngles = base.transform.localEulerAngles;
+					localEulerAngles.x = BaseCamera.viewV;
+					base.transform.localEulerAngles = localEulerAngles;
 				}
 				if (ControllerInput.GetUIBaseCameraZoom())
 				{
-					float num2 = (!this.inside.activeSelf) ? ((float)BaseCamera.zoomMin) : ((float)BaseCamera.zoomHMin);
-					float num3 = (!this.inside.activeSelf) ? ((float)BaseCamera.zoomMax) : ((float)BaseCamera.zoomHMax);
+					float zoomLimitMin = (!this.inside.activeSelf) ? BaseCamera.zoomMin : BaseCamera.zoomHMin;
+					float zoomLimitMax = (!this.inside.activeSelf) ? BaseCamera.zoomMax : BaseCamera.zoomHMax;
 					// The direction is chosen once per button hold, toward the farther limit, then
 					// kept until release so holding sweeps to that end.
 					if (this.lastJoystickCameraZoomDir == 0)
 					{
-						if (Mathf.Abs(BaseCamera.zoom - num2) > Mathf.Abs(BaseCamera.zoom - num3))
+						if (Mathf.Abs(BaseCamera.zoom - zoomLimitMin) > Mathf.Abs(BaseCamera.zoom - zoomLimitMax))
 						{
 							this.lastJoystickCameraZoomDir = 1;
 						}
@@ -236,7 +236,7 @@ public class BaseCamera : MonoBehaviour
 					}
 					// Uses unscaled time so gamepad zoom still works when the game is paused or
 					// slowed.
-					BaseCamera.zoom = Mathf.Clamp(BaseCamera.zoom - (float)this.lastJoystickCameraZoomDir * Time.unscaledDeltaTime * 2f * BaseCamera.zoom, num2, num3);
+					BaseCamera.zoom = Mathf.Clamp(BaseCamera.zoom - this.lastJoystickCameraZoomDir * Time.unscaledDeltaTime * 2f * BaseCamera.zoom, zoomLimitMin, zoomLimitMax);
 					localPosition = this.cam.localPosition;
 					localPosition.z = -BaseCamera.zoom;
 					this.cam.localPosition = localPosition;
