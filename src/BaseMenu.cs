@@ -105,25 +105,25 @@ public class BaseMenu : MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = ControllerInput.HaveUIInputFromJoystick();
-		if (flag != this.haveJoystickUI)
+		bool joystickUI = ControllerInput.HaveUIInputFromJoystick();
+		if (joystickUI != this.haveJoystickUI)
 		{
-			this.haveJoystickUI = flag;
+			this.haveJoystickUI = joystickUI;
 			this.UpdateControlsForAttachedJoystick();
 		}
 		// Clears the selector highlights once none of the tracked windows is open any more.
 		if (this.menuButtonsSelector1.activeSelf || this.menuButtonsSelector2.activeSelf || (this.controllerWindowMenuButtons && this.controllerWindowMenuButtons.GetSelectedObject() != null))
 		{
-			bool flag2 = false;
+			bool anyWindowOpen = false;
 			for (int i = 0; i < this.allWIndowsHide.objectToHide.Length; i++)
 			{
 				if (this.allWIndowsHide.objectToHide[i].activeInHierarchy)
 				{
-					flag2 = true;
+					anyWindowOpen = true;
 					break;
 				}
 			}
-			if (!flag2)
+			if (!anyWindowOpen)
 			{
 				this.menuButtonsSelector1.SetActive(false);
 				this.menuButtonsSelector2.SetActive(false);
@@ -341,7 +341,7 @@ public class BaseMenu : MonoBehaviour
 
 	public static bool IsOpenedAnyBaseWindow()
 	{
-		return (bool)BaseMenu.instance && BaseMenu.instance.openedBaseWindowsCounter > 0;
+		return BaseMenu.instance && BaseMenu.instance.openedBaseWindowsCounter > 0;
 	}
 
 	public void Condition_IsTutorialFinished(ShowWhenScriptConditionResult result)
@@ -417,7 +417,7 @@ public class BaseMenu : MonoBehaviour
 		}
 		else
 		{
-			this.controllerWindowMenuButtons.SelectNextObjectInDirection(new Vector2((float)dir, 0f));
+			this.controllerWindowMenuButtons.SelectNextObjectInDirection(new Vector2(dir, 0f));
 		}
 		// If the selection did not move, the end of the row was reached, so it wraps to the
 		// furthest control.
