@@ -8,9 +8,9 @@ public class BaseStructures : MonoBehaviour
 {
 	public void Awake()
 	{
-		BaseStructures.data = new BArray[6];
+		BaseStructures.data = new BArray[(int)eBuilding.num];
 		int i = 0;
-		while (i < 6)
+		while (i < (int)eBuilding.num)
 		{
 			BaseStructures.data[i] = new BArray();
 			BaseStructures.data[i].type = (eBuilding)i;
@@ -38,9 +38,9 @@ public class BaseStructures : MonoBehaviour
 
 	public static void Apply()
 	{
-		foreach (BArray barray in BaseStructures.data)
+		foreach (BArray buildings in BaseStructures.data)
 		{
-			barray.Apply();
+			buildings.Apply();
 		}
 	}
 
