@@ -54,8 +54,7 @@ public class Booster
 	/// </summary>
 	public string GetSaveString()
 	{
-		int num = (int)type;
-		return num + "|" + startMin + "|" + startHour + "|" + startDay + "|" + time + "|";
+		return (int)type + "|" + startMin + "|" + startHour + "|" + startDay + "|" + time + "|";
 	}
 
 	/// <summary>
