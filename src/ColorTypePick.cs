@@ -31,8 +31,8 @@ public class ColorTypePick : MonoBehaviour
         } else {
             PlaneColorSetup setupByID = AirplaneMaterialManager.GetSetupByID(PlayerPlanes.playerPlane.colorID);
             if (setupByID != null) {
-                Color c2 = setupByID.colors[(int)type];
-                color.material.color = c2;
+                Color c = setupByID.colors[(int)type];
+                color.material.color = c;
             }
         }
     }
