@@ -82,10 +82,10 @@ public class IAPSkuItem
 	/// is returned whole. A null price throws.
 	/// </summary>
 	private static string GetPlatformPrice(string _price) {
-		int num = _price.IndexOf("/");
-		if (num < 0) {
+		int slash = _price.IndexOf("/");
+		if (slash < 0) {
 			return _price;
 		}
-		return _price.Substring(0, num);
+		return _price.Substring(0, slash);
 	}
 }
