@@ -46,9 +46,9 @@ public class Fade : MonoBehaviour {
 	/// Picks another of the hints tHint1, tHint2, ... at random.
 	/// </summary>
 	public static void ChangeHint() {
-		int num = 0;
-		while (Trl.Has("tHint" + (num + 1))) num++;
-		if (num > 0) text = Trl.Get("tHint" + Random.Range(1, num + 1));
+		int count = 0;
+		while (Trl.Has("tHint" + (count + 1))) count++;
+		if (count > 0) text = Trl.Get("tHint" + Random.Range(1, count + 1));
 	}
 
 	void Begin(float target, float time) {

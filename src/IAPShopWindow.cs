@@ -73,9 +73,9 @@ public class IAPShopWindow : MonoBehaviour
     }
 
 
-    void OnSelectCategory(int num)
+    void OnSelectCategory(int category)
 	{
-		currentCategory = (eCategory)num;
+		currentCategory = (eCategory)category;
 
 		// Selecting any category leaves preview mode, so a later close hides the window instead of
 		// returning to a category.
