@@ -47,11 +47,11 @@ public class ArmyManager : MonoBehaviour
 		}
 		this.data = new EquipmentList[count];
 		int index = 0;
-		foreach (Transform child2 in base.transform)
+		foreach (Transform child in base.transform)
 		{
-			if (child2.GetComponent<EquipmentList>() != null)
+			if (child.GetComponent<EquipmentList>() != null)
 			{
-				this.data[index] = child2.GetComponent<EquipmentList>();
+				this.data[index] = child.GetComponent<EquipmentList>();
 				index++;
 			}
 		}

@@ -43,10 +43,10 @@ public class BriefingGenerator : MonoBehaviour
         TaskTemplate target = MissionGenerator.missionT.tasks[0].GetComponent<TaskTemplate>();
         if (target.eType == eqType.ourBase)
         {
-            int num = Random.Range(0, 5);
-            briefing += Trl.Get("t_Briefing_BaseAttacked_" + num);
+            int variant = Random.Range(0, 5);
+            briefing += Trl.Get("t_Briefing_BaseAttacked_" + variant);
             Radio.Stop();
-            Radio.MessageB("Briefing_BaseAttacked_" + num);
+            Radio.MessageB("Briefing_BaseAttacked_" + variant);
             return briefing;
         }
 
@@ -54,7 +54,7 @@ public class BriefingGenerator : MonoBehaviour
 		string spec    = TaskTemplate.GetTaskBriefing(target.type, target.eType);
 
 		string cname   = MissionGenerator.country.countryName;
-		// Integer Random.Range excludes the upper bound: rndc is 1..4, and num above is 0..4.
+		// Integer Random.Range excludes the upper bound: rndc is 1..4, and variant above is 0..4.
 		int rndc       = Random.Range(1, 5);
 		
         Radio.Stop();

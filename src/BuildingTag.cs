@@ -31,18 +31,18 @@ public class BuildingTag : MonoBehaviour
     {
         int n = (int)type;
         if (type == eBuilding.baloon || type == eBuilding.aa) {
-            int num = Player.structures[(int)type];
+            int built = Player.structures[(int)type];
             int totalBuildingsCount = BaseStructures.GetTotalBuildingsCount(type);
             // A stored count above the scene's limit is clamped and written back to the player
             // data, so the label never shows more than the maximum.
-            if (num > totalBuildingsCount) {
-                num = totalBuildingsCount;
-                Player.structures[(int)type] = num;
+            if (built > totalBuildingsCount) {
+                built = totalBuildingsCount;
+                Player.structures[(int)type] = built;
             }
             tmN.text = string.Empty + Player.structures[(int)type] + "/" + totalBuildingsCount + "x " + Trl.Get("tBuilding_" + n);
             if (btn != null) {
                 // Hide the buy button once every slot for this type is built.
-                btn.SetActive(num < totalBuildingsCount);
+                btn.SetActive(built < totalBuildingsCount);
             }
         } else {
             tmN.text = string.Empty + Player.structures[(int)type] + "x " + Trl.Get("tBuilding_" + n);

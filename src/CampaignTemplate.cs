@@ -98,20 +98,20 @@ public class CampaignTemplate : MonoBehaviour
 
     public void LoadMissions()
     {
-        int num = 0;
+        int count = 0;
         foreach(Transform t in transform)
         {
             if(t != null && t.GetComponent<MissionTemplate>() != null)
             {
-                num++;
+                count++;
             }
         }
 
-        if(num < 1)
+        if(count < 1)
         {
             return;
         }
-        missions = new GameObject[num];
+        missions = new GameObject[count];
 
         int i = 0;
         foreach(Transform t in transform)

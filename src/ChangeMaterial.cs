@@ -107,9 +107,9 @@ public class ChangeMaterial : MonoBehaviour
     private void CreateTexture(int cid)
     {
         Material m = AirplaneMaterialManager.Generate(cid);
-        Renderer[] array = renderers;
-        for (int i = 0; i < array.Length; i++) {
-            Renderer renderer = array[i];
+        Renderer[] targets = renderers;
+        for (int i = 0; i < targets.Length; i++) {
+            Renderer renderer = targets[i];
             if (renderer != null) {
                 renderer.material = m;
             }
@@ -132,9 +132,9 @@ public class ChangeMaterial : MonoBehaviour
     {
         initialized = true;
         Material m = AirplaneMaterialManager.GenerateS(s);
-        Renderer[] array = renderers;
-        for (int i = 0; i < array.Length; i++) {
-            Renderer renderer = array[i];
+        Renderer[] targets = renderers;
+        for (int i = 0; i < targets.Length; i++) {
+            Renderer renderer = targets[i];
             if (renderer != null) {
                 renderer.material = m;
             }
@@ -155,9 +155,9 @@ public class ChangeMaterial : MonoBehaviour
         if (nation == eNation.num) {
             nation = eNation.en;
         }
-        int num = (int)nation;
+        int nationIndex = (int)nation;
         // Example: nation 2, area type 1 gives 30 + 3 + r, so index 33..35.
-        int num2 = num * 15 + lType * 3 + Random.Range(0, 3);
-        return col[num2];
+        int colorIndex = nationIndex * 15 + lType * 3 + Random.Range(0, 3);
+        return col[colorIndex];
     }
 }

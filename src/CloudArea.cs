@@ -24,12 +24,12 @@ public class CloudArea : MonoBehaviour
         time = Time.time + 1;
     }
 
-    public static void Create(int num)
+    public static void Create(int count)
     {
         if (instance == null)
             return;
 
-        if (num < 1)
+        if (count < 1)
         {
             Hide();
             return;
@@ -39,7 +39,7 @@ public class CloudArea : MonoBehaviour
         // At least 5 segments are always built, shown again if an earlier call hid them. Zero or
         // fewer hides the area instead.
         instance.gameObject.SetActive(true);
-        instance.CreateInt(Mathf.Max(5, num));
+        instance.CreateInt(Mathf.Max(5, count));
     }
 
     public static void Hide()
@@ -49,16 +49,16 @@ public class CloudArea : MonoBehaviour
         instance.gameObject.SetActive(false);
     }
 
-    void CreateInt(int num)
+    void CreateInt(int count)
     {
         transform.position = new Vector3(0, 0, 0);
         transform.rotation = Quaternion.identity;
 
-        segmentsCount = num;
-        segments = new CloudSegment[num];
+        segmentsCount = count;
+        segments = new CloudSegment[count];
         segmentsCount = 0;
 
-        for (int t = 0; t < num; t++)
+        for (int t = 0; t < count; t++)
         {
 
             Vector3 offset = new Vector3(Random.Range(-spread, spread),
@@ -190,23 +190,23 @@ public class CloudArea : MonoBehaviour
 
             // Each cloud tile is one cell of a 4x4 atlas, so it covers a quarter of the texture on
             // each axis.
-            float s2 = 1f / 4;
+            float cellSize = 1f / 4;
 
             // Odd segments swap the UVs of corners 2 and 3, so neighbouring billboards show the
             // cloud tile mirrored.
             if (i % 2 == 1)
             {
-                uvs[offsetIndex] = s.uv+new Vector2(1,1)*s2;
+                uvs[offsetIndex] = s.uv+new Vector2(1,1)*cellSize;
                 uvs[offsetIndex + 1] = s.uv;
-                uvs[offsetIndex + 2] = s.uv +new Vector2(1,0) *s2;
-                uvs[offsetIndex + 3] = s.uv + new Vector2(0, 1) * s2; ;
+                uvs[offsetIndex + 2] = s.uv +new Vector2(1,0) *cellSize;
+                uvs[offsetIndex + 3] = s.uv + new Vector2(0, 1) * cellSize; ;
             }
             else
             {
-                uvs[offsetIndex] = s.uv + new Vector2(1, 1) * s2;
+                uvs[offsetIndex] = s.uv + new Vector2(1, 1) * cellSize;
                 uvs[offsetIndex + 1] = s.uv;
-                uvs[offsetIndex + 3] = s.uv + new Vector2(1, 0) * s2;
-                uvs[offsetIndex + 2] = s.uv + new Vector2(0, 1) * s2;
+                uvs[offsetIndex + 3] = s.uv + new Vector2(1, 0) * cellSize;
+                uvs[offsetIndex + 2] = s.uv + new Vector2(0, 1) * cellSize;
             }
 
             // The four vertices share one position; these per-corner colours are the only

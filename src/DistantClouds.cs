@@ -15,12 +15,12 @@ public class DistantClouds : MonoBehaviour
 		instance = this;
 	}
 
-	public static void Create(int num)
+	public static void Create(int count)
 	{
 		if (instance == null || instance.prefab == null) return;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
-			float angle = (360f * i / num + Random.Range(0f, 360f / num)) * Mathf.Deg2Rad;
+			float angle = (360f * i / count + Random.Range(0f, 360f / count)) * Mathf.Deg2Rad;
 			Vector3 pos = new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * distance;
 			pos.y = height;
 			GameObject c = Instantiate(instance.prefab, pos, Quaternion.LookRotation(-new Vector3(pos.x, 0, pos.z)));

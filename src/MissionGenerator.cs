@@ -1010,7 +1010,7 @@ public class MissionGenerator : MonoBehaviour
 		}
 	}
 
-	public static void SpawnSecondaryFighters(int num)
+	public static void SpawnSecondaryFighters(int count)
 	{
 		Vector3 pos = new Vector3(Random.Range(-1000, 1000),Random.Range(400, 700), 3000);
 		// Secondary fighters always spawn on the enemy side (z = 3000) using the enemy nation's
@@ -1018,8 +1018,8 @@ public class MissionGenerator : MonoBehaviour
 		GameObject go = MonoBehaviour.Instantiate((GameObject)Resources.Load("PLANES/SecondaryObjectiveSquadron"), pos, Quaternion.identity);
 		Squadron ss = go.GetComponent<Squadron>();
 		ss.waves = 2;
-		ss.numInWaveStart = num;
-		ss.numInWave = num;
+		ss.numInWaveStart = count;
+		ss.numInWave = count;
 		ss.prefab = ArmyManager.Get(enemyNation, eqType.fighter);  
 		ss.party = eParty.enemy;
 		ss.StartSquadron();

@@ -38,20 +38,20 @@ public class MissionTemplate : MonoBehaviour
     public void LoadTasks()
     {
         // The first pass counts matches so the array can be sized before it is filled.
-        int num = 0;
+        int count = 0;
         foreach(Transform t in transform)
         {
             if(t != null && t.GetComponent<TaskTemplate>() != null)
             {
-                num++;
+                count++;
             }
         }
 
-        if(num < 1)
+        if(count < 1)
         {
             return;
         }
-        tasks = new GameObject[num];
+        tasks = new GameObject[count];
 
         int i = 0;
         foreach(Transform t in transform)

@@ -193,9 +193,9 @@ public class RoadVehicle : MonoBehaviour {
 	public int FindNearestVertice(Vector3 pos) {
 
 		// The starting best distance is 81,000,000, a 9000-unit radius. A squared distance above
-		// that is never chosen, so num stays -1.
+		// that is never chosen, so nearestIndex stays -1.
 		int      pv = 81000000;
-		int     num = -1;
+		int     nearestIndex = -1;
 
 		Vector3    p = Vector3.zero;
 		Vector3    v = Vector3.zero;
@@ -204,7 +204,7 @@ public class RoadVehicle : MonoBehaviour {
 		p.y = 0;
 
 		// Only indices 1, 5, 9 and so on are checked. The return value rounds to the same pattern,
-		// and num = -1 gives 1.
+		// and nearestIndex = -1 gives 1.
 		for(int i = 1; i < vertices.Length; i += 4) {
 			v = vertices[i];
 			v.y = 0;
@@ -212,11 +212,11 @@ public class RoadVehicle : MonoBehaviour {
 			float m = (p - v).sqrMagnitude;
 			if (pv > m) {
 				pv = (int)m;
-				num = i;
+				nearestIndex = i;
 			}
 		}
 
-		return (num / 4 * 4 + 1);
+		return (nearestIndex / 4 * 4 + 1);
 	}
 
 	public int GetObstacle() {

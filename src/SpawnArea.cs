@@ -32,7 +32,7 @@ public class SpawnArea : MonoBehaviour
 	}
 	static public SpawnArea Get(eSpawnArea type)
 	{
-		int num = 0;
+		int count = 0;
 		
 		if(areas == null)
 			return null;
@@ -41,14 +41,14 @@ public class SpawnArea : MonoBehaviour
 		{
 			// tmpAreas is shared scratch space, refilled on each call, so its contents are only
 			// valid inside Get.
-			tmpAreas[num] = a;
-			num++;
+			tmpAreas[count] = a;
+			count++;
 		}
 		
-		if(num < 1)
+		if(count < 1)
 			return null;
 		
-		return tmpAreas[Random.Range(0, num)];		
+		return tmpAreas[Random.Range(0, count)];		
 	}
 	
 	public void OnDrawGizmos()
