@@ -35,7 +35,7 @@ public class Bridge : MonoBehaviour
 		}
 		// Stretch factor that makes n segments fill the gap exactly, 100 / (3 * 30) = 1.11. If the
 		// gap is shorter than half a segment, n is 0 and this divides by zero.
-		float s = d * 1f / (n * dist);
+		float s = d / (n * dist);
 		dist *= s;
 		Vector3 scale = prefab.transform.localScale;
 		scale.z *= s;

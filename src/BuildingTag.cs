@@ -59,18 +59,18 @@ public class BuildingTag : MonoBehaviour
                 case eBuilding.hangar:
                     // Fill ratio is planes owned over total hangar capacity, e.g. 3 planes in 2
                     // hangars of 4 gives 0.375.
-                    p = ((float)(Player.GetPlanesCount() * 1.0)) / ((float)(Player.structures[(int)type] * Player.planesInHangar)) * 1f;
+                    p = (float)Player.GetPlanesCount() / (Player.structures[(int)type] * Player.planesInHangar);
                     break;
                 case eBuilding.barracks:
-                    p = ((float)(Player.GetPilotsCount() * 1.0)) / ((float)(Player.pilotsInBarrack * Player.structures[(int)type])) * 1f;
+                    p = (float)Player.GetPilotsCount() / (Player.pilotsInBarrack * Player.structures[(int)type]);
                     break;
                 case eBuilding.fuelTank:
-                    p = ((float)(Player.GetFuel() * 1.0)) / ((float)(Player.fuelInTank * Player.structures[(int)type])) * 1f;
+                    p = (float)Player.GetFuel() / (Player.fuelInTank * Player.structures[(int)type]);
                     break;
                 case eBuilding.workshop:
                     // Workshop fill is repairs done per workshop, not a capacity share, so it can
                     // exceed 1.
-                    p = ((float)Player.repairsDone) / ((float)Player.structures[(int)type]);
+                    p = (float)Player.repairsDone / Player.structures[(int)type];
                     break;
             }
         }

@@ -46,7 +46,7 @@ public class ConvoySetup : MonoBehaviour
         // Starts either at vertex 89 or at Length - 87 and moves toward the middle of the road.
         // With 300 vertices, for example, it starts at 213 and steps by -4.
         if (UnityEngine.Random.Range(0, 2) < 1)
-            vertice = vertices.Length - 88 - (1 * (1 == 0 ? 1 : -1));
+            vertice = vertices.Length - 87;
         else
             vertice = 89;
 

@@ -569,10 +569,9 @@ public class MissionGenerator : MonoBehaviour
 
 	public static Material[] GetMissionMaterials()
 	{
-		eCondition areaTypeSettup = areaType;
 		// Each call creates a new instance of the materials holder just to read its renderer's
 		// materials, and destroys it again; GetRoadMaterial calls this again.
-		GameObject obj = MonoBehaviour.Instantiate(Resources.Load("MISSIONS/" + missionMat[(int)areaTypeSettup]) as GameObject) as GameObject;
+		GameObject obj = MonoBehaviour.Instantiate(Resources.Load("MISSIONS/" + missionMat[(int)areaType]) as GameObject) as GameObject;
 
 		Material[] mats = obj.GetComponent<Renderer>().materials;
 		MonoBehaviour.Destroy(obj);

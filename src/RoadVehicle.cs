@@ -114,9 +114,7 @@ public class RoadVehicle : MonoBehaviour {
 	public float DistToNextPoint() {
 		//	Create a vector from your object to the target and store the vector's magnitude
 
-		float d = (transform.position - FindPosition()).magnitude;
-
-		return d;
+		return (transform.position - FindPosition()).magnitude;
 	}
 
 	public void MoveIndex() {
@@ -222,7 +220,7 @@ public class RoadVehicle : MonoBehaviour {
 	public int GetObstacle() {
 		RaycastHit hit = new RaycastHit();
 
-		if (Physics.Raycast(transform.position + Vector3.up, transform.forward, out hit, 15, (int)(AIPilot.hullLayerMask))) {
+		if (Physics.Raycast(transform.position + Vector3.up, transform.forward, out hit, 15, AIPilot.hullLayerMask)) {
 			// A hit blocks the vehicle for 60 frames. A miss waits 30 frames before checking
 			// again.
 			return 60;

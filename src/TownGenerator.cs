@@ -99,13 +99,13 @@ public class TownGenerator : MonoBehaviour {
 		GameObject go = null;
 		if (airfield) {
 			go = Instantiate(prefabAirfield[Random.Range(0, prefabAirfield.Length)], transform.position, transform.rotation) as GameObject;
-			go.transform.Rotate(0,(float)Random.Range(0,360),0);
+			go.transform.Rotate(0,Random.Range(0,360),0);
 		} else if (coalMine) {
 			go = Instantiate(prefabCoalMine[Random.Range(0, prefabCoalMine.Length)], transform.position, transform.rotation) as GameObject;
-			go.transform.Rotate(0,(float)Random.Range(0,360),0);
+			go.transform.Rotate(0,Random.Range(0,360),0);
 		} else if (camp) {
 			go = Instantiate(prefabHQ[Random.Range(0, prefabHQ.Length)], transform.position, transform.rotation) as GameObject;
-			go.transform.Rotate(0,(float)Random.Range(0,360),0);
+			go.transform.Rotate(0,Random.Range(0,360),0);
 		}
 		else {
 			GenerateTown();
