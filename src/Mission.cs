@@ -126,7 +126,7 @@ public class Mission : MonoBehaviour
 		{
 			if (plane.state == 1 && plane.HasPilots())
 			{
-				this.SpawnPlayerPlane(plane, pos + new Vector3((float)(n * spawnDist), (float)(++n * 20), 0f));
+				this.SpawnPlayerPlane(plane, pos + new Vector3(n * spawnDist, ++n * 20, 0f));
 			}
 		}
 		// If no owned plane qualified, the first plane is flown anyway so the player always has at
@@ -140,19 +140,19 @@ public class Mission : MonoBehaviour
 		n = 1;
 		if (MissionGenerator.usePlane1)
 		{
-			this.SpawnPlayerTokenPlane(0, pos + new Vector3((float)(n++ * -spawnDist), (float)(n * 20), 0f));
+			this.SpawnPlayerTokenPlane(0, pos + new Vector3(n++ * -spawnDist, n * 20, 0f));
 		}
 		if (MissionGenerator.usePlane2)
 		{
-			this.SpawnPlayerTokenPlane(1, pos + new Vector3((float)(n++ * -spawnDist), (float)(n * 20), 0f));
+			this.SpawnPlayerTokenPlane(1, pos + new Vector3(n++ * -spawnDist, n * 20, 0f));
 		}
 		if (MissionGenerator.usePlane3)
 		{
-			this.SpawnPlayerTokenPlane(2, pos + new Vector3((float)(n++ * -spawnDist), (float)(n * 20), 0f));
+			this.SpawnPlayerTokenPlane(2, pos + new Vector3(n++ * -spawnDist, n * 20, 0f));
 		}
 		if (MissionGenerator.usePlane4)
 		{
-			this.SpawnPlayerTokenPlane(3, pos + new Vector3((float)(n++ * -spawnDist), (float)(n * 20), 0f));
+			this.SpawnPlayerTokenPlane(3, pos + new Vector3(n++ * -spawnDist, n * 20, 0f));
 		}
 		// One frame is waited so the spawned planes are registered before steering picks the first
 		// one.
@@ -178,8 +178,7 @@ public class Mission : MonoBehaviour
 		go.SendMessage("SetPlayerTeam");
 		go.SendMessage("ApplyPilots", pp);
 		PlaneSteering.AddPlane(go.GetComponent<PlaneBody>());
-		float heading = 0f;
-		go.SendMessage("SetHeading", heading);
+		go.SendMessage("SetHeading", 0f);
 		// During the first three finished missions planes keep the default heading and position.
 		if (Player.finishedMissions < 3)
 		{
@@ -333,15 +332,15 @@ public class Mission : MonoBehaviour
 
 	public static int GetTargetsCount()
 	{
-		int a = 0;
+		int count = 0;
 		foreach (Task task in Mission.tasks)
 		{
 			if (task != null && task.type == eTask.destroyEnemy)
 			{
-				a += task.GetCount();
+				count += task.GetCount();
 			}
 		}
-		return a;
+		return count;
 	}
 
 	public static void PrepareGameOver()
@@ -387,11 +386,11 @@ public class Mission : MonoBehaviour
 				break;
 			}
 			this.goalText.text = string.Empty;
-			foreach (Renderer renderer2 in this.goalSymbol)
+			foreach (Renderer renderer in this.goalSymbol)
 			{
-				renderer2.enabled = false;
+				renderer.enabled = false;
 			}
-			int z = 0;
+			int slot = 0;
 			int objectiveEnemies = 0;
 			for (int i = 0; i < Mission.tasks.Length; i++)
 			{
@@ -404,41 +403,36 @@ public class Mission : MonoBehaviour
 					string txt = Mission.tasks[i].GetText();
 					if (txt != string.Empty)
 					{
-						TextMesh textMesh = this.goalText;
-						textMesh.text = textMesh.text + "     " + txt + "\n";
+						this.goalText.text = this.goalText.text + "     " + txt + "\n";
 						// Only five symbol slots are lit; extra objectives still add text lines.
-						if (z < 5)
+						if (slot < 5)
 						{
-							this.goalSymbol[z].enabled = true;
-							this.goalSymbol[z].material.mainTextureOffset = new Vector2(0.25f * (float)TaskTemplate.GetSymbol(Mission.tasks[i].eType), 0f);
+							this.goalSymbol[slot].enabled = true;
+							this.goalSymbol[slot].material.mainTextureOffset = new Vector2(0.25f * TaskTemplate.GetSymbol(Mission.tasks[i].eType), 0f);
 							if (Mission.tasks[i].type == eTask.protectFriend)
 							{
-								this.goalSymbol[z].material.SetColor("_Color", Radar.c[5]);
+								this.goalSymbol[slot].material.SetColor("_Color", Radar.c[5]);
 							}
 							else
 							{
-								this.goalSymbol[z].material.SetColor("_Color", Radar.c[6]);
+								this.goalSymbol[slot].material.SetColor("_Color", Radar.c[6]);
 							}
 						}
-						z++;
+						slot++;
 					}
 				}
 			}
 			// With fewer than four objectives, the slot after the last one shows the bonus line,
 			// counting objective plus non-objective enemies; the pre-increment leaves one empty
 			// slot before it.
-			if (z < 4)
+			if (slot < 4)
 			{
 				int nonObjectiveEnemies = HullManager.CountNonObjectiveEnemy();
-				Renderer[] symbols = this.goalSymbol;
-				int previous;
-				z = (previous = z) + 1;
-				symbols[previous].enabled = false;
-				this.goalSymbol[z].enabled = true;
-				this.goalSymbol[z].material.mainTextureOffset = new Vector2(0f, 0f);
-				this.goalSymbol[z].material.SetColor("_Color", Radar.c[2]);
-				TextMesh goalMesh = this.goalText;
-				goalMesh.text = goalMesh.text + Trl.Get("tSecondaryObjective") + "\n     " + Trl.GetFormat("tDestroyAllEnemies", string.Empty + (objectiveEnemies + nonObjectiveEnemies).ToString());
+				this.goalSymbol[slot++].enabled = false;
+				this.goalSymbol[slot].enabled = true;
+				this.goalSymbol[slot].material.mainTextureOffset = new Vector2(0f, 0f);
+				this.goalSymbol[slot].material.SetColor("_Color", Radar.c[2]);
+				this.goalText.text = this.goalText.text + Trl.Get("tSecondaryObjective") + "\n     " + Trl.GetFormat("tDestroyAllEnemies", string.Empty + (objectiveEnemies + nonObjectiveEnemies).ToString());
 			}
 		}
 		yield break;
@@ -459,9 +453,9 @@ public class Mission : MonoBehaviour
 			{
 				break;
 			}
-			foreach (Renderer renderer2 in this.goalSymbol)
+			foreach (Renderer renderer in this.goalSymbol)
 			{
-				renderer2.enabled = false;
+				renderer.enabled = false;
 			}
 			this.goalSymbol[0].enabled = false;
 			this.goalSymbol[1].enabled = true;
@@ -533,16 +527,16 @@ public class Mission : MonoBehaviour
 		// Any protect task marks the mission as protective, which picks the completion radio line.
 		this.stopObjectives = true;
 		this.Print();
-		bool extreme = false;
+		bool protective = false;
 		foreach (Task task in Mission.tasks)
 		{
 			if (task != null && task.type == eTask.protectFriend)
 			{
-				extreme = true;
+				protective = true;
 			}
 		}
 		Radio.Stop();
-		if (extreme)
+		if (protective)
 		{
 			Radio.Message(eRadio.missionCompleteProtect);
 		}
