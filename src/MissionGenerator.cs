@@ -296,12 +296,12 @@ public class MissionGenerator : MonoBehaviour
 		eNation en = eNation.us;
 		switch (Player.GetNation())
 		{
-			case 1: en = eNation.ger; break;
-			case 2: en = eNation.ger; break;
-			case 3:
+			case Player.ENGLAND: en = eNation.ger; break;
+			case Player.RUSSIA: en = eNation.ger; break;
+			case Player.GERMANY:
 				// For nation 3 the enemy is en or rus with equal chance, then switched to the
 				// other one if the target country does not hold the first.
-				en = (eNation)(Random.Range(0, 2) > 0 ? ((int)eNation.en) : ((int)eNation.rus));
+				en = Random.Range(0, 2) > 0 ? eNation.en : eNation.rus;
 				//specific for rus e.w. campaign
 				if (c != null && !c.HasNation(en))
 				{
@@ -309,8 +309,8 @@ public class MissionGenerator : MonoBehaviour
 					else en = eNation.en;
 				}
 				break;
-			case 4: en = eNation.us; break;
-			case 0: en = eNation.jap; break;
+			case Player.JAPAN: en = eNation.us; break;
+			case Player.USA: en = eNation.jap; break;
 		}
 
 		return en;
