@@ -21,9 +21,9 @@ public class ArmyManager : MonoBehaviour
 			Debug.LogError("ArmyManager.Init called after destroyed");
 			return;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(Resources.Load("_PARAMETERS/ArmyManager") as GameObject);
-		UnityEngine.Object.DontDestroyOnLoad(gameObject);
-		ArmyManager.instance = gameObject.GetComponent<ArmyManager>();
+		GameObject obj = UnityEngine.Object.Instantiate<GameObject>(Resources.Load("_PARAMETERS/ArmyManager") as GameObject);
+		UnityEngine.Object.DontDestroyOnLoad(obj);
+		ArmyManager.instance = obj.GetComponent<ArmyManager>();
 		ArmyManager.instance.InitLocal();
 	}
 
