@@ -21,9 +21,9 @@ public class ArmyManager : MonoBehaviour
 			Debug.LogError("ArmyManager.Init called after destroyed");
 			return;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(Resources.Load("_PARAMETERS/ArmyManager") as GameObject);
-		UnityEngine.Object.DontDestroyOnLoad(gameObject);
-		ArmyManager.instance = gameObject.GetComponent<ArmyManager>();
+		GameObject obj = UnityEngine.Object.Instantiate<GameObject>(Resources.Load("_PARAMETERS/ArmyManager") as GameObject);
+		UnityEngine.Object.DontDestroyOnLoad(obj);
+		ArmyManager.instance = obj.GetComponent<ArmyManager>();
 		ArmyManager.instance.InitLocal();
 	}
 
@@ -47,11 +47,11 @@ public class ArmyManager : MonoBehaviour
 		}
 		this.data = new EquipmentList[count];
 		int index = 0;
-		foreach (Transform child2 in base.transform)
+		foreach (Transform child in base.transform)
 		{
-			if (child2.GetComponent<EquipmentList>() != null)
+			if (child.GetComponent<EquipmentList>() != null)
 			{
-				this.data[index] = child2.GetComponent<EquipmentList>();
+				this.data[index] = child.GetComponent<EquipmentList>();
 				index++;
 			}
 		}

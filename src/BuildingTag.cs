@@ -31,18 +31,18 @@ public class BuildingTag : MonoBehaviour
     {
         int n = (int)type;
         if (type == eBuilding.baloon || type == eBuilding.aa) {
-            int num = Player.structures[(int)type];
+            int built = Player.structures[(int)type];
             int totalBuildingsCount = BaseStructures.GetTotalBuildingsCount(type);
             // A stored count above the scene's limit is clamped and written back to the player
             // data, so the label never shows more than the maximum.
-            if (num > totalBuildingsCount) {
-                num = totalBuildingsCount;
-                Player.structures[(int)type] = num;
+            if (built > totalBuildingsCount) {
+                built = totalBuildingsCount;
+                Player.structures[(int)type] = built;
             }
             tmN.text = string.Empty + Player.structures[(int)type] + "/" + totalBuildingsCount + "x " + Trl.Get("tBuilding_" + n);
             if (btn != null) {
                 // Hide the buy button once every slot for this type is built.
-                btn.SetActive(num < totalBuildingsCount);
+                btn.SetActive(built < totalBuildingsCount);
             }
         } else {
             tmN.text = string.Empty + Player.structures[(int)type] + "x " + Trl.Get("tBuilding_" + n);
@@ -59,18 +59,18 @@ public class BuildingTag : MonoBehaviour
                 case eBuilding.hangar:
                     // Fill ratio is planes owned over total hangar capacity, e.g. 3 planes in 2
                     // hangars of 4 gives 0.375.
-                    p = ((float)(Player.GetPlanesCount() * 1.0)) / ((float)(Player.structures[(int)type] * Player.planesInHangar)) * 1f;
+                    p = (float)Player.GetPlanesCount() / (Player.structures[(int)type] * Player.planesInHangar);
                     break;
                 case eBuilding.barracks:
-                    p = ((float)(Player.GetPilotsCount() * 1.0)) / ((float)(Player.pilotsInBarrack * Player.structures[(int)type])) * 1f;
+                    p = (float)Player.GetPilotsCount() / (Player.pilotsInBarrack * Player.structures[(int)type]);
                     break;
                 case eBuilding.fuelTank:
-                    p = ((float)(Player.GetFuel() * 1.0)) / ((float)(Player.fuelInTank * Player.structures[(int)type])) * 1f;
+                    p = (float)Player.GetFuel() / (Player.fuelInTank * Player.structures[(int)type]);
                     break;
                 case eBuilding.workshop:
                     // Workshop fill is repairs done per workshop, not a capacity share, so it can
                     // exceed 1.
-                    p = ((float)Player.repairsDone) / ((float)Player.structures[(int)type]);
+                    p = (float)Player.repairsDone / Player.structures[(int)type];
                     break;
             }
         }

@@ -296,12 +296,12 @@ public class MissionGenerator : MonoBehaviour
 		eNation en = eNation.us;
 		switch (Player.GetNation())
 		{
-			case 1: en = eNation.ger; break;
-			case 2: en = eNation.ger; break;
-			case 3:
+			case Player.ENGLAND: en = eNation.ger; break;
+			case Player.RUSSIA: en = eNation.ger; break;
+			case Player.GERMANY:
 				// For nation 3 the enemy is en or rus with equal chance, then switched to the
 				// other one if the target country does not hold the first.
-				en = (eNation)(Random.Range(0, 2) > 0 ? ((int)eNation.en) : ((int)eNation.rus));
+				en = Random.Range(0, 2) > 0 ? eNation.en : eNation.rus;
 				//specific for rus e.w. campaign
 				if (c != null && !c.HasNation(en))
 				{
@@ -309,8 +309,8 @@ public class MissionGenerator : MonoBehaviour
 					else en = eNation.en;
 				}
 				break;
-			case 4: en = eNation.us; break;
-			case 0: en = eNation.jap; break;
+			case Player.JAPAN: en = eNation.us; break;
+			case Player.USA: en = eNation.jap; break;
 		}
 
 		return en;
@@ -569,10 +569,9 @@ public class MissionGenerator : MonoBehaviour
 
 	public static Material[] GetMissionMaterials()
 	{
-		eCondition areaTypeSettup = areaType;
 		// Each call creates a new instance of the materials holder just to read its renderer's
 		// materials, and destroys it again; GetRoadMaterial calls this again.
-		GameObject obj = MonoBehaviour.Instantiate(Resources.Load("MISSIONS/" + missionMat[(int)areaTypeSettup]) as GameObject) as GameObject;
+		GameObject obj = MonoBehaviour.Instantiate(Resources.Load("MISSIONS/" + missionMat[(int)areaType]) as GameObject) as GameObject;
 
 		Material[] mats = obj.GetComponent<Renderer>().materials;
 		MonoBehaviour.Destroy(obj);
@@ -1010,7 +1009,7 @@ public class MissionGenerator : MonoBehaviour
 		}
 	}
 
-	public static void SpawnSecondaryFighters(int num)
+	public static void SpawnSecondaryFighters(int count)
 	{
 		Vector3 pos = new Vector3(Random.Range(-1000, 1000),Random.Range(400, 700), 3000);
 		// Secondary fighters always spawn on the enemy side (z = 3000) using the enemy nation's
@@ -1018,8 +1017,8 @@ public class MissionGenerator : MonoBehaviour
 		GameObject go = MonoBehaviour.Instantiate((GameObject)Resources.Load("PLANES/SecondaryObjectiveSquadron"), pos, Quaternion.identity);
 		Squadron ss = go.GetComponent<Squadron>();
 		ss.waves = 2;
-		ss.numInWaveStart = num;
-		ss.numInWave = num;
+		ss.numInWaveStart = count;
+		ss.numInWave = count;
 		ss.prefab = ArmyManager.Get(enemyNation, eqType.fighter);  
 		ss.party = eParty.enemy;
 		ss.StartSquadron();

@@ -114,9 +114,7 @@ public class RoadVehicle : MonoBehaviour {
 	public float DistToNextPoint() {
 		//	Create a vector from your object to the target and store the vector's magnitude
 
-		float d = (transform.position - FindPosition()).magnitude;
-
-		return d;
+		return (transform.position - FindPosition()).magnitude;
 	}
 
 	public void MoveIndex() {
@@ -193,9 +191,9 @@ public class RoadVehicle : MonoBehaviour {
 	public int FindNearestVertice(Vector3 pos) {
 
 		// The starting best distance is 81,000,000, a 9000-unit radius. A squared distance above
-		// that is never chosen, so num stays -1.
+		// that is never chosen, so nearestIndex stays -1.
 		int      pv = 81000000;
-		int     num = -1;
+		int     nearestIndex = -1;
 
 		Vector3    p = Vector3.zero;
 		Vector3    v = Vector3.zero;
@@ -204,7 +202,7 @@ public class RoadVehicle : MonoBehaviour {
 		p.y = 0;
 
 		// Only indices 1, 5, 9 and so on are checked. The return value rounds to the same pattern,
-		// and num = -1 gives 1.
+		// and nearestIndex = -1 gives 1.
 		for(int i = 1; i < vertices.Length; i += 4) {
 			v = vertices[i];
 			v.y = 0;
@@ -212,17 +210,17 @@ public class RoadVehicle : MonoBehaviour {
 			float m = (p - v).sqrMagnitude;
 			if (pv > m) {
 				pv = (int)m;
-				num = i;
+				nearestIndex = i;
 			}
 		}
 
-		return (num / 4 * 4 + 1);
+		return (nearestIndex / 4 * 4 + 1);
 	}
 
 	public int GetObstacle() {
 		RaycastHit hit = new RaycastHit();
 
-		if (Physics.Raycast(transform.position + Vector3.up, transform.forward, out hit, 15, (int)(AIPilot.hullLayerMask))) {
+		if (Physics.Raycast(transform.position + Vector3.up, transform.forward, out hit, 15, AIPilot.hullLayerMask)) {
 			// A hit blocks the vehicle for 60 frames. A miss waits 30 frames before checking
 			// again.
 			return 60;
