@@ -34,9 +34,9 @@ public class BaseStructure : MonoBehaviour {
 	/// </summary>
 	static public void Reset()
 	{
-		data = new int[6];
+		data = new int[(int)eBuilding.num];
 
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < (int)eBuilding.num; i++)
 		{
 			data[i] = 0;
 		}
