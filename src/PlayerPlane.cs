@@ -111,11 +111,9 @@ public class PlayerPlane
 
     public bool HasPilots()
     {
-        int[] pilotsI = this.pilotsI;
         // Throws if pilots were never initialised; every seat needs a pilot id of 0 or more.
         for (int i = 0; i < pilotsI.Length; i++) {
-            int num = pilotsI[i];
-            if (num < 0) {
+            if (pilotsI[i] < 0) {
                 return false;
             }
         }
@@ -129,7 +127,7 @@ public class PlayerPlane
 
     public void InitUpgrades()
     {
-        upgrades = new int[6];
+        upgrades = new int[(int)eUpgrade.num];
         for (int i = 0; i < upgrades.Length; i++) {
             upgrades[i] = 0;
         }
@@ -149,7 +147,7 @@ public class PlayerPlane
         if (upgrades == null) {
             return false;
         }
-        for (int i = 0; i < 6; i++) {
+        for (int i = 0; i < (int)eUpgrade.num; i++) {
             if (upgrades[i] > 0) {
                 return true;
             }
@@ -208,10 +206,8 @@ public class PlayerPlane
         if (this.pilotsI == null) {
             return false;
         }
-        int[] pilotsI = this.pilotsI;
         for (int i = 0; i < pilotsI.Length; i++) {
-            int num = pilotsI[i];
-            if (num == p) {
+            if (pilotsI[i] == p) {
                 return true;
             }
         }
@@ -248,24 +244,24 @@ public class PlayerPlane
     {
         // HP is kept at 1 or more, so a plane is never fully destroyed.
         HP = Mathf.Max(hp, 1);
-        int num = HP * 100 / GetPrefab().GetComponent<Hull>().maxHP;
+        int healthPercent = HP * 100 / GetPrefab().GetComponent<Hull>().maxHP;
         // Below 90% health the plane is marked for repair.
-        if (num < 90) {
+        if (healthPercent < 90) {
             state = 2;
         }
         // Upgrade 3 at level n skips pilot injury with chance n/9.
-        if (Random.Range(0, 9) < GetUpgrade(3)) {
+        if (Random.Range(0, 9) < GetUpgrade(ePU.armor)) {
             return;
         }
         // Pilot injury chance grows with damage, e.g. 40% health gives about a 60% chance; one
         // random seat is emptied even if it was already empty.
-        if (Random.Range(0, 100) > num && !isDefaultPlane) {
-            int num2 = Random.Range(0, pilotsI.Length);
-            Pilot pilot = Player.GetPilot(pilotsI[num2]);
+        if (Random.Range(0, 100) > healthPercent && !isDefaultPlane) {
+            int seat = Random.Range(0, pilotsI.Length);
+            Pilot pilot = Player.GetPilot(pilotsI[seat]);
             if (pilot != null) {
                 pilot.Hurt();
             }
-            pilotsI[num2] = -1;
+            pilotsI[seat] = -1;
         }
     }
 
@@ -280,18 +276,18 @@ public class PlayerPlane
         int maxHP = GetPrefab().GetComponent<Hull>().maxHP;
         // Three currency per missing HP, cut 5% per skill point, then to a fifth with booster 2.
         // Example: 100 missing, skill 2 gives 300 * 0.9 = 270; with the booster 54.
-        int num = (maxHP - HP) * 3;
-        num = (int)((float)num * (((float)(100 - Player.skills[1] * 5)) / 100f));
+        int cost = (maxHP - HP) * 3;
+        cost = (int)(cost * ((100 - Player.skills[(int)eSkills.repairCosts] * 5) / 100f));
         if (Premium.HasBooster(2)) {
-            num = (int)(num * 0.2f);
+            cost = (int)(cost * 0.2f);
         }
-        return num;
+        return cost;
     }
 
     public float Damage()
     {
         int maxHP = GetPrefab().GetComponent<Hull>().maxHP;
-        return ((float)(maxHP - HP)) / ((float)maxHP) * 1f;
+        return (float)(maxHP - HP) / maxHP;
     }
 
     public int GetFuel()
@@ -302,7 +298,7 @@ public class PlayerPlane
     private int GetFuel(PlaneBody pb)
     {
         // Each level of upgrade 0 lowers the fuel figure by 5%, e.g. 200 at level 2 becomes 180.
-        return (int)((float)pb.GetFuel(loadoutID) * (1f - (float)GetUpgrade(0) * 0.05f));
+        return (int)(pb.GetFuel(loadoutID) * (1f - GetUpgrade((int)eUpgrade.enginePower) * 0.05f));
     }
 
     /// <summary>
@@ -311,78 +307,78 @@ public class PlayerPlane
     /// </summary>
     public string GetSaveString()
     {
-        string text = prefabID + "|";
+        string saveString = prefabID + "|";
         int i;
         if (upgrades == null) {
-            text += "0|";
+            saveString += "0|";
         } else {
-            text += "1|";
-            for (i = 0; i < 6; i++) {
-                text = text + upgrades[i] + "|";
+            saveString += "1|";
+            for (i = 0; i < (int)eUpgrade.num; i++) {
+                saveString = saveString + upgrades[i] + "|";
             }
         }
-        text = text + colorID + "|";
+        saveString = saveString + colorID + "|";
         if (colorSetup != null) {
-            text = text + colorSetup.GetSaveString() + "|";
+            saveString = saveString + colorSetup.GetSaveString() + "|";
         } else {
-            text += "0|";
+            saveString += "0|";
         }
-        text = text + state + "|";
+        saveString = saveString + state + "|";
         if (pilotsI == null) {
-            text += "0|";
+            saveString += "0|";
         } else {
-            text = text + pilotsI.Length + "|";
+            saveString = saveString + pilotsI.Length + "|";
             for (i = 0; i < pilotsI.Length; i++) {
-                text = text + pilotsI[i] + "|";
+                saveString = saveString + pilotsI[i] + "|";
             }
         }
-        text = text + HP + "|";
-        text = text + loadoutID + "|";
-        text = text + ((!fromIAP) ? 0 : 1) + "|";
-        return text + ((!isDefaultPlane) ? 0 : 1) + "|";
+        saveString = saveString + HP + "|";
+        saveString = saveString + loadoutID + "|";
+        saveString = saveString + ((!fromIAP) ? 0 : 1) + "|";
+        return saveString + ((!isDefaultPlane) ? 0 : 1) + "|";
     }
 
     public void LoadFromString(string s)
     {
-        string[] array = s.Split(new char[] {
+        string[] fields = s.Split(new char[] {
                 '|'
             });
-        prefabID = array[0];
-        int num = int.Parse(array[1]);
-        int num2 = 2;
+        prefabID = fields[0];
+        int value = int.Parse(fields[1]);
+        int fieldIndex = 2;
         int i;
         // A flag of 0 leaves upgrades null, which reads as all levels 0.
-        if (num > 0) {
-            upgrades = new int[6];
-            for (i = 0; i < 6; i++) {
-                upgrades[i] = int.Parse(array[num2++]);
+        if (value > 0) {
+            upgrades = new int[(int)eUpgrade.num];
+            for (i = 0; i < (int)eUpgrade.num; i++) {
+                upgrades[i] = int.Parse(fields[fieldIndex++]);
             }
         }
-        colorID = int.Parse(array[num2++]);
-        string text = array[num2++];
+        colorID = int.Parse(fields[fieldIndex++]);
+        string colorSetupString = fields[fieldIndex++];
         // "0" means no custom setup; the setup's own save string must not contain '|', or later
         // fields shift.
-        if (text != "0") {
+        if (colorSetupString != "0") {
             colorSetup = new PlaneColorSetup();
-            colorSetup.LoadFromString(text);
+            colorSetup.LoadFromString(colorSetupString);
         } else {
             colorSetup = null;
         }
-        state = int.Parse(array[num2++]);
-        num = int.Parse(array[num2++]);
+        state = int.Parse(fields[fieldIndex++]);
+        value = int.Parse(fields[fieldIndex++]);
         // A count of 0 leaves pilotsI as it was rather than clearing it.
-        if (num > 0) {
-            pilotsI = new int[num];
-            for (i = 0; i < num; i++) {
-                pilotsI[i] = int.Parse(array[num2++]);
+        if (value > 0) {
+            pilotsI = new int[value];
+            for (i = 0; i < value; i++) {
+                pilotsI[i] = int.Parse(fields[fieldIndex++]);
             }
         }
-        HP = int.Parse(array[num2++]);
-        loadoutID = int.Parse(array[num2++]);
-        num = int.Parse(array[num2++]);
-        fromIAP = (num > 0);
-        num = int.Parse(array[num2++]);
-        isDefaultPlane = (num > 0);
+        HP = int.Parse(fields[fieldIndex++]);
+        loadoutID = int.Parse(fields[fieldIndex++]);
+        value = int.Parse(fields[fieldIndex++]);
+        fromIAP = (value > 0);
+        value = int.Parse(fields[fieldIndex++]);
+        isDefaultPlane = (value > 0);
         // HP from old or edited data is raised to at least 1, and any damage forces the repair
         // state.
         if (HP <= 0) {
