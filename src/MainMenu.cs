@@ -540,20 +540,20 @@ public class MainMenu : MonoBehaviour {
 		Destroy(langButtonArea);
 
 		LocalizationInfo[] langs = GameConfig.GetLocalizationsInfo();
-		int num = langs.Length;
+		int langCount = langs.Length;
 
 		// The count is clamped so the last langPositions entry can still be used. Languages past
 		// that count get no button.
-		if(num >= langPositions.Length) {
+		if(langCount >= langPositions.Length) {
 			Debug.LogError("MainMenu - not enough langPositions");
-			num = langPositions.Length - 1;
+			langCount = langPositions.Length - 1;
 		}
 
-		Vector2[] positions = langPositions[num];
-		if(positions.Length != (num + 1)) {
-			Debug.LogError("MainMenu - langPositions - invalid number of items on index=" + num);
+		Vector2[] positions = langPositions[langCount];
+		if(positions.Length != (langCount + 1)) {
+			Debug.LogError("MainMenu - langPositions - invalid number of items on index=" + langCount);
 		}
-		for(i = 0; i < num; i++) {
+		for(i = 0; i < langCount; i++) {
 			GameObject obj = Instantiate(langButtonPrefab, langButtonPrefab.transform.position, langButtonPrefab.transform.rotation);
 			obj.GetComponent("MUI_click_CallFunction_String").SendMessage("SetParam", langs[i].languageCode);
 			obj.name = langs[i].languageCode;
@@ -579,7 +579,7 @@ public class MainMenu : MonoBehaviour {
 
 		if(langButtonBack != null) {
 			Vector3 pos = langButtonBack.transform.position;
-			// After the loop, i equals num, so the back button takes the extra final slot.
+			// After the loop, i equals langCount, so the back button takes the extra final slot.
 			pos.x = bounds.center.x + positions[i].x * (bounds.extents.x / 3f);
 			pos.y = bounds.center.y + positions[i].y * (bounds.extents.y / 3f);
 			langButtonBack.transform.position = pos;
@@ -635,12 +635,12 @@ public class MainMenu : MonoBehaviour {
 			creditsText.text += "\n\n\n" + Trl.Get("tCredits2");
 		}
 		creditsText.gameObject.SendMessage("TextChanged", SendMessageOptions.DontRequireReceiver);
-		Vector3 pos = creditsBkg.transform.localScale;
+		Vector3 scale = creditsBkg.transform.localScale;
 		// Text growth is in world units and is divided by the anchor scale to get local scale.
 		// Example: text grows by 4 and the anchor scale is 2, so the background scale y grows by
 		// 2. Shrinking never reduces it.
-		pos.y = prevLen + Mathf.Max(creditsText.GetComponent<Renderer>().bounds.size.y - prevSizeY, 0f) / creditsAnchor.transform.localScale.y;
-		creditsBkg.transform.localScale = pos;
+		scale.y = prevLen + Mathf.Max(creditsText.GetComponent<Renderer>().bounds.size.y - prevSizeY, 0f) / creditsAnchor.transform.localScale.y;
+		creditsBkg.transform.localScale = scale;
 		creditsBkg.SendMessage("Calculate", SendMessageOptions.DontRequireReceiver);
 
 		Vector3 posLocal = creditsBkg.transform.localPosition;
