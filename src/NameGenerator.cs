@@ -118,7 +118,7 @@ public class NameGenerator : MonoBehaviour
 			names[i].Init(lines[i+1]);
 		}
 			
-		int num = 0;
+		int structureCount = 0;
 		// Limits the total number of structures to 512.
 		NameStructure[] tmp = new NameStructure[512];
 			
@@ -139,17 +139,17 @@ public class NameGenerator : MonoBehaviour
 			{
 				for(int s = 1 ; s < separators.Length; s++ )
 				{
-					tmp[num] = new NameStructure();
+					tmp[structureCount] = new NameStructure();
 						
-					tmp[num].Init(separators[s]);
-					num++;
+					tmp[structureCount].Init(separators[s]);
+					structureCount++;
 				}
 			}
 		}
 			
-		data = new NameStructure[num];
+		data = new NameStructure[structureCount];
 		
-		for(int d = 0; d < num; d++)
+		for(int d = 0; d < structureCount; d++)
 			data[d] = tmp[d];
 	}
 }
