@@ -198,16 +198,16 @@ public class ServerWWW : MonoBehaviour
 
 	protected void ResetCachedReplies(string action)
 	{
-		int num = 0;
-		while (num < ServerWWW.cachedReplies.Count)
+		int idx = 0;
+		while (idx < ServerWWW.cachedReplies.Count)
 		{
-			if (ServerWWW.cachedReplies[num].action == action)
+			if (ServerWWW.cachedReplies[idx].action == action)
 			{
-				ServerWWW.cachedReplies.RemoveAt(num);
+				ServerWWW.cachedReplies.RemoveAt(idx);
 			}
 			else
 			{
-				num++;
+				idx++;
 			}
 		}
 	}
@@ -231,17 +231,17 @@ public class ServerWWW : MonoBehaviour
 
 	protected void ParseChangePlayerName(string reply)
 	{
-		bool flag = false;
+		bool nameChanged = false;
 		if (reply.Contains("<CHANGENAME_OK>"))
 		{
-			flag = true;
+			nameChanged = true;
 			// The new name is stored only on "<CHANGENAME_OK>" and is taken from the sent
 			// parameters, not from the reply.
 			CloudSave_UserSession.logged_player_name = this.parameters["PlayerName"];
 		}
 		if (this.returnCallback != null)
 		{
-			this.returnCallback(flag);
+			this.returnCallback(nameChanged);
 		}
 	}
 
