@@ -19,10 +19,10 @@ public class SoundManager : MonoBehaviour {
 		GameObject go = new GameObject("Sound Manager");
 		instance = go.AddComponent<SoundManager>();
 
-		int num = System.Enum.GetValues(typeof(eSoundFX)).Length;
-		instance.packs = new SoundPack[num];
+		int fxCount = System.Enum.GetValues(typeof(eSoundFX)).Length;
+		instance.packs = new SoundPack[fxCount];
 		// Index 0 is eSoundFX.none, which has no sound.
-		for (int i = 1; i < num; i++) {
+		for (int i = 1; i < fxCount; i++) {
 			SoundPack sp = new GameObject().AddComponent<SoundPack>();
 			sp.type = (eSoundFX)i;
 			sp.clip = new AudioClip[] { Resources.Load<AudioClip>("Sounds/" + sp.type) };
