@@ -79,50 +79,50 @@ public class UpgradeBuyWindow : MonoBehaviour {
 
 
 
-		int aaa = 0;
-		int aaa2 = 0;
+		int value = 0;
+		int step = 0;
 
 		// Stats show current value plus the next step, e.g. climbAngle 20 at level 2 gives "26° +
 		// 3°".
 		if(playerPlane.CanUpgrade((int) upgrade))switch(upgrade) {
 			case eUpgrade.enginePower:
-				aaa2 = 3;
-				aaa = (int) (planeBody.climbAngle + lvl * aaa2);
-				tmD.text += aaa+"° + "+aaa2+"°";
+				step = 3;
+				value = (int) (planeBody.climbAngle + lvl * step);
+				tmD.text += value+"° + "+step+"°";
 				break;
 			case eUpgrade.engineCooling:
-				aaa2 = 1;
-				aaa = planeBody.overdrive + lvl * aaa2;
-				tmD.text += aaa+"s + "+aaa2+"s";
+				step = 1;
+				value = planeBody.overdrive + lvl * step;
+				tmD.text += value+"s + "+step+"s";
 				break;
 			case eUpgrade.armor:
 				// Armor shows as a percentage, e.g. armor 2 at level 1 gives 30%, with +10% per
 				// step.
-				aaa = (hull.armor+lvl)*10;
-				aaa2 = 10;
-				tm.text += " " + aaa + "%";
-				tmD.text += Trl.Get("tNextUpgrade")+" +"+aaa2+"%";
+				value = (hull.armor+lvl)*10;
+				step = 10;
+				tm.text += " " + value + "%";
+				tmD.text += Trl.Get("tNextUpgrade")+" +"+step+"%";
 				break;
 			case eUpgrade.handling:
 				// The step is half of turnSpeed while the base is five times it, e.g. turnSpeed 10
 				// at level 2 gives "60°/s + 5°/s".
-				aaa2 = (int) (0.5f * planeBody.turnSpeed);
-				aaa = planeBody.turnSpeed * 5 + lvl * aaa2;
-				tmD.text += aaa + "°/s + " +aaa2+"°/s";
+				step = (int) (0.5f * planeBody.turnSpeed);
+				value = planeBody.turnSpeed * 5 + lvl * step;
+				tmD.text += value + "°/s + " +step+"°/s";
 				break;
 			case eUpgrade.cannonAmmp20mm:
 				// The ammo step is 30% of base ammo, truncated, e.g. ammo 100 at level 2 gives
 				// "160 + 30".
 				if(canon20mm == null) break;
-				aaa2 = (int) (canon20mm.ammo * 0.3f);
-				aaa = canon20mm.ammo + aaa2 * lvl;
-				tmD.text += ""+aaa + " + " + aaa2+"";
+				step = (int) (canon20mm.ammo * 0.3f);
+				value = canon20mm.ammo + step * lvl;
+				tmD.text += ""+value + " + " + step+"";
 				break;
 			case eUpgrade.cannonCooling:
 				if(planeBody.cannon == null) break;
-				aaa = (int) (planeBody.cannon.shotsInSeries * planeBody.cannon.shootDelay + lvl);
-				aaa2 = 1;
-				tmD.text += aaa+"s + "+aaa2+"s";
+				value = (int) (planeBody.cannon.shotsInSeries * planeBody.cannon.shootDelay + lvl);
+				step = 1;
+				tmD.text += value+"s + "+step+"s";
 				break;
 		}
 
