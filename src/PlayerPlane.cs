@@ -247,7 +247,7 @@ public class PlayerPlane
         int healthPercent = HP * 100 / GetPrefab().GetComponent<Hull>().maxHP;
         // Below 90% health the plane is marked for repair.
         if (healthPercent < 90) {
-            state = 2;
+            state = PlaneState.damaged;
         }
         // Upgrade 3 at level n skips pilot injury with chance n/9.
         if (Random.Range(0, 9) < GetUpgrade(ePU.armor)) {
@@ -268,7 +268,7 @@ public class PlayerPlane
     public void FinishRepair()
     {
         HP = GetPrefab().GetComponent<Hull>().maxHP;
-        state = 0;
+        state = (int)ePlaneState.stayInBase;
     }
 
     public int RepairCost()
@@ -385,7 +385,7 @@ public class PlayerPlane
             HP = 1;
         }
         if (IsDamaged()) {
-            state = 2;
+            state = PlaneState.damaged;
         }
     }
 
