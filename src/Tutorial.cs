@@ -268,7 +268,7 @@ public class Tutorial : MonoBehaviour
 				if( myPlane != PlaneSteering.GetPlane() ) {
 					myPlane = PlaneSteering.GetPlane();
 					// Switching to another plane jumps from 40 to 42, skipping 41.
-					SetStep( (int)step + 2 );
+					SetStep( step + 2 );
 				}
 				break;
 			case 42:
@@ -403,7 +403,7 @@ public class Tutorial : MonoBehaviour
 				break;
 			case 30 :
 				MessageBox.Show( Trl.Get( "t_Tutorial_CA" ) );
-				if( ControllerInput.HaveUIInputFromJoystick() && (bool)BaseMenu.instance ) {
+				if( ControllerInput.HaveUIInputFromJoystick() && BaseMenu.instance ) {
 					BaseMenu.instance.controllerWindowMenuButtons.SelectObject( BaseMenu.instance.menuButtonHangar );
 				}
 				SetNextStep();
@@ -562,7 +562,7 @@ public class Tutorial : MonoBehaviour
 
 			case 65 :
 				if( GetMaxPilotLevelsSum() > 1 && !trainWindow.activeSelf ) {
-					SetStep( 55 );
+					SetStep( eTutorial.upgradePlanes );
 					showInfo = true;
 				}
 				break;
