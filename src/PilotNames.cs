@@ -84,31 +84,31 @@ public class PilotNames {
 
 		// Nation codes are 0 US, 1 EN, 2 RUS, 3 GER and 4 JAP. Any other code keeps the EN lists.
 		switch(Player.GetNation()) {
-		case 3:
+		case Player.GERMANY:
 			{
 				names_local = nameGER;
 				family_local = familyGER;
 				break;
 			}
-		case 1:
+		case Player.ENGLAND:
 			{
 				names_local = nameEN;
 				family_local = familyEN;
 				break;
 			}
-		case 2:
+		case Player.RUSSIA:
 			{
 				names_local = nameRUS;
 				family_local = familyRUS;
 				break;
 			}
-		case 0:
+		case Player.USA:
 			{
 				names_local = nameUS;
 				family_local = familyUS;
 				break;
 			}
-		case 4:
+		case Player.JAPAN:
 			{
 				names_local = nameJAP;
 				family_local = familyJAP;

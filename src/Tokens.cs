@@ -41,17 +41,17 @@ public class Tokens : MonoBehaviour {
                 }
             }
         }
-        tokens = new GameObject[47];
+        tokens = new GameObject[(int)eToken.num];
         // Clones copy the template's active state, so it is shown while cloning and hidden
         // afterwards.
         tokenGO.SetActive(true);
         int n = 0;
 
         GameObject selToken = null;
-        for(int i = 1; i < 47; ++i) { 
+        for(int i = 1; i < (int)eToken.num; ++i) { 
             // Mission windows list token ids 41 to 46 and base windows list ids 1 to 39, so id 40
             // never appears in either.
-            if((mission && i > 40) || (!mission && i < 40)) {
+            if((mission && i > (int)eToken._missionTokens) || (!mission && i < (int)eToken._missionTokens)) {
                 if (Premium.GetTokenCount((eToken)i) > 0) {
                     // Entry n sits n * offsetY * MUI_data.scale below the template; with offsetY 1
                     // and scale 2, the third entry (n = 2) is 4 units down.
