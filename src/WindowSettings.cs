@@ -507,7 +507,7 @@ public class WindowSettings : MonoBehaviour {
 			}
 
 			resolutionValue.text = currentResolutionWidth + " x " + currentResolutionHeight;
-			((TextMesh)resolutionValue).gameObject.SendMessage("TextChanged");
+			resolutionValue.gameObject.SendMessage("TextChanged");
 			resolutionPrev.SetActive(currentResolutionIndex > 0);
 			resolutionPrev_off.SetActive(currentResolutionIndex <= 0);
 			resolutionNext.SetActive(currentResolutionIndex < currentResolutions.Count - 1);
@@ -522,7 +522,7 @@ public class WindowSettings : MonoBehaviour {
 			if(currentMonitorIndex < 0 || currentMonitorIndex >= Display.displays.Length) currentMonitorIndex = 0;
 			// Monitor numbers are shown one-based: index 0 displays as 1.
 			monitorValue.text = Trl.GetFormat("tSettingsMonitorNameFormat", (currentMonitorIndex + 1).ToString());
-			((TextMesh)monitorValue).gameObject.SendMessage("TextChanged");
+			monitorValue.gameObject.SendMessage("TextChanged");
 			monitorPrev.SetActive(currentMonitorIndex > 0);
 			monitorPrev_off.SetActive(currentMonitorIndex <= 0);
 			monitorNext.SetActive(currentMonitorIndex < Display.displays.Length - 1);
@@ -552,7 +552,7 @@ public class WindowSettings : MonoBehaviour {
 		// stays in bounds.
 		if(currentQualityIndex < 0 || currentQualityIndex >= QualitySettings.names.Length) currentQualityIndex = 0;
 		qualityValue.text = Trl.Get("tSettingsQuality_" + QualitySettings.names[currentQualityIndex]);
-		((TextMesh)qualityValue).gameObject.SendMessage("TextChanged");
+		qualityValue.gameObject.SendMessage("TextChanged");
 		qualityPrev.SetActive(currentQualityIndex > 0);
 		qualityPrev_off.SetActive(currentQualityIndex <= 0);
 		qualityNext.SetActive(currentQualityIndex < QualitySettings.names.Length - 1);
