@@ -232,7 +232,7 @@ public class Premium : MonoBehaviour
     {
         // Token numbers 0 to 3 map into the nation's block of four. With nation 1 and t = 0 this
         // reads planes[4].
-        return planes[(int)t + 4 * Player.GetNation()];
+        return planes[t + 4 * Player.GetNation()];
     }
     //            --- 
 
@@ -244,7 +244,7 @@ public class Premium : MonoBehaviour
         if(t > 40)
             ex = "_" + Player.GetNationID();
 
-        return "TOKENS/Token_" + (int)t + ex;
+        return "TOKENS/Token_" + t + ex;
     }
     //            --- 
 
@@ -322,7 +322,7 @@ public class Premium : MonoBehaviour
                 act = "  -  " + Trl.Get("tTokenActive");
         }
 
-        return Trl.Get("tToken_" + (int)t + ex) + act;
+        return Trl.Get("tToken_" + t + ex) + act;
     }
     //            --- 
 
@@ -345,7 +345,7 @@ public class Premium : MonoBehaviour
         if(t > 40) 
             ex = "_" + Player.GetNationID();
 
-        return Trl.Get("tToken_" + (int)t + ex + "_D");
+        return Trl.Get("tToken_" + t + ex + "_D");
     }
     //            ---   
 
