@@ -1,5 +1,5 @@
-// The scene table: for each scene that the game loads, the objects that its jobs run through, with
-// their inspector values. No art, no layout. A scene's scripts wake once all its objects are made,
+// The scene table: for each scene that the game loads, the objects that its scripts and its buttons
+// need, with their inspector values. No art, no layout. A scene's scripts wake once all its objects are made,
 // so the values set here are there in their Awake, as a scene's inspector values are.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // What several scenes hold: the mission generator with its regions (the data file
 // Resources/_PARAMETERS/MissionGenerator.prefab.json), and the places where the parts of a scene that
-// other jobs fill in are joined to it.
+// other scene files fill in are joined to it.
 using UnityEngine;
 
 public static partial class SceneTable
