@@ -423,7 +423,7 @@ public class Mission : MonoBehaviour
 				}
 			}
 			// With fewer than four objectives, the slot after the last one shows the bonus line,
-			// counting objective plus non-objective enemies; the pre-increment leaves one empty
+			// counting objective plus non-objective enemies; the increment leaves one empty
 			// slot before it.
 			if (slot < 4)
 			{
